@@ -1,0 +1,17 @@
+/*
+ * On exit from the attached animator state, calls Begin on the object's CheatKostilForAnimatorLoop
+ * when that component exists.
+ */
+using UnityEngine;
+
+public class AnimatorLoopBegin : StateMachineBehaviour {
+
+	public AnimatorLoopBegin () { }
+
+	public override void OnStateExit (Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
+		CheatKostilForAnimatorLoop _one = animator.GetComponent<CheatKostilForAnimatorLoop> ();
+		if (_one != null) {
+			_one.Begin ();
+		}
+	}
+}

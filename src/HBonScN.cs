@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Makes sure a health bar canvas exists, checking every ten seconds.
+/// </summary>
+public class HBonScN : MonoBehaviour
+{
+    public GameObject HealthBarPrefab;
+
+    public List<GameObject> prefabsOnScene;
+
+	public static HBonScN Instance;
+
+    private void Awake() {
+        Instance = this;
+    }
+
+	private void Start() {
+		prefabsOnScene = new List<GameObject>();
+
+		InvokeRepeating("FindObjects", 0f, 10f);
+	}
+
+    private void FindObjects() {
+        if (EnemyHealCtrlN.Instance == null) {
+            prefabsOnScene.Clear();
+            GameObject healtCanvas = (GameObject)Instantiate(HealthBarPrefab);
+            prefabsOnScene.Add(healtCanvas);
+        } else {
+            bool recreate = false;
+            // recreate is true when a spawned canvas still exists; only when none survives is a
+            // new one spawned.
+            foreach (GameObject gmeObj in prefabsOnScene) {
+                if (gmeObj != null) {
+                    recreate = true;
+                    break;
+                }
+            }
+            if (!recreate) {
+                prefabsOnScene.Clear();
+                GameObject healtCanvas = (GameObject)Instantiate(HealthBarPrefab);
+                prefabsOnScene.Add(healtCanvas);
+            }
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MapZoneOwner : MonoBehaviour
+{
+    public enum Owner
+    {
+        None,
+        Player,
+        Martinez
+    }
+    public SpriteRenderer zoneRenderer;
+    public static Color cHidden = new Color(1f, 1f, 1f, 0f);
+    public static float fadeTime = 1f;
+    [SerializeField]
+    Owner _owner;
+    public Owner owner
+    {
+        get { return _owner; }
+        set { StartCoroutine(ChangeOwner(value)); }
+    }
+
+    public Owner chTo = Owner.None;
+
+    public Sprite[] zoneSprites;
+
+    private void Awake()
+    {
+        if (zoneRenderer == null)
+        {
+            zoneRenderer = GetComponent<SpriteRenderer>();
+        }
+        if (zoneRenderer == null)
+        {
+            Debug.LogError("No zone sprite to change on gameobject " + gameObject.name);
+            Destroy(this);
+            return;
+        }
+    }
+
+    /// <summary>
+    /// Fades the current sprite out over fadeTime in unscaled time, swaps it, then fades the new
+    /// one in. None is never shown.
+    /// </summary>
+    IEnumerator ChangeOwner(Owner nO)
+    {
+        // Setting the same owner starts a coroutine that exits at once; sets made during a fade
+        // can run alongside it.
+        if (nO == _owner)
+        {
+            yield break;
+        }
+        float c, n;
+        if (_owner != Owner.None)
+        {
+            c = Time.realtimeSinceStartup;
+            n = c + fadeTime;
+            while (c < n)
+            {
+                c = Time.realtimeSinceStartup;
+                zoneRenderer.color = Color.Lerp(cHidden, Color.white, (n - c) / fadeTime);
+                yield return null;
+            }
+        }
+        _owner = nO;
+        if (_owner != Owner.None)
+        {
+            // Sprite index is the enum value minus one, so zoneSprites[0] is Player and [1] is
+            // Martinez.
+            zoneRenderer.sprite = zoneSprites[(int)_owner - 1];
+            c = Time.realtimeSinceStartup;
+            n = c + fadeTime;
+            while (c < n)
+            {
+                c = Time.realtimeSinceStartup;
+                zoneRenderer.color = Color.Lerp(Color.white, cHidden, (n - c) / fadeTime);
+                yield return null;
+            }
+        }
+    }
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public sealed class UIMissionCanceledInfo: IPanelElementUI
+{
+    public void Set()
+    {
+        this.Active(true);
+    }
+}
