@@ -22,7 +22,7 @@ public static class EditorDebugError
         sb.Append("ERROR ").Append(type).Append(": Component ").Append(component).Append(" is null");
         SendMessage(IsSendAnalytics);
     }
-    public static void DublicateScript(Type type, GameObject firstGo, GameObject curGo, bool IsSendAnalytics)
+    public static void DublicateScript(Type type, GameObject firstGo, GameObject curGo, bool IsSendAnalytics = true)
     {
         // A destroyed or missing GameObject tests false, so its name is written as empty instead
         // of throwing.
@@ -38,12 +38,12 @@ public static class EditorDebugError
         // one's text.
         sb.Remove(0, sb.Length);
     }
-    public static void ObjectIsNull(Type type, string name, bool IsSendAnalytics)
+    public static void ObjectIsNull(Type type, string name, bool IsSendAnalytics = true)
     {
         sb.Append("ERROR ").Append(type).Append(": Object ").Append(name).Append(" is null");
         SendMessage(IsSendAnalytics);
     }
-    public static void AnyError(Type type, string sendText, bool IsSendAnalytics)
+    public static void AnyError(Type type, string sendText, bool IsSendAnalytics = true)
     {
         sb.Append("ERROR ").Append(type).Append(": ").Append(sendText);
         SendMessage(IsSendAnalytics);

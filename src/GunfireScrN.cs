@@ -26,7 +26,7 @@ public class GunfireScrN : MonoBehaviour {
 	/// A shot happens only when gunTimer is not positive and ammo remains; each shot uses one round
 	/// and plays the sound once.
 	/// </summary>
-	public void FireShot(int position, bool realShot){
+	public void FireShot(int position, bool realShot = true){
 		if (gunTimer <= 0 && currentAmmo > 0){
 			if (realShot){
 				RaycastShot(position);

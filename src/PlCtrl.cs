@@ -471,7 +471,7 @@ public class PlCtrl : MonoBehaviour
         public bool SetUnlimitedAmmo(WeaponsSubTypes subType, bool state = true)
         {
             PropertiesWeapon wProp = null;
-            if(Weapon.data.CheckAvailableWeapon(subType, out wProp))
+            if(Weapon.data.CheckAvailableWeapon(subType, ref wProp))
             {
                 wProp.SetUnlimitAmmo = state;
                 return true;

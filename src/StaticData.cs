@@ -1,5 +1,126 @@
 using UnityEngine;
+using System;
 using System.Collections.Generic;
+using System.Text;
+
+/// <summary>
+/// Общие данные игры: the player's saved data (PD), which PlayerPrefs hold and which are loaded when
+/// StaticData is first used, the language of the texts, and the game's limits.
+/// </summary>
+public static class StaticData
+{
+    public const int MaxPlayerHealth = 100;
+    public const int MaxPlayerArmor = 100;
+
+    //квадраты дальности отрисовки: от 30 до 500 метров
+    public const float MinRenderSqrDistance = 900f;
+    public const float MaxRenderSqrDistance = 250000f;
+
+    /// <summary>
+    /// Set when the player comes to the level from the tutorial scene: the tutorial car keeps its
+    /// colour (TutorialCarColor, whose alpha 0 means none).
+    /// </summary>
+    public static bool ChangeTutorialOnGame;
+    public static Color TutorialCarColor = new Color(1f, 1f, 1f, 0f);
+
+    /// <summary>
+    /// Raised before the data are written, so that holders of unsaved values put them into PD.
+    /// </summary>
+    public static event Action PreSave;
+    /// <summary>
+    /// Raised after the data are written.
+    /// </summary>
+    public static event Action SavePD;
+
+    public static PlayerData PD;
+
+    /// <summary>
+    /// Russian texts when the system language is Russian, else English.
+    /// </summary>
+    public static bool RUL
+    {
+        get { return Application.systemLanguage == SystemLanguage.Russian; }
+    }
+
+    static StaticData()
+    {
+        LoadPlayerData();
+    }
+
+    /// <summary>
+    /// Патроны, которые даёт пополнение для вида оружия: one clip.
+    /// </summary>
+    public static int GetCountAmmo(int type)
+    {
+        return StaticDataObjects.Weapons.GetInfo(type).MaxCountAmmoInCage;
+    }
+
+    public static void SavePlayerData()
+    {
+        if (PreSave != null)
+            PreSave();
+
+        PlayerPrefs.SetInt("Money", PD.Money);
+        PlayerPrefs.SetInt("CurrentHealth", PD.CurrentHealth);
+        PlayerPrefs.SetInt("CurrentArmor", PD.CurrentArmor);
+        PlayerPrefs.SetFloat("Sound", PD.Sound);
+        PlayerPrefs.SetString("CountAmmoWeapons", string.Join(",", PD.CountAmmoWeapons));
+        PlayerPrefs.SetString("Clothes", ToText(PD.Clothes));
+        PlayerPrefs.SetString("ClothesOnHero", ToText(PD.ClothesOnHero));
+        PlayerPrefs.SetString("CompletedMissions", ToText(PD.CompletedMissions));
+        PlayerPrefs.Save();
+
+        if (SavePD != null)
+            SavePD();
+    }
+
+    /// <summary>
+    /// Keys that were never saved keep the values of a new game.
+    /// </summary>
+    static void LoadPlayerData()
+    {
+        PD = new PlayerData();
+        PD.Money = PlayerPrefs.GetInt("Money", PD.Money);
+        PD.CurrentHealth = PlayerPrefs.GetInt("CurrentHealth", PD.CurrentHealth);
+        PD.CurrentArmor = PlayerPrefs.GetInt("CurrentArmor", PD.CurrentArmor);
+        PD.Sound = PlayerPrefs.GetFloat("Sound", PD.Sound);
+        string s = PlayerPrefs.GetString("CountAmmoWeapons", string.Empty);
+        if (s.Length > 0)
+        {
+            string[] t = s.Split(',');
+            for (int i = 0; i < t.Length && i < PD.CountAmmoWeapons.Length; i++)
+                PD.CountAmmoWeapons[i] = Convert.ToInt32(t[i]);
+        }
+        FromText(PlayerPrefs.GetString("Clothes", string.Empty), PD.Clothes);
+        FromText(PlayerPrefs.GetString("ClothesOnHero", string.Empty), PD.ClothesOnHero);
+        FromText(PlayerPrefs.GetString("CompletedMissions", string.Empty), PD.CompletedMissions);
+    }
+
+    //словарь в строку вида "ключ:значение,ключ:значение"
+    static string ToText(Dictionary<int, int> dictionary)
+    {
+        var sb = new StringBuilder();
+        foreach (var pair in dictionary)
+        {
+            if (sb.Length > 0)
+                sb.Append(',');
+            sb.Append(pair.Key).Append(':').Append(pair.Value);
+        }
+        return sb.ToString();
+    }
+
+    static void FromText(string text, Dictionary<int, int> dictionary)
+    {
+        if (text.Length == 0)
+            return;
+        string[] pairs = text.Split(',');
+        for (int i = 0; i < pairs.Length; i++)
+        {
+            string[] t = pairs[i].Split(':');
+            dictionary[Convert.ToInt32(t[0])] = Convert.ToInt32(t[1]);
+        }
+    }
+}
 
 public class StoreCars : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Transforms;
 
 /// <summary>
 /// Spawns pooled traffic cars onto free lane points in a ring around this transform and returns

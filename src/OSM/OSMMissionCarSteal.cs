@@ -47,7 +47,7 @@ namespace OSM
         {
             // The timer is hooked up only for timed missions, and EndMission unhooks it under the
             // same condition.
-            if (info.TypeMissionMod == TypeOSMMission.TIMED)
+            if (info.TypeMissionMod == OSMTypeMissionMod.Limited)
             {
                 OSMTimeController.I.ActivateTimer(info.CurrentTimer, false);
                 OSMTimeController.I.TimedEvent += ChangeTime;
@@ -130,7 +130,7 @@ namespace OSM
             PlCtrl.I.CarControl.GetOutOfVehicle();
             PlScrN.Info.LifeControl.OnDeath -= PlayerIsDead;
             GameObject.Destroy(curVeh.GO);
-            if (info.TypeMissionMod == TypeOSMMission.TIMED)
+            if (info.TypeMissionMod == OSMTypeMissionMod.Limited)
             {
                 OSMTimeController.I.DeactivateTimer();
                 OSMTimeController.I.TimedEvent -= ChangeTime;

@@ -1,0 +1,9 @@
+/// <summary>
+/// Shop categories that a tab panel (TbPanN) shows.
+/// </summary>
+public enum CategoryType
+{
+    WEAPONS,
+    CLOTHES,
+    CARS,
+}

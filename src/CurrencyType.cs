@@ -1,0 +1,8 @@
+/// <summary>
+/// Currencies of the shop prices (PriceMoney, PriceGems).
+/// </summary>
+public enum CurrencyType
+{
+    Money,
+    Gems,
+}

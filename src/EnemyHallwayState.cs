@@ -1,0 +1,9 @@
+/// <summary>
+/// Life state of a hallway enemy (HWenemy).
+/// </summary>
+public enum EnemyHallwayState
+{
+    PREPARE,
+    ACTIVE,
+    DEAD
+}

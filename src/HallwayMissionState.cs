@@ -1,0 +1,9 @@
+/// <summary>
+/// State of a hallway shootout (HWquest): can be started, is being fought, or is cleared.
+/// </summary>
+public enum HallwayMissionState
+{
+    AVAILABLE,
+    PROCESS,
+    COMPLETE
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Section of the home storage.
+/// </summary>
+public enum HouseElementType {
+    CLOTHES,
+    WEAPONS
+}

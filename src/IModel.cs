@@ -1,0 +1,5 @@
+/// <summary>
+/// An item of the shop's item models (cars, clothes and weapons) that can be bought.
+/// </summary>
+public interface IModel {
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// How a character moves: stands, walks or runs.
+/// </summary>
+public enum MovementType
+{
+    Idle,
+    Walk,
+    Run
+}

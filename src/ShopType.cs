@@ -1,0 +1,8 @@
+/// <summary>
+/// Kind of shop; the value indexes SpriteData.Shops.
+/// </summary>
+public enum ShopType {
+    CARS,
+    CLOTHES,
+    WEAPONS
+}

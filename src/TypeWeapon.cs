@@ -1,0 +1,8 @@
+/// <summary>
+/// Named weapon slots that the targeting compares with the current weapon slot (WeaponsSubTypes).
+/// </summary>
+public static class TypeWeapon
+{
+    //без оружия: голые руки
+    public const WeaponsSubTypes NoGun = WeaponsSubTypes.Hands;
+}
