@@ -56,6 +56,9 @@ namespace UnityEngine
             scenes.Clear();
             SceneManager.Reset();
             Time.Reset();
+            Input.ResetInputAxes();
+            AndroidJavaObject.Calls.Clear();
+            Application.OpenedURLs.Clear();
             fixedAccumulator = 0f;
         }
 

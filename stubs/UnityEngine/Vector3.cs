@@ -86,12 +86,6 @@ namespace UnityEngine
             return (float)Math.Acos(cos) * Mathf.Rad2Deg;
         }
 
-        /// <summary>Angle from one direction to another, negative when turning the other way round axis.</summary>
-        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-        {
-            return Angle(from, to) * Mathf.Sign(Dot(axis, Cross(from, to)));
-        }
-
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
 
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
@@ -106,55 +100,6 @@ namespace UnityEngine
             float distance = to.magnitude;
             if (distance == 0f || (maxDistanceDelta >= 0f && distance <= maxDistanceDelta)) return target;
             return current + to / distance * maxDistanceDelta;
-        }
-
-        /// <summary>
-        /// Turns current towards target by at most maxRadiansDelta and changes its length towards the target's
-        /// by at most maxMagnitudeDelta.
-        /// </summary>
-        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-        {
-            float currentLength = current.magnitude;
-            float targetLength = target.magnitude;
-            if (currentLength < 1E-05f || targetLength < 1E-05f) return MoveTowards(current, target, maxMagnitudeDelta);
-            Vector3 from = current / currentLength;
-            Vector3 to = target / targetLength;
-            float angle = (float)Math.Acos(Mathf.Clamp(Dot(from, to), -1f, 1f));
-            float length = Mathf.MoveTowards(currentLength, targetLength, maxMagnitudeDelta);
-            if (angle < 1E-06f) return to * length;
-            Vector3 axis = Cross(from, to);
-            if (axis.sqrMagnitude < 1E-12f)
-            {
-                // Opposite directions: any axis at right angles will do.
-                axis = Cross(from, Math.Abs(from.y) < 0.99f ? up : right);
-            }
-            float turn = Math.Min(angle, maxRadiansDelta);
-            return Quaternion.AngleAxis(turn * Mathf.Rad2Deg, axis) * from * length;
-        }
-
-        /// <summary>Shortens the vector to maxLength if it is longer.</summary>
-        public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-        {
-            float sqr = vector.sqrMagnitude;
-            if (sqr > maxLength * maxLength) return vector * (maxLength / (float)Math.Sqrt(sqr));
-            return vector;
-        }
-
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sqr = Dot(onNormal, onNormal);
-            if (sqr < Mathf.Epsilon) return zero;
-            return onNormal * (Dot(vector, onNormal) / sqr);
-        }
-
-        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-        {
-            return vector - Project(vector, planeNormal);
-        }
-
-        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-        {
-            return inDirection - 2f * Dot(inNormal, inDirection) * inNormal;
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
