@@ -32,10 +32,12 @@ public class CellarPhoneUI : MonoBehaviour
 
     void OnEnable()
     {
+        CellarPhCtrlN.ViewPanel += SetPanel;
     }
 
     void OnDisable()
     {
+        CellarPhCtrlN.ViewPanel -= SetPanel;
     }
 
     void OnClickButtons(int id, bool state)

@@ -23,7 +23,11 @@ public class ControllerMessageForUser : MonoBehaviour
 
     public void SetMessage(string msg, TypeMessageForUser type = TypeMessageForUser.Message)
     {
-        DeepPause();
+        if (!focus)
+        {
+            focus = true;
+            DeepPause();
+        }
 
         UIMessagePanel.SetParameters(msg, type);
     }
@@ -46,8 +50,8 @@ public class ControllerMessageForUser : MonoBehaviour
     {
         if (!focusStatus)
         {
-            // The focus flag stops repeated focus loss from pausing twice and overwriting the
-            // saved pause state with true.
+            // The focus flag stops repeated focus loss, or one while a message is up, from pausing
+            // twice and overwriting the saved pause state with true.
             if (!focus)
             {
                 focus = true;

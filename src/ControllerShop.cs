@@ -58,7 +58,7 @@ public abstract class ControllerShop<T, T2> : ControllerSelection<T, T2>, IStore
 
         // Walks backwards and fills from the end, so visible categories keep their original
         // relative order with no gaps.
-        for (Int32 tcNN, i = tcNN = categories.Count - 1; i >= 0; i--) {
+        for (Int32 tcNN = counter - 1, i = categories.Count - 1; i >= 0; i--) {
             category = categories[i];
             if (category.Visible != 1) {
                 continue;
@@ -79,11 +79,10 @@ public abstract class ControllerShop<T, T2> : ControllerSelection<T, T2>, IStore
             }
             tempEl.Types = new Int32[itC];
 
-            // j starts at the full item count, not at itC, so Types[j--] indexes by the full list;
-            // with hidden items this can run past the itC-sized array.
+            // Fills from the end, so visible items keep their order in the itC-sized array.
             cati = items.Count - 1;
 
-            Int32 j = cati;
+            Int32 j = itC - 1;
             for (; cati >= 0; cati--) {
                 item = items[cati];
                 if (item.Visible != 1) {

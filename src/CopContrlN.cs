@@ -377,7 +377,7 @@ public class CopContrlN : MonoBehaviour
 							}
 							// Cops whose parent carries CarCtrlStyleTGA are not set up or added to
 							// the live list.
-							if(policeComponent != null && !policeComponent.transform.parent.GetComponent<CarCtrlStyleTGA>())
+							if(policeComponent != null && !policeComponent.GetComponentInParent<CarCtrlStyleTGA>())
 							{
 								policeComponent.controller = this;
 								policeComponent.selfGO.SetActive(true);
@@ -440,7 +440,7 @@ public class CopContrlN : MonoBehaviour
 				Vector3 plPos = cop.selfTrans.position - playerTransform.position;
 				// A cop qualifies only if it is at least about 70.7 units away (5000 squared) and
 				// is not under a CarCtrlStyleTGA parent.
-				if(plPos.sqrMagnitude >= 5000 && !cop.transform.parent.GetComponent<CarCtrlStyleTGA>())
+				if(plPos.sqrMagnitude >= 5000 && !cop.GetComponentInParent<CarCtrlStyleTGA>())
 					return cop;
 			}
 		}

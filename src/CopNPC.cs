@@ -117,6 +117,8 @@ public class CopNPC : WlkrMainCtrl
 
 		selfTrans = transform;
 		selfGO = gameObject;
+		// Set here too: a pursuer is set on the player right after Instantiate, before its Start.
+		playerTransform = PlScrN.Info.TF;
 		
 		myHealther = GetComponent<HealScr>();
 		// Both handlers run on death; ViewBlood ends in StopChecking, which deactivates this

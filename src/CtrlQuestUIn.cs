@@ -7,7 +7,7 @@ public class CtrlQuestUIn : MonoBehaviour
     public UIMissionCanceledInfo Canceled;
 
     private IPanelElementUI[] elements;
-    private int itID;
+    private int itID = TimCtrlN.NULL_ID;
 
     /// <summary>
     /// Stops the running hide timer, if any, and hides all three panels.

@@ -120,6 +120,7 @@ public class ElterexAnalitics : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
+        Bind(false);
         if (Check())
             return;
 

@@ -1,6 +1,7 @@
 /*
  * Coordinates a level's shared pause flag, tutorial hand-over and saving. Pause pushes one state
- * to the time manager, audio and SetPause subscribers, and Awake resets the time scale and flag.
+ * to the time manager, audio and SetPause subscribers, and Awake resets the time scale, flag and
+ * audio pause.
  * RESTART saves progress before reloading scene 2 behind a loading panel.
  */
 using UnityEngine;
@@ -30,6 +31,7 @@ public class GameController : MonoBehaviour {
         // unpaused here.
         Instance = this;
         Paused = false;
+        AudioController.Pause(false);
     }
 
     void Start() {

@@ -247,6 +247,7 @@ public class HWenemy : MonoBehaviour
             if (TFtarg)
                 TFtarg.gameObject.SetActive(true);
 
+            selfHealther.OnDeath -= Death;
             selfHealther.OnDeath += Death;
         }
     }

@@ -47,6 +47,7 @@ public sealed class MoneyUILabel : FreeMonoBehaviourTemplate {
     public override void SetDisable()
     {
         StopAllCoroutines();
+        isEnd = true;
     }
 
     void Active()

@@ -390,6 +390,7 @@ public class PlCtrl : MonoBehaviour
                 if (subType == WeaponsSubTypes.Hands)
                 {
                     UIGamePanel.I.ClickButtonAttack -= Weapon.EbaniyKostilForShoot;
+                    UIGamePanel.I.ClickButtonAttack -= Damager.FightOn;
                     UIGamePanel.I.ClickButtonAttack += Damager.FightOn;
                 }
                 else if (perv == WeaponsSubTypes.Hands)

@@ -346,6 +346,7 @@ public sealed class WMetaCtrlN : MonoBehaviour
 					ActivePeople.Add(wc);
 					wc.Info = pp;
 					wc.AI.WarpCharacter(wc.GetPseudoPointClosestToCurrent());
+					wc.AI.SetTarget(pp.lane.points[pp.curPoint]);
 					countActivePeople++;
 				}
 

@@ -179,6 +179,12 @@ public class WlkrMainCtrl : MonoBehaviour
 
 
 		lc = Info.lane;
+		// A walker placed off the lanes (a cop spawned at a point) first joins the nearest one.
+		if (lc == null)
+		{
+			MoveNearLane();
+			return;
+		}
 
 		if (Info.inverseDirection)
 		{

@@ -57,12 +57,12 @@ public class test_console2:MonoBehaviour
         {
             if(show_output)
             {
-                // Trimming removes only as many leading characters as the new text holds, so the
-                // buffer stays near 15000 characters but can still pass it slightly because of
-                // line breaks.
+                // Trimming removes only as many leading characters as the new text holds (at most
+                // all of them), so the buffer stays near 15000 characters but can still pass it
+                // slightly because of line breaks, or by a text longer than that.
                 if(strb.Length + logString.Length >= 15000)
                 {
-                    strb.Remove(0,logString.Length);
+                    strb.Remove(0,Mathf.Min(strb.Length, logString.Length));
                 }
                 strb.AppendLine(logString);
             }          
@@ -70,7 +70,7 @@ public class test_console2:MonoBehaviour
             // show_output is on and show_stack is off.
             if(strb.Length + stackTrace.Length >= 15000)
             {
-                strb.Remove(0,stackTrace.Length);
+                strb.Remove(0,Mathf.Min(strb.Length, stackTrace.Length));
             }
             strb.AppendLine(stackTrace);
         }   

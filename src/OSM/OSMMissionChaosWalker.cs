@@ -12,6 +12,13 @@ namespace OSM
 
         protected override void AddMission()
         {
+            if (info.TypeMissionMod == OSMTypeMissionMod.Limited)
+            {
+                OSMTimeController.I.ActivateTimer(info.CurrentTimer, false);
+                OSMTimeController.I.TimedEvent += ChangeTime;
+            }
+            PlScrN.Info.LifeControl.OnDeath += PlayerIsDead;
+            OnChange();
         }
 
         /// <summary>
@@ -28,12 +35,15 @@ namespace OSM
             }
         }
 
-        /// <summary>
-        /// AddMission subscribes nothing, so there is nothing to unsubscribe here.
-        /// </summary>
         protected override void EndMission()
         {
+            PlScrN.Info.LifeControl.OnDeath -= PlayerIsDead;
 
+            if (info.TypeMissionMod == OSMTypeMissionMod.Limited)
+            {
+                OSMTimeController.I.DeactivateTimer();
+                OSMTimeController.I.TimedEvent -= ChangeTime;
+            }
         }
 
         private void PlayerIsDead(GameObject sender)

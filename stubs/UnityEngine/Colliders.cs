@@ -150,7 +150,8 @@ namespace UnityEngine
         public float breakTorque = Mathf.Infinity;
     }
 
-    /// <summary>Holds its body at the same place relative to the connected body each fixed step.</summary>
+    /// <summary>Holds its body at the same place relative to the connected body each fixed step; where its
+    /// own object has no free body (none, or a kinematic one), the connected body is carried along instead.</summary>
     public class FixedJoint : Joint
     {
         Rigidbody linked;
@@ -161,6 +162,20 @@ namespace UnityEngine
         {
             if (connectedBody == null) { linked = null; return; }
             var other = connectedBody.transform;
+            var own = GetComponent<Rigidbody>();
+            if (own == null || own.isKinematic)
+            {
+                if (linked != connectedBody)
+                {
+                    linked = connectedBody;
+                    offset = transform.InverseTransformPoint(other.position);
+                    relative = Quaternion.Inverse(transform.rotation) * other.rotation;
+                }
+                other.position = transform.TransformPoint(offset);
+                other.rotation = transform.rotation * relative;
+                connectedBody.velocity = own != null ? own.velocity : Vector3.zero;
+                return;
+            }
             if (linked != connectedBody)
             {
                 linked = connectedBody;

@@ -16,6 +16,7 @@ namespace UnityEngine
         static readonly List<Timer> timers = new List<Timer>();
         internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
         internal static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
+        internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         static float fixedAccumulator;
 
         /// <summary>The length of one frame that Run uses.</summary>
@@ -34,11 +35,15 @@ namespace UnityEngine
         public static void RegisterPrefab(string path, GameObject prefab)
         {
             prefab.Deactivate();
+            prefab.isPrefab = true;
             prefab.transform.SetParent(null, true);
             prefab.keepOnLoad = true;
-            prefab.isPrefab = true;
             prefabs[path] = prefab;
         }
+
+        /// <summary>An art asset (a sound, say) that Resources.Load(path) answers also when the
+        /// load names no type; typed loads of art get blank placeholders anyway.</summary>
+        public static void RegisterAsset(string path, Object asset) { assets[path] = asset; }
 
         /// <summary>What SceneManager.LoadScene(index) builds.</summary>
         public static void RegisterScene(int index, Action build) { scenes[index] = build; }
@@ -53,6 +58,7 @@ namespace UnityEngine
             delayedDestroy.Clear();
             timers.Clear();
             prefabs.Clear();
+            assets.Clear();
             scenes.Clear();
             SceneManager.Reset();
             Time.Reset();

@@ -98,7 +98,7 @@ namespace UnityEngine
                     var needed = field.GetValue(req) as Type;
                     if (needed != null && GetComponent(needed) == null) AddComponent(needed);
                 }
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = (Component)New(type);
             Attach(c);
             if (!(type.Assembly == typeof(Object).Assembly)) SerializedDefaults(c);
             if (activeInHierarchy) c.Wake();

@@ -93,6 +93,21 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A new script: by its parameterless constructor, or else by one whose parameters all
+        /// have default values (Unity makes such scripts too).</summary>
+        internal static object New(Type type)
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            if (type.GetConstructor(all, null, Type.EmptyTypes, null) == null)
+                foreach (var c in type.GetConstructors(all))
+                {
+                    var ps = c.GetParameters();
+                    if (ps.Length > 0 && Array.TrueForAll(ps, p => p.IsOptional))
+                        return c.Invoke(BindingFlags.OptionalParamBinding, null, Array.ConvertAll(ps, p => Type.Missing), null);
+                }
+            return Activator.CreateInstance(type, true);
+        }
+
         // ---- Instantiate: a copy of the tree, its fields copied as Unity's serializer would ----
 
         static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldSpace)
@@ -140,7 +155,7 @@ namespace UnityEngine
             foreach (var c in source.components)
             {
                 if (c is Transform || c.destroyed) continue;
-                var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                var copy = (Component)New(c.GetType());
                 map[c] = copy;
                 go.Attach(copy);
             }
@@ -208,7 +223,9 @@ namespace UnityEngine
             if (t.IsDefined(typeof(SerializableAttribute), false) || all)
             {
                 if (map.TryGetValue(value, out mapped)) return mapped;
-                var copy = Activator.CreateInstance(t, true);
+                // As Unity's serializer, a class without a parameterless constructor is made without one.
+                var copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
                 map[value] = copy;
                 CopyFields(value, copy, map, false);
                 return copy;

@@ -32,6 +32,9 @@ namespace UnityEngine
             GameObject prefab;
             if (Engine.prefabs.TryGetValue(path, out prefab) && prefab != null && systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
                 return prefab;
+            Object asset;
+            if (Engine.assets.TryGetValue(path, out asset) && systemTypeInstance.IsInstanceOfType(asset))
+                return asset;
             if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
                 foreach (var ext in textExtensions)
                 {

@@ -1,0 +1,435 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Scene 2, the game level, built in code as the engine would load it from the scene file: the
+/// project's own components on plain objects, their inspector references set, then switched on.
+/// </summary>
+public static class Level
+{
+    static readonly List<GameObject> roots = new List<GameObject>();
+
+    /// <summary>The player's character.</summary>
+    public static CharAbout Player;
+
+    /// <summary>Builds the level; every object is made inactive and switched on at the end.</summary>
+    public static void Build()
+    {
+        roots.Clear();
+        Prefabs();
+
+        Add<Terrain>(Root("Terrain"));
+        var managers = Root("Managers");
+        Add<GameController>(managers);
+        Add<TimCtrlN>(managers);
+        Add<SavDatCtrlN>(managers);
+        Add<PackagesControl>(managers);
+
+        var pad = BuildMenu();
+        Player = BuildPlayer(new Vector3(0f, 0f, 0f));
+        var camera = BuildCamera(pad);
+        var health = Root("EnemyHealthCanvas");
+        Add<Canvas>(health);
+        Add<EnemyHealCtrlN>(health).MotionCamera = camera;
+        Parts(health.GetComponent<EnemyHealCtrlN>());
+        var map = Add<GameMaps.NMCtrlN>(Root("Map"));
+        map.miniMapMaterial = new Material((Shader)null);
+        Parts(map);
+        foreach (var t in new[] { typeof(ChWeapCtrlN), typeof(BonusPickup.PickUpSpawnerN), typeof(ControllerAdBonus),
+            typeof(GarCtrlNN), typeof(BullHitCtrlPool), typeof(ShootCtrlSctN), typeof(CondContrlScr), typeof(DialogViewer),
+            typeof(OSMTimeController), typeof(ControllerTerrain), typeof(GameMaps.MpObjCtrl),
+            typeof(MultitargetPointer), typeof(GoToHousePanN), typeof(AudioListenerController), typeof(HBonScN),
+            typeof(BonCotrlScrN), typeof(CameraSwitcher), typeof(CoverSysReworkedN), typeof(CheckPointArrow), typeof(SpriteData),
+            typeof(ElterexTextures), typeof(ClCtrlN), typeof(ControllerMessageForUser), typeof(CtrlGoToBild), typeof(BlackColScr),
+            typeof(AdGenerator), typeof(ControllerShopCars), typeof(DestroyedVechN), typeof(BannerController), typeof(IconsData),
+            typeof(VechCtrlMediator), typeof(CellarPhCtrlN), typeof(QuestKosiliCtrl), typeof(CtrlMainQuest),
+            typeof(CtrlHouseN), typeof(ControllerHintMessage), typeof(WlkLifeCtrlN), typeof(UserDialogMessage.ControllerUserDialogMessage) })
+            Parts(Root(t.Name).AddComponent(t));
+        BuildTraffic(camera.transform.parent.parent);
+        BuildWalkers();
+
+        var police = Add<CopContrlN>(Root("Police"));
+        police.PolicePrefabs = new[] { copPrefab };
+        Parts(police);
+        var bandits = Add<BandContrl>(Root("Bandits"));
+        bandits.BanditPrefabs = new[] { banditPrefab };
+        bandits.BanditStartPoints = new Transform[4];
+        for (int i = 0; i < 4; i++)
+        {
+            bandits.BanditStartPoints[i] = Child(bandits.gameObject, "Start" + i).transform;
+            bandits.BanditStartPoints[i].position = corners[i] * 0.8f + new Vector3(0f, 0f, 10f);
+        }
+
+        // The player's controller wakes first: the level's scripts reach the player through it.
+        var control = roots.Find(r => r.name == "PlayerControl");
+        roots.Remove(control);
+        roots.Insert(0, control);
+
+        foreach (var go in roots) go.SetActive(true);
+    }
+
+    /// <summary>One status line: time, player position, money, health, wanted stars, and the
+    /// traffic cars, pedestrians and police alive.</summary>
+    public static string Status()
+    {
+        var p = Player != null ? Player.TF.position : Vector3.zero;
+        var pl = PlCtrl.I;
+        return string.Format(System.Globalization.CultureInfo.InvariantCulture,
+            "t={0,5:0.0} pos=({1:0.0}, {2:0.0}, {3:0.0}) money={4} health={5} stars={6} cars={7} walkers={8} police={9}",
+            Time.time, p.x, p.y, p.z,
+            pl != null ? pl.ControlMoney.Money : 0,
+            Player != null && Player.LifeControl != null ? Player.LifeControl.Health : 0,
+            CopContrlN.Instance != null ? CopContrlN.Instance.Stars : 0, TrafficCars(), Alive<WlkrMainCtrl>(), Alive<CopNPC>());
+    }
+
+    static int Alive<T>() where T : WlkrMainCtrl
+    {
+        int n = 0;
+        foreach (var w in Object.FindObjectsOfType<T>())
+            if (w.GetType() == typeof(T) && w.AI.Character.LifeControl.isLived) n++;
+        return n;
+    }
+
+    static int TrafficCars()
+    {
+        int n = 0;
+        if (TStraffSpawnItN.I != null)
+            foreach (var car in TStraffSpawnItN.I.AllCars) if (car != null && car.GO.activeSelf) n++;
+        return n;
+    }
+
+    // ---- the player ----
+
+    static CharAbout BuildPlayer(Vector3 at)
+    {
+        var go = Root("Player");
+        go.tag = "Player";
+        go.transform.position = at;
+        var about = CharacterParts(go);
+
+        Add<TargetCrosshair>(go);
+        Add<CrshPlayer>(go);
+        Add<PlCtrl>(Root("PlayerControl")).PlayerTarget = about;
+        return about;
+    }
+
+    /// <summary>A character's parts, as every character prefab has them.</summary>
+    static CharAbout CharacterParts(GameObject go)
+    {
+        Add<Rigidbody>(go);
+        var cld = Add<CapsuleCollider>(go);
+        Add<Animator>(go);
+        Add<NavMeshAgent>(go);
+        Add<ImprovedAICharacterControl>(go);
+        Add<Character>(go);
+        Add<ThirdPersonCharacter>(go);
+        Add<HealScr>(go);
+        Add<DmgScr>(go);
+        Add<WeapScrN>(go);
+        Add<VisualGetInCar>(go);
+        var about = Add<CharAbout>(go);
+        var ai = go.GetComponent<ImprovedAICharacterControl>();
+        ai.Character = about;
+        ai.Agent = go.GetComponent<NavMeshAgent>();
+        // The character's parts as its prefab's inspector holds them.
+        about.AI = ai;
+        about.Anim = go.GetComponent<Animator>();
+        about.Character = go.GetComponent<Character>();
+        about.CLD = cld;
+        about.DamagerControl = go.GetComponent<DmgScr>();
+        about.GetCarControl = go.GetComponent<VisualGetInCar>();
+        about.LifeControl = go.GetComponent<HealScr>();
+        about.MoveControl = go.GetComponent<ThirdPersonCharacter>();
+        about.RB = go.GetComponent<Rigidbody>();
+        about.WeaponControl = go.GetComponent<WeapScrN>();
+        return about;
+    }
+
+    static GameObject BuildCamera(TouchPad pad)
+    {
+        var rig = Root("FreeLookCameraRig");
+        var pivot = Child(rig, "Pivot");
+        var cam = Child(pivot, "Main Camera");
+        cam.tag = "MainCamera";
+        Add<Camera>(cam);
+        Set(Add<FreeLookCam>(rig), "TPad", pad);
+        return cam;
+    }
+
+    // ---- traffic: four lanes round a block, joined at the corners, and a light ----
+
+    /// <summary>Corners of the block, driven round anticlockwise.</summary>
+    static readonly Vector3[] corners = { new Vector3(-35f, 0f, -35f), new Vector3(35f, 0f, -35f), new Vector3(35f, 0f, 35f), new Vector3(-35f, 0f, 35f) };
+
+    static void BuildTraffic(Transform follow)
+    {
+        var lanes = new TSLaneInfo[4];
+        for (int i = 0; i < 4; i++)
+        {
+            Vector3 a = corners[i], b = corners[(i + 1) % 4], dir = (b - a).normalized;
+            lanes[i] = new TSLaneInfo { points = Points(a + dir * 5f, b - dir * 5f, 4f) };
+        }
+        for (int i = 0; i < 4; i++)
+        {
+            int next = (i + 1) % 4;
+            var from = lanes[i].points[lanes[i].CountPoints - 1].point;
+            var to = lanes[next].points[0].point;
+            lanes[i].connectors = new[] { new TSLaneConnector
+            {
+                conectorA = from, conectorB = to, nextLane = next, previousLane = i,
+                points = Points(from, to, 2f), direction = TSLaneConnector.Direction.Left
+            } };
+        }
+        var manager = Add<TSmngrN>(Root("TrafficSystem"));
+        manager.lanes = lanes;
+        Add<TrafficLightSpace.TSTlightCtrl>(manager.gameObject);
+
+        var light = Root("TrafficLight");
+        light.transform.position = corners[1];
+        Add<MeshRenderer>(light);
+        var tl = Add<TrafficLightSpace.TSTrafficLight>(light);
+        tl.manager = manager;
+        tl.lights.Add(new TrafficLightSpace.TSLight { lightType = TrafficLightType.Green, lightTime = 8f });
+        tl.lights.Add(new TrafficLightSpace.TSLight { lightType = TrafficLightType.Yellow, lightTime = 2f });
+        tl.lights.Add(new TrafficLightSpace.TSLight { lightType = TrafficLightType.Red, lightTime = 6f });
+        tl.pointsNormalLight.Add(new TrafficLightSpace.TSPointReference { lane = 0, connector = 0, point = 0, isConnector = 0 });
+
+        // The spawner rides with the camera rig, so cars appear round the player.
+        var spawner = Child(follow.gameObject, "TrafficSpawner");
+        Add<TStraffSpawnItN>(spawner).manager = manager;
+    }
+
+    static TSPoints[] Points(Vector3 a, Vector3 b, float step)
+    {
+        int n = Mathf.Max(2, Mathf.RoundToInt(Vector3.Distance(a, b) / step) + 1);
+        var points = new TSPoints[n];
+        for (int i = 0; i < n; i++) points[i] = new TSPoints { point = Vector3.Lerp(a, b, i / (n - 1f)) };
+        return points;
+    }
+
+    // ---- pedestrians: sidewalks round the block, the walker spawner ----
+
+    static void BuildWalkers()
+    {
+        var root = Root("WalkerLanes");
+        var lanes = new LaneController[4];
+        for (int i = 0; i < 4; i++)
+        {
+            var lane = Child(root, "Lane" + i);
+            Vector3 a = corners[i] * 0.9f, b = corners[(i + 1) % 4] * 0.9f;
+            for (int j = 0; j <= 16; j++) Child(lane, "P" + j).transform.position = Vector3.Lerp(a, b, j / 16f);
+            lanes[i] = Add<LaneController>(lane);
+        }
+        for (int i = 0; i < 4; i++)
+        {
+            lanes[i].lanesFromEnd = new[] { new LaneController.LaneToLane { targetLane = lanes[(i + 1) % 4], NumTargetPoint = 0 } };
+            lanes[i].lanesFromStart = new[] { new LaneController.LaneToLane { targetLane = lanes[(i + 3) % 4], NumTargetPoint = 16 } };
+        }
+        Add<MTLCtrlN>(root);
+        var walkers = Add<WMetaCtrlN>(Root("Walkers"));
+        Set(walkers, "walkerPrefabs", new[] { walkerPrefab });
+    }
+
+    static GameObject walkerPrefab, copPrefab, banditPrefab;
+
+    // ---- the menu: canvas, game panel, pause panel ----
+
+    static TouchPad BuildMenu()
+    {
+        var canvasGo = Root("Canvas");
+        var canvas = Add<Canvas>(canvasGo);
+        var rect = Add<RectTransform>(canvasGo);
+
+        var panelGo = Child(canvasGo, "GamePanel");
+        var panel = Add<UIGamePanel>(panelGo);
+        panel.Car = Child(panelGo, "Car");
+        panel.ButtonCar = Buttons(panel.Car, "ButtonCar", 1);
+        panel.ButtonsCarControl = Buttons(panel.Car, "ButtonsCarControl", 3);
+        panel.CEB = Add<CarEnterButton>(Child(panelGo, "CarEnterButton"));
+        panel.Char = Child(panelGo, "Char");
+        panel.Aim = Child(panel.Char, "Aim");
+        panel.ButtonsCharControl = Buttons(panel.Char, "ButtonsCharControl", 3);
+        panel.AttackButton = Add<ButtonAttack>(Child(panel.Char, "AttackButton"));
+        panel.AttackButton.Button = Buttons(panel.AttackButton.gameObject, "Button", 1);
+        panel.LookTouchPad = Add<TouchPad>(Child(panel.Char, "TouchPad"));
+        panel.MoveJoystick = Add<MobileJoystick>(Child(panel.Char, "Joystick"));
+        panel.UISniperRiflePanel = Add<SniperRifleUI>(Child(panelGo, "SniperRifle"));
+        panel.ButtonMiniMap = Buttons(panelGo, "ButtonMiniMap", 1);
+        panel.MiniMap = Child(panelGo, "MiniMap");
+        panel.PackagesPanel = Add<UIPanelPackage>(Child(panelGo, "Packages"));
+        panel.PackagesPanel.Buttons = Buttons(panel.PackagesPanel.gameObject, "Buttons", 3);
+
+        var pauseGo = Child(canvasGo, "PausePanel");
+        var pause = Add<UIPausePanel>(pauseGo);
+
+        var menu = Add<GameMenu>(canvasGo);
+        menu.Canvas = canvas;
+        menu.CanvasRoot = rect;
+        menu.GamePanel = panel;
+        menu.PausePanel = pause;
+        menu.ParentTakenMoneyView = Add<RectTransform>(Child(canvasGo, "TakenMoney"));
+        return panel.LookTouchPad;
+    }
+
+    static UIPointerDownUpElements Buttons(GameObject parent, string name, int count)
+    {
+        var go = Child(parent, name);
+        var b = Add<UIPointerDownUpElements>(go);
+        b.Triggers = new Image[count];
+        b.Visuals = new Image[count];
+        for (int i = 0; i < count; i++)
+        {
+            b.Triggers[i] = Add<Image>(Child(go, name + i));
+            b.Visuals[i] = Add<Image>(Child(b.Triggers[i].gameObject, "Icon"));
+        }
+        return b;
+    }
+
+    // ---- prefabs that the level loads by path ----
+
+    static void Prefabs()
+    {
+        holder = new GameObject("Prefabs");
+        holder.SetActive(false);
+        foreach (CarsKinds kind in System.Enum.GetValues(typeof(CarsKinds)))
+        {
+            Engine.RegisterPrefab("Cars/PrefabCars/" + kind, Car(kind.ToString()));
+            Engine.RegisterPrefab("Cars/WreckedCars/" + kind, Wreck(kind.ToString()));
+            Engine.RegisterPrefab("Cars/Models/" + kind, Prefab(kind + "Model"));
+        }
+        walkerPrefab = Prefab("Walker");
+        walkerPrefab.tag = "AI";
+        CharacterParts(walkerPrefab);
+        Add<WlkrMainCtrl>(walkerPrefab).AI = walkerPrefab.GetComponent<ImprovedAICharacterControl>();
+        // Prefabs that the scene names directly are registered too, so they stay assets.
+        Engine.RegisterPrefab("Walkers/Walker", walkerPrefab);
+        copPrefab = Prefab("Cop");
+        copPrefab.tag = "AI";
+        CharacterParts(copPrefab);
+        var cop = Add<CopNPC>(copPrefab);
+        cop.AI = copPrefab.GetComponent<ImprovedAICharacterControl>();
+        cop.myHealther = copPrefab.GetComponent<HealScr>();
+        cop.PoliceIcon = Child(copPrefab, "PoliceIcon");
+        cop.Gun = Add<PropertiesWeapon>(Child(copPrefab, "Gun"));
+        Engine.RegisterPrefab("Police/Cop", copPrefab);
+        banditPrefab = Prefab("Bandit");
+        banditPrefab.tag = "AI";
+        CharacterParts(banditPrefab);
+        var bandit = Add<BandCtrlScrN>(banditPrefab);
+        bandit.AI = banditPrefab.GetComponent<ImprovedAICharacterControl>();
+        bandit.BanditAgressiveIcon = Child(banditPrefab, "AgressiveIcon");
+        bandit.Gun = Add<PropertiesWeapon>(Child(banditPrefab, "Gun"));
+        Engine.RegisterPrefab("Bandits/Bandit", banditPrefab);
+        Object.DestroyImmediate(holder);
+    }
+
+    static GameObject holder;
+
+    /// <summary>A prefab's object: built asleep, under an inactive holder, as assets don't run.</summary>
+    static GameObject Prefab(string name)
+    {
+        return Child(holder, name);
+    }
+
+    /// <summary>A traffic car: body, drive, lane navigation, traffic AI and its life.</summary>
+    static GameObject Car(string name)
+    {
+        var go = Prefab(name);
+        go.tag = "TrafficCar";
+        Add<Rigidbody>(go);
+        Add<BoxCollider>(go).size = new Vector3(2f, 1.5f, 4.5f);
+        Add<VehicleDetails>(go);
+        Add<CrLScrN>(go);
+        Add<CarCtrlStyleTGA>(go);
+        Add<TsNavN>(go);
+        Add<TScarsAITraff>(go);
+        Add<AboutCar>(go);
+        return go;
+    }
+
+    static GameObject Wreck(string name)
+    {
+        var go = Prefab(name + "_Wrecked");
+        go.tag = "Wreck";
+        Add<Rigidbody>(go);
+        Add<BoxCollider>(go);
+        return go;
+    }
+
+    // ---- helpers ----
+
+    static GameObject Root(string name)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        roots.Add(go);
+        return go;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    /// <summary>
+    /// Gives a component the scene parts its inspector fields point at, as a scene file holds them:
+    /// an object of the level that has the wanted component, else a child object that carries it
+    /// (its own parts given in turn, a few levels deep). Art and data stay unset.
+    /// </summary>
+    static void Parts(Component c, int depth = 3)
+    {
+        for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+            foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                                          | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(System.NonSerializedAttribute), false)) continue;
+                if (f.GetValue(c) as Object != null) continue;
+                var type = f.FieldType;
+                if (type == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
+                else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !Excluded(type))
+                {
+                    Component found = Find(type);
+                    if (found == null && depth > 0)
+                    {
+                        found = Child(c.gameObject, f.Name).AddComponent(type);
+                        Parts(found, depth - 1);
+                    }
+                    if (found != null) f.SetValue(c, found);
+                }
+            }
+    }
+
+    /// <summary>The level's component of this type, active or not.</summary>
+    static Component Find(System.Type type)
+    {
+        foreach (var root in roots)
+            foreach (var c in root.GetComponentsInChildren<Component>(true))
+                if (type.IsInstanceOfType(c)) return c;
+        return null;
+    }
+
+    /// <summary>Parts a scene leaves unset until a mission or cutscene brings them.</summary>
+    static bool Excluded(System.Type type)
+    {
+        return type.Name.StartsWith("HW") || type.Name.StartsWith("Quest") || type.Name.StartsWith("CutScene")
+            || type == typeof(FlyingCamImproved) || type == typeof(Rigidbody);
+    }
+
+    /// <summary>Sets a private serialized field, as the inspector does.</summary>
+    static void Set(object target, string field, object value)
+    {
+        var t = target.GetType();
+        System.Reflection.FieldInfo f = null;
+        for (; f == null && t != null; t = t.BaseType)
+            f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+        f.SetValue(target, value);
+    }
+
+    static T Add<T>(GameObject go) where T : Component
+    {
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+}

@@ -1,0 +1,230 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The city around the player: wanted level and police (16), pedestrians (18), explosions and
+/// wrecks (20).
+/// </summary>
+public class CityTests : GameTest
+{
+    CharAbout player;
+
+    void BuildPlayer()
+    {
+        MobileJoystick joystick;
+        FreeLookCam cam;
+        player = PlayerScene.Build(0f, out joystick, out cam);
+    }
+
+    /// <summary>
+    /// The pedestrian lanes of the level: each lane a child of the manager, its points its children.
+    /// </summary>
+    static MTLCtrlN WalkLanes(params Vector3[][] lanes)
+    {
+        var go = new GameObject("WalkLanes");
+        go.SetActive(false);
+        var manager = go.AddComponent<MTLCtrlN>();
+        foreach (var points in lanes)
+        {
+            var lane = new GameObject("Lane");
+            lane.transform.SetParent(go.transform, false);
+            foreach (var p in points)
+            {
+                var point = new GameObject("Point");
+                point.transform.SetParent(lane.transform, false);
+                point.transform.position = p;
+            }
+            lane.AddComponent<LaneController>();
+        }
+        go.SetActive(true);
+        return manager;
+    }
+
+    /// <summary>
+    /// A character prefab of the kind T (a cop, a bandit, a pedestrian): body, life, melee, the AI
+    /// that walks it with its agent, registered as an asset.
+    /// </summary>
+    static GameObject CharacterPrefab<T>(string path) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        go.AddComponent<CharAbout>();
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<CapsuleCollider>();
+        go.AddComponent<Animator>();
+        go.AddComponent<ThirdPersonCharacter>();
+        go.AddComponent<HealScr>();
+        go.AddComponent<DmgScr>();
+        go.AddComponent<Character>();
+        var ai = go.AddComponent<ImprovedAICharacterControl>();
+        ai.Agent = go.AddComponent<NavMeshAgent>();
+        ai.TypeMove = MovementType.Walk;
+        go.AddComponent<T>();
+        Engine.RegisterPrefab(path, go);
+        go.SetActive(true);
+        return go;
+    }
+
+    // ---- 16: wanted level and police ----
+
+    CopContrlN police;
+    Image[] stars;
+
+    void BuildPolice(MTLCtrlN lanes)
+    {
+        new GameObject("Shots").AddComponent<ShootCtrlSctN>();
+        var go = new GameObject("Police");
+        go.SetActive(false);
+        police = go.AddComponent<CopContrlN>();
+        police.PolicePrefabs = new[] { CharacterPrefab<CopNPC>("Test/Cop") };
+        go.SetActive(true);
+
+        var panelGo = new GameObject("StarsPanel");
+        panelGo.SetActive(false);
+        var panel = panelGo.AddComponent<CopStarsPan>();
+        panel.StarOn = Resources.Load<Sprite>("UI/StarOn");
+        panel.StarOff = Resources.Load<Sprite>("UI/StarOff");
+        stars = Enumerable.Range(0, 5).Select(i => new GameObject("Star" + i).AddComponent<Image>()).ToArray();
+        panel.StarsImages = stars;
+        panelGo.SetActive(true);
+    }
+
+    int StarsShown()
+    {
+        return stars.Count(s => s.sprite != null && s.sprite.name == "StarOn");
+    }
+
+    /// <summary>
+    /// Frames at a steady rate, as a phone that runs the level at fps.
+    /// </summary>
+    static void RunAt(float fps, float seconds)
+    {
+        for (int i = 0; i < (int)(fps * seconds); i++)
+            Engine.Step(1f / fps);
+    }
+
+    [Fact]
+    public void A_crime_raises_the_wanted_level_and_a_cop_comes_after_the_player()
+    {
+        BuildPlayer();
+        BuildPolice(WalkLanes(new[] { new Vector3(60f, 0f, 0f), new Vector3(60f, 0f, 20f) }));
+        // The loading frame is slow, so fewer cops patrol than the police may send later.
+        Engine.Step(0.1f);
+        RunAt(60f, 1f);
+        Assert.Equal(0, StarsShown());
+
+        police.AddCrimeStar(100);
+        Assert.Equal(3, police.Stars);
+        Assert.Equal(3, StarsShown());
+
+        RunAt(60f, 8f);
+        var chaser = Object.FindObjectsOfType<CopNPC>().FirstOrDefault(c => c.createForPursuit);
+        Assert.NotNull(chaser);
+        float start = Vector3.Distance(chaser.transform.position, player.TF.position);
+        RunAt(60f, 3f);
+        Assert.True(Vector3.Distance(chaser.transform.position, player.TF.position) < start - 2f);
+    }
+
+    [Fact]
+    public void The_wanted_level_runs_out_while_no_cop_is_near()
+    {
+        BuildPlayer();
+        BuildPolice(WalkLanes());
+        int zeroed = 0;
+        police.StarsSetToZero += () => zeroed++;
+        Engine.Run(0.5f);
+
+        police.AddCrimeStar(10);
+        Assert.Equal(1, StarsShown());
+        Engine.Run(25f);
+        Assert.Equal(1, police.Stars);
+        Engine.Run(6f);
+
+        Assert.Equal(0, police.Stars);
+        Assert.Equal(0, StarsShown());
+        Assert.Equal(1, zeroed);
+    }
+
+    // ---- 20: explosions and wrecks ----
+
+    /// <summary>
+    /// A car with its life and details; its body carries the mesh and the colouring of car 1.
+    /// </summary>
+    static CrLScrN BuildCar(Vector3 pos)
+    {
+        var go = new GameObject("Car");
+        go.transform.position = pos;
+        go.AddComponent<Rigidbody>();
+        var box = go.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, 0.75f, 0f);
+        box.size = new Vector3(2f, 1.5f, 4.5f);
+        var body = new GameObject("Body");
+        body.transform.SetParent(go.transform, false);
+        body.AddComponent<MeshFilter>();
+        var renderer = body.AddComponent<MeshRenderer>();
+        body.AddComponent<RandVechCol>().ID = 1;
+        go.AddComponent<VehicleDetails>().ModelRenderer = renderer;
+        go.AddComponent<AboutCar>();
+        return go.AddComponent<CrLScrN>();
+    }
+
+    [Fact]
+    public void An_explosion_wrecks_the_car_under_it_and_hurts_and_throws_who_stands_near()
+    {
+        BuildPlayer();
+        var wreck = new GameObject("Sedan_Wrecked");
+        wreck.AddComponent<Rigidbody>();
+        wreck.AddComponent<MeshFilter>();
+        wreck.AddComponent<MeshRenderer>();
+        Engine.RegisterPrefab("Cars/WreckedCars/Sedan", wreck);
+        new GameObject("Wrecks").AddComponent<DestroyedVechN>();
+        var car = BuildCar(new Vector3(20f, 0f, 0f));
+        var walker = ((GameObject)Object.Instantiate(CharacterPrefab<WlkrMainCtrl>("Test/Walker"), new Vector3(26f, 0f, 0f), Quaternion.identity)).GetComponent<HealScr>();
+        Engine.Run(0.1f);
+
+        var boom = new GameObject("Explosion");
+        boom.transform.position = new Vector3(20f, 0f, 0f);
+        boom.AddComponent<ExpDmgScr>();
+        boom.AddComponent<ExpForceScrN>();
+        Engine.Run(0.2f);
+
+        Assert.True(car == null);
+        var placed = Object.FindObjectsOfType<MeshFilter>().Single(m => m.name.StartsWith("Sedan_Wrecked"));
+        Assert.Equal(new Vector3(20f, 0f, 0f), placed.transform.position);
+        Assert.Equal(10, walker.HP);
+        Assert.True(walker.GetComponent<Rigidbody>().velocity.x > 0f);
+    }
+
+    // ---- 18: pedestrians ----
+
+    [Fact]
+    public void Pedestrians_appear_on_the_lanes_around_the_player_and_walk_them()
+    {
+        BuildPlayer();
+        WalkLanes(new[] { new Vector3(35f, 0f, -10f), new Vector3(35f, 0f, 0f), new Vector3(35f, 0f, 10f) });
+        var go = new GameObject("Pedestrians");
+        go.SetActive(false);
+        var people = go.AddComponent<WMetaCtrlN>();
+        people.LocalMaxPeople = 2;
+        typeof(WMetaCtrlN).GetField("walkerPrefabs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(people, new[] { CharacterPrefab<WlkrMainCtrl>("Test/Walker") });
+        go.SetActive(true);
+
+        Engine.Run(0.5f);
+        var walkers = Object.FindObjectsOfType<WlkrMainCtrl>();
+        Assert.Equal(2, walkers.Length);
+
+        var walked = new float[2];
+        for (int k = 0; k < 6; k++)
+        {
+            var at = walkers.Select(w => w.transform.position).ToArray();
+            Engine.Run(0.5f);
+            for (int i = 0; i < 2; i++)
+                walked[i] += Vector3.Distance(walkers[i].transform.position, at[i]);
+        }
+        Assert.All(walked, d => Assert.InRange(d, 3.5f, 5f));
+        Assert.All(walkers, w => Assert.Equal(35f, w.transform.position.x, 1));
+    }
+}

@@ -1,0 +1,292 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using OSM;
+
+public class MissionTests : GameTest
+{
+    static readonly List<string> errors = new List<string>();
+    static bool hooked;
+
+    public MissionTests()
+    {
+        errors.Clear();
+        if (!hooked)
+            Application.logMessageReceived += OnLog;
+        hooked = true;
+        // A side mission left running by a failed test would refuse the next one.
+        typeof(OSMMissionControl).GetField("current", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+    }
+
+    static void OnLog(string text, string trace, LogType type)
+    {
+        if (type == LogType.Exception) errors.Add(text + "\n" + trace);
+    }
+
+    [Fact]
+    public void SideMissionFromGiverPaysRewardWhenKillsReachTarget()
+    {
+        var player = MakePlayer();
+        var ui = MakeMissionScene();
+        var card = MakeCard();
+        var giver = MakeGiver(new Vector3(10, 0, 0), TypeOSMMission.KillingPeople, 2, 500);
+        var a = MakePerson(new Vector3(30, 0, 0));
+        var b = MakePerson(new Vector3(32, 0, 0));
+        Engine.Run(0.5f);
+        int money = PlCtrl.I.ControlMoney.Money;
+
+        player.TF.position = giver.transform.position;
+        Engine.Run(0.5f);
+        Assert.Equal(OSMQuestGiverState.Busy, giver.Info.State);
+        Assert.True(QuestKosiliCtrl.I.haveMission);
+
+        a.TakeDamage(200, false, player.GO);
+        Engine.Run(2f);
+        Assert.Equal("50%", card.PercentProgress.text);
+        Assert.Equal("00:58", card.Timer.text);
+        b.TakeDamage(200, false, player.GO);
+        Engine.Run(0.5f);
+
+        Assert.Equal(money + 500, PlCtrl.I.ControlMoney.Money);
+        Assert.True(ui.Completed.gameObject.activeSelf);
+        Assert.Equal("500", ui.Completed.RewardCoinsText.text);
+        Assert.False(QuestKosiliCtrl.I.haveMission);
+        Assert.Equal(OSMQuestGiverState.Ready, giver.Info.State);
+        Assert.False(card.gameObject.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void SideMissionFailsWhenTimeRunsOutAndPaysNothing()
+    {
+        MakePlayer();
+        var ui = MakeMissionScene();
+        var giver = MakeGiver(Vector3.zero, TypeOSMMission.KillingPeople, 2, 500);
+        giver.Info.Mission.TimeLimit = 3;
+        Engine.Run(0.5f);
+        int money = PlCtrl.I.ControlMoney.Money;
+        Engine.Run(3f);
+        Assert.Equal(OSMMissionState.Fail, giver.Info.Mission.State);
+        Assert.True(ui.Failed.gameObject.activeSelf);
+        Assert.Equal(money, PlCtrl.I.ControlMoney.Money);
+        // The result panel hides itself after five seconds.
+        Engine.Run(5.5f);
+        Assert.False(ui.Failed.gameObject.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ChaosMissionIsWonBySurvivingTheTime()
+    {
+        MakePlayer();
+        MakeMissionScene();
+        var giver = MakeGiver(Vector3.zero, TypeOSMMission.ChaosWalker, 0, 300);
+        giver.Info.Mission.TimeLimit = 2;
+        Engine.Run(0.5f);
+        int money = PlCtrl.I.ControlMoney.Money;
+        Engine.Run(2.5f);
+        Assert.Equal(OSMMissionState.Complete, giver.Info.Mission.State);
+        Assert.Equal(money + 300, PlCtrl.I.ControlMoney.Money);
+        NoErrors();
+    }
+
+    [Fact]
+    public void RampageCountsWholeDamageToPeopleAndCars()
+    {
+        MakePlayer();
+        MakeMissionScene();
+        var giver = MakeGiver(Vector3.zero, TypeOSMMission.Rampage, 50, 100);
+        var person = MakePerson(new Vector3(20, 0, 0));
+        var car = new GameObject("Car").AddComponent<CrLScrN>();
+        Engine.Run(0.5f);
+        person.TakeDamage(30);
+        car.SetDamage(19.9f);
+        Assert.Equal(49, giver.Info.Mission.CurrentCount);
+        Assert.Equal(OSMMissionState.Start, giver.Info.Mission.State);
+        car.SetDamage(1f);
+        Assert.Equal(OSMMissionState.Complete, giver.Info.Mission.State);
+        NoErrors();
+    }
+
+    [Fact]
+    public void SkipOnTheCardCancelsAndPlayerDeathFails()
+    {
+        var player = MakePlayer();
+        var ui = MakeMissionScene();
+        var card = MakeCard();
+        var giver = MakeGiver(Vector3.zero, TypeOSMMission.KillingPeople, 5, 100);
+        Engine.Run(0.5f);
+        card.Skip();
+        Assert.Equal(OSMMissionState.Cancel, giver.Info.Mission.State);
+        Assert.True(ui.Canceled.gameObject.activeSelf);
+        Assert.Equal(OSMQuestGiverState.Ready, giver.Info.State);
+
+        // Walking out and back in starts it again; the player's death then fails it.
+        player.TF.position = new Vector3(50, 0, 0);
+        Engine.Run(0.2f);
+        player.TF.position = Vector3.zero;
+        Engine.Run(0.2f);
+        Assert.Equal(OSMMissionState.Start, giver.Info.Mission.State);
+        player.LifeControl.TakeDamage(1000, true);
+        Assert.Equal(OSMMissionState.Fail, giver.Info.Mission.State);
+        Assert.True(ui.Failed.gameObject.activeSelf);
+        Assert.False(ui.Canceled.gameObject.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ResultPanelLeavesOtherTimersAlone()
+    {
+        MakePlayer();
+        var ui = MakeMissionScene();
+        MakeGiver(Vector3.zero, TypeOSMMission.KillingPeople, 5, 100);
+        Engine.Run(0.5f);
+        bool fired = false;
+        TimCtrlN.Instance.AddTimer(2f, () => fired = true);
+        OSMMissionControl.CancelMission();
+        Assert.True(ui.Canceled.gameObject.activeSelf);
+        Engine.Run(2.5f);
+        Assert.True(fired);
+        Engine.Run(3f);
+        Assert.False(ui.Canceled.gameObject.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void GiverRefusesWhileAnotherMissionRuns()
+    {
+        MakePlayer();
+        MakeMissionScene();
+        var first = MakeGiver(Vector3.zero, TypeOSMMission.KillingPeople, 5, 100);
+        var second = MakeGiver(Vector3.zero, TypeOSMMission.Rampage, 5, 100);
+        Engine.Run(0.5f);
+        Assert.NotEqual(first.Info.State, second.Info.State);
+        var running = first.Info.State == OSMQuestGiverState.Busy ? first : second;
+        OSMMissionControl.CancelMission();
+        Assert.Equal(OSMQuestGiverState.Ready, running.Info.State);
+        NoErrors();
+    }
+
+    /// <summary>What the level holds for missions: timers, the mission controller with its
+    /// result panels, the phone, and the side missions' countdown.</summary>
+    internal static CtrlQuestUIn MakeMissionScene()
+    {
+        new GameObject("Timers").AddComponent<TimCtrlN>();
+        new GameObject("OSMTime").AddComponent<OSMTimeController>();
+        new GameObject("Phone").AddComponent<CellarPhCtrlN>();
+        var uiGo = new GameObject("MissionUI");
+        uiGo.SetActive(false);
+        var ui = uiGo.AddComponent<CtrlQuestUIn>();
+        ui.Completed = Child<UIMissionCompletedInfo>(uiGo, "Completed");
+        ui.Completed.RewardCoinsText = Child<Text>(ui.Completed.gameObject, "Coins");
+        ui.Completed.RewardAmmoText = Child<Text>(ui.Completed.gameObject, "Ammo");
+        ui.Completed.RewardCoinsImage = Child<Image>(ui.Completed.gameObject, "CoinsIcon");
+        ui.Completed.RewardAmmoImage = Child<Image>(ui.Completed.gameObject, "AmmoIcon");
+        ui.Failed = Child<UIMissionFailedInfo>(uiGo, "Failed");
+        ui.Failed.FailedText = Child<Text>(ui.Failed.gameObject, "Text");
+        ui.Canceled = Child<UIMissionCanceledInfo>(uiGo, "Canceled");
+        var q = new GameObject("Quests");
+        q.SetActive(false);
+        q.AddComponent<QuestKosiliCtrl>().MissionUI = ui;
+        uiGo.SetActive(true);
+        q.SetActive(true);
+        return ui;
+    }
+
+    static MissionTaskPanel MakeCard()
+    {
+        var go = new GameObject("Tasks");
+        go.SetActive(false);
+        var card = Child<MissionTaskPanel>(go, "Card");
+        foreach (var n in new[] { "Name", "Description", "Timer", "PercentProgress", "Giver" })
+            Set(card, n, Child<Text>(card.gameObject, n));
+        card.MissionIcon = Child<Image>(card.gameObject, "Icon");
+        card.RewardText = new[] { Child<Text>(card.gameObject, "Coins"), Child<Text>(card.gameObject, "Ammo") };
+        card.ProgressCount = Child<Slider>(card.gameObject, "Progress");
+        go.AddComponent<TasksPanelUI>().Panel = card;
+        go.SetActive(true);
+        return card;
+    }
+
+    internal static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go.AddComponent<T>();
+    }
+
+    static OSMQuestGiver MakeGiver(Vector3 at, TypeOSMMission type, int target, int coins)
+    {
+        var go = new GameObject("Giver");
+        go.transform.position = at;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        var giver = go.AddComponent<OSMQuestGiver>();
+        giver.Info.Mission = new OSMMissionInfo
+        {
+            Type = type, TypeMissionMod = OSMTypeMissionMod.Limited, TimeLimit = 60, TargetCount = target
+        };
+        giver.Info.Mission.Task.Reward = new[] { coins, 0 };
+        return giver;
+    }
+
+    internal static HealScr MakePerson(Vector3 at)
+    {
+        var go = new GameObject("Person");
+        go.transform.position = at;
+        return go.AddComponent<HealScr>();
+    }
+
+    void NoErrors() { Assert.True(errors.Count == 0, string.Join("\n---\n", new HashSet<string>(errors))); }
+
+    /// <summary>Sets a serialized field as a scene file would, private ones too.</summary>
+    internal static void Set(object target, string field, object value)
+    {
+        var t = target.GetType();
+        System.Reflection.FieldInfo f = null;
+        for (; f == null && t != null; t = t.BaseType)
+            f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+        f.SetValue(target, value);
+    }
+
+    /// <summary>A walking character as the level's prefabs hold one.</summary>
+    internal static CharAbout MakeCharacter(string name, Vector3 at)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.position = at;
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<CapsuleCollider>();
+        go.AddComponent<Animator>();
+        go.AddComponent<ThirdPersonCharacter>();
+        go.AddComponent<HealScr>();
+        var agent = go.AddComponent<NavMeshAgent>();
+        var about = go.AddComponent<CharAbout>();
+        go.AddComponent<ImprovedAICharacterControl>().Agent = agent;
+        go.SetActive(true);
+        return about;
+    }
+
+    internal static CharAbout MakePlayer()
+    {
+        var about = MakeCharacter("Player", Vector3.zero);
+        about.GO.tag = "Player";
+        var pl = new GameObject("PlCtrl");
+        pl.SetActive(false);
+        pl.AddComponent<PlCtrl>().PlayerTarget = about;
+        var joy = new GameObject("Joystick");
+        joy.AddComponent<MobileJoystick>();
+        var cam = new GameObject("FreeLookCam");
+        cam.SetActive(false);
+        var pivot = new GameObject("Pivot");
+        pivot.transform.SetParent(cam.transform);
+        var c = new GameObject("Camera");
+        c.AddComponent<Camera>();
+        c.transform.SetParent(pivot.transform);
+        Set(cam.AddComponent<FreeLookCam>(), "TPad", joy.AddComponent<TouchPad>());
+        pl.SetActive(true);
+        cam.SetActive(true);
+        return about;
+    }
+}

@@ -1,0 +1,167 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
+using Xunit;
+
+/// <summary>
+/// Job 24 (the tutorial level: its lessons, route and hand-over to the game level) and job 23
+/// (a story mission run to its end).
+/// </summary>
+public class TutorialTests : GameTest
+{
+    static readonly List<string> errors = new List<string>();
+    static bool hooked;
+
+    public TutorialTests()
+    {
+        errors.Clear();
+        if (!hooked)
+            Application.logMessageReceived += (text, trace, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + trace); };
+        hooked = true;
+        AnalyticsService.Events.Clear();
+    }
+
+    void NoErrors() { Assert.True(errors.Count == 0, string.Join("\n---\n", new HashSet<string>(errors))); }
+
+    [Fact]
+    public void TutorialLessonsAndRouteAdvanceAsThePlayerGoesAndItsEndOpensTheGameLevel()
+    {
+        var player = MakeTutorialPlayer(out var joystick, out var lookArea);
+        var hints = new[] { new GameObject("LookHint"), new GameObject("MoveHint") };
+        var tutor = new GameObject("Tutor");
+        tutor.SetActive(false);
+        var handler = tutor.AddComponent<TutHandlerScr>();
+        MissionTests.Set(handler, "lookHint", hints[0]);
+        MissionTests.Set(handler, "moveHint", hints[1]);
+        tutor.SetActive(true);
+        MakeArrow();
+        var door = Point("Door", new Vector3(0, 0, 6));
+        var parking = Point("Parking", new Vector3(0, 0, 12));
+        var go = new GameObject("TutorialMission");
+        go.SetActive(false);
+        var tutorial = go.AddComponent<TutorialMissionController>();
+        MissionTests.Set(tutorial, "points", new[] { door, parking });
+        MissionTests.Set(tutorial, "doorPoint", 0);
+        MissionTests.Set(tutorial, "part2Point", 1);
+        go.SetActive(true);
+        var skip = new GameObject("Skip").AddComponent<Button>();
+        skip.onClick.AddListener(tutorial.SkipLevel);
+        var done = new List<string>();
+        handler.OnLooktutorialComplete += () => done.Add("look");
+        handler.OnMovetutorialComplete += () => done.Add("move");
+        tutorial.eDoor += () => done.Add("door");
+        tutorial.ePart2 += () => done.Add("parking");
+        bool fromTutorial = false;
+        GameController level = null;
+        Engine.RegisterScene(2, () =>
+        {
+            fromTutorial = StaticData.ChangeTutorialOnGame;
+            level = new GameObject("GameController").AddComponent<GameController>();
+        });
+        Engine.Step(Engine.FrameTime);
+        Assert.True(hints[0].activeSelf);
+        Assert.True(door.gameObject.activeSelf);
+        Assert.False(parking.gameObject.activeSelf);
+
+        // Looking around: a finger slides right on the look pad, then back.
+        Drag(lookArea, 0.25f * Screen.width);
+        Drag(lookArea, -0.25f * Screen.width);
+        Assert.Equal(new[] { "look" }, done);
+        Assert.True(hints[1].activeSelf);
+
+        // Walking: the joystick pushed forward takes the player past the door to the parking.
+        joystick.OnPointerDown(new PointerEventData(null) { pointerId = 2, position = new Vector2(100, 100) });
+        joystick.OnDrag(new PointerEventData(null) { pointerId = 2, position = new Vector2(100, 100 + joystick.Radius) });
+        Engine.Run(2.5f);
+        Assert.Equal(new[] { "look", "move", "door" }, done);
+        Assert.False(hints[1].activeSelf);
+        Assert.True(parking.gameObject.activeSelf);
+        Engine.Run(2.5f);
+        Assert.Equal(new[] { "look", "move", "door", "parking" }, done);
+        Assert.True(player.TF.position.z > 12f);
+
+        skip.onClick.Invoke();
+        Engine.Step(Engine.FrameTime);
+        Assert.True(fromTutorial);
+        Assert.Contains("SCENE_LOAD:{ Scene_2 } ", AnalyticsService.Events);
+        Assert.True(level != null);
+        Engine.Step(Engine.FrameTime);
+        // The game level takes the hand-over: the tutorial car keeps its colour there.
+        Assert.False(StaticData.ChangeTutorialOnGame);
+        Assert.Equal(1f, StaticData.TutorialCarColor.a);
+        NoErrors();
+    }
+
+    // ---- scene parts ----
+
+    /// <summary>The player, the joystick and the free-look camera with its look pad.</summary>
+    static CharAbout MakeTutorialPlayer(out MobileJoystick joystick, out TouchArea lookArea)
+    {
+        var go = new GameObject("Player");
+        go.SetActive(false);
+        go.tag = "Player";
+        var player = go.AddComponent<CharAbout>();
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<CapsuleCollider>();
+        go.AddComponent<ThirdPersonCharacter>();
+        go.AddComponent<HealScr>();
+        go.AddComponent<ImprovedAICharacterControl>().Agent = go.AddComponent<NavMeshAgent>();
+        go.SetActive(true);
+        new GameObject("PlayerControl").AddComponent<PlCtrl>().PlayerTarget = player;
+        joystick = new GameObject("Joystick").AddComponent<MobileJoystick>();
+
+        var pad = new GameObject("LookPad");
+        pad.SetActive(false);
+        lookArea = MissionTests.Child<TouchArea>(pad, "Area");
+        var rig = new GameObject("CameraRig");
+        rig.SetActive(false);
+        var pivot = new GameObject("Pivot");
+        pivot.transform.SetParent(rig.transform, false);
+        MissionTests.Child<Camera>(pivot, "Camera");
+        var cam = rig.AddComponent<FreeLookCam>();
+        cam.Smooth = false;
+        MissionTests.Set(cam, "TPad", pad.AddComponent<TouchPad>());
+        pad.SetActive(true);
+        rig.SetActive(true);
+        return player;
+    }
+
+    /// <summary>A finger goes down on the area, slides dx pixels over a few frames and lifts.</summary>
+    static void Drag(TouchArea area, float dx)
+    {
+        var start = new Vector2(Screen.width / 2f, 300f);
+        area.OnPointerDown(new PointerEventData(null) { pointerId = 1, position = start });
+        for (int i = 1; i <= 5; i++)
+        {
+            Input.SetTouches(new Touch { fingerId = 1, position = start + new Vector2(dx * i / 5f, 0f) });
+            Engine.Step(Engine.FrameTime);
+        }
+        area.OnPointerUp(new PointerEventData(null) { pointerId = 1, position = start + new Vector2(dx, 0f) });
+        Input.SetTouches();
+        Engine.Step(Engine.FrameTime);
+    }
+
+    /// <summary>The route's arrow over the next point, with its pool and the pause panel it hides with.</summary>
+    static void MakeArrow()
+    {
+        new GameObject("PausePanel").AddComponent<UIPausePanel>();
+        var arrow = new GameObject("CheckPointArrow");
+        arrow.AddComponent<RectTransform>();
+        Engine.RegisterPrefab("Game/CheckPointArrow", arrow);
+        var go = new GameObject("Arrows");
+        go.SetActive(false);
+        MissionTests.Set(go.AddComponent<MiniPullCheckArrow>(), "ParentArrows", MissionTests.Child<RectTransform>(go, "Parent"));
+        go.AddComponent<CheckPointArrow>();
+        go.SetActive(true);
+    }
+
+    static TutorChkPos Point(string name, Vector3 at)
+    {
+        var go = new GameObject(name);
+        go.transform.position = at;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        return go.AddComponent<TutorChkPos>();
+    }
+}
