@@ -63,6 +63,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Time.Reset();
             Input.ResetInputAxes();
+            Random.InitState(0);
             AndroidJavaObject.Calls.Clear();
             Application.OpenedURLs.Clear();
             fixedAccumulator = 0f;

@@ -3,10 +3,11 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>Unity's shared random generator, here over System.Random; InitState reseeds it.</summary>
+    /// <summary>Unity's shared random generator, here over System.Random; InitState reseeds it. It starts
+    /// from a fixed seed (and Engine.Reset seeds it again), so runs repeat.</summary>
     public static class Random
     {
-        static System.Random generator = new System.Random();
+        static System.Random generator = new System.Random(0);
 
         public static void InitState(int seed) { generator = new System.Random(seed); }
 

@@ -94,7 +94,142 @@ public class TutorialTests : GameTest
         NoErrors();
     }
 
+
+    [Fact]
+    public void StoryMissionRunsItsScenesAndFightToTheEndAndIsRecordedComplete()
+    {
+        Application.systemLanguage = SystemLanguage.English;
+        var player = MissionTests.MakePlayer();
+        player.WeaponControl = player.GO.AddComponent<WeapScrN>();
+        StoryTests.MakeDialogViewer();
+        StoryTests.MakeCutsceneRig();
+        new GameObject("Police").AddComponent<CopContrlN>();
+        new GameObject("Bandits").AddComponent<BandContrl>();
+        new GameObject("Life").AddComponent<WlkLifeCtrlN>();
+        MakeBloodPool();
+        var tommy = MissionTests.MakeCharacter("Tommy", new Vector3(0, 0, 5));
+        var zed = MissionTests.MakeCharacter("Zed", new Vector3(2, 0, 0));
+
+        var main = new GameObject("Mission2Main").AddComponent<Quest2MainLineN>();
+        main.Global.Tommy = tommy;
+        main.Global.Z = zed;
+        main.Global.CarTommy = new GameObject("TommyCar").transform;
+        Engine.RegisterPrefab("Missions/Mission2", main.gameObject);
+        Engine.RegisterPrefab("Missions/MissionPrefabs/Mission2/Mission2Part1", MakeMission2Part().gameObject);
+
+        var ui = MissionTests.MakeMissionScene();
+        QuestKosiliCtrl.I.Mission2 = "Missions/Mission2";
+        Engine.Run(5.5f);
+        int money = PlCtrl.I.ControlMoney.Money;
+        // The player answers Zed's call; the mission starts when the talk ends.
+        CellarPhCtrlN.AnswerToCall();
+        Engine.Run(6f);
+        Assert.True(QuestKosiliCtrl.I.haveMission);
+        var info = StaticMissionData.MainTreeMissions.Table[1].Core;
+        Assert.Equal(MissionState.Start, info.State);
+
+        // The first scene ends and the hallway fight begins; its one gunman falls.
+        Engine.Run(10f);
+        var gunman = UnityEngine.Object.FindObjectOfType<HWenemy>();
+        Assert.True(gunman.gameObject.activeInHierarchy);
+        gunman.selfHealther.TakeDamage(150, false, player.GO);
+        // The closing scene plays its talk, then the mission ends.
+        Engine.Run(20f);
+        Assert.Equal(MissionState.Complite, info.State);
+        Assert.False(QuestKosiliCtrl.I.haveMission);
+        Assert.True(ui.Completed.gameObject.activeSelf);
+        Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION2"));
+        Assert.Contains("CHECKPOINTS:{ Mission_2 - Complete } ", AnalyticsService.Events);
+        Assert.True(Vector3.Distance(player.TF.position, new Vector3(30, 0, 30)) < 0.5f, player.TF.position.ToString());
+        Assert.True(UnityEngine.Object.FindObjectOfType<Quest2part3>() == null);
+        NoErrors();
+    }
+
     // ---- scene parts ----
+
+    /// <summary>Mission 2's part: the chase-end scene, the hallway fight with one gunman, the
+    /// closing scene with Tommy and Zed, and where the player and a car are left.</summary>
+    static Quest2part3 MakeMission2Part()
+    {
+        var go = new GameObject("Part");
+        go.SetActive(false);
+        var part = go.AddComponent<Quest2part3>();
+        part.CutScene1 = Scene<CutSceneM2_2>(go, new[] { 3, 1 }, 2, 1, 2);
+        MissionTests.Set(part.CutScene1, "tCP", At("CarPlace", new Vector3(20, 0, 20)));
+        part.CutScene2 = Scene<CutSceneM2_3>(go, new[] { 4, 1, 1, 1, 1 }, 1, 1, 1);
+
+        var hall = new GameObject("Hallway");
+        hall.transform.SetParent(go.transform);
+        var quest = hall.AddComponent<HWquest>();
+        var enemy = MakeGunman(new Vector3(0, 0, 10));
+        quest.Lines = new[] { new NewCoverLine { EnemiesInLine = new[] { enemy }, LinePoints = new[] { enemy.coverPoint } } };
+        part.CoverSystem = hall.AddComponent<CoverSysReworkedN>();
+        part.Perestrelka_iopta = hall.AddComponent<TestHallwayController>();
+        part.Perestrelka_iopta.Missions = new[] { quest };
+        part.Perestrelka_iopta.newCoverSystem = part.CoverSystem;
+        part.Perestrelka_iopta.mainCharacterCtrl = MissionTests.Child<HWMainCharCtrl>(hall, "Moves");
+        part.PlayerEndPos = At("PlayerEnd", new Vector3(30, 0, 30));
+        part.CarRespawn = At("CarRespawn", new Vector3(35, 0, 30));
+        part.Misc = At("Misc", Vector3.zero);
+        part.Misc.SetParent(go.transform);
+        return part;
+    }
+
+    /// <summary>A cutscene with the given steps; each runner has legs walks to points ahead.</summary>
+    static T Scene<T>(GameObject parent, int[] steps, params int[] legs) where T : CSbaseNN
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        go.transform.SetParent(parent.transform);
+        var scene = go.AddComponent<T>();
+        scene.stepLength = steps;
+        scene.camMoves = new[] { new CamMovement { end = At("Cam1", new Vector3(0, 3, -5)) }, new CamMovement { end = At("Cam2", new Vector3(0, 3, 5)) } };
+        scene.movements = new CutsceneCharMovememnts[legs.Length];
+        for (int i = 0; i < legs.Length; i++)
+        {
+            scene.movements[i] = new CutsceneCharMovememnts { movements = new CharMovement[legs[i]] };
+            for (int j = 0; j < legs[i]; j++)
+                scene.movements[i].movements[j] = new CharMovement { end = At("Leg", new Vector3(i * 2, 0, 2 + j * 2)) };
+        }
+        return scene;
+    }
+
+    static Transform At(string name, Vector3 at)
+    {
+        var t = new GameObject(name).transform;
+        t.position = at;
+        return t;
+    }
+
+    /// <summary>A hallway gunman at his cover point.</summary>
+    static HWenemy MakeGunman(Vector3 at)
+    {
+        var point = new GameObject("Cover").AddComponent<CoverPoint>();
+        point.transform.position = at;
+        var go = new GameObject("Gunman");
+        go.SetActive(false);
+        go.transform.position = at;
+        go.AddComponent<CapsuleCollider>();
+        go.AddComponent<Animator>();
+        var health = go.AddComponent<HealScr>();
+        go.AddComponent<EnemyHallwayAnimator>();
+        MissionTests.Child<GunFireReworkN>(go, "Gun");
+        var enemy = go.AddComponent<HWenemy>();
+        enemy.coverPoint = point;
+        enemy.selfHealther = health;
+        return enemy;
+    }
+
+    static void MakeBloodPool()
+    {
+        var go = new GameObject("Pool");
+        go.SetActive(false);
+        var pool = go.AddComponent<BullHitCtrlPool>();
+        pool.HitPrefabs = new GameObject[0];
+        pool.BloodPrefab = new GameObject("Blood");
+        pool.BloodPrefab.AddComponent<ParticleSystem>();
+        go.SetActive(true);
+    }
 
     /// <summary>The player, the joystick and the free-look camera with its look pad.</summary>
     static CharAbout MakeTutorialPlayer(out MobileJoystick joystick, out TouchArea lookArea)
