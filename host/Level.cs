@@ -79,7 +79,7 @@ public static class Level
             "t={0,5:0.0} pos=({1:0.0}, {2:0.0}, {3:0.0}) money={4} health={5} stars={6} cars={7} walkers={8} police={9}",
             Time.time, p.x, p.y, p.z,
             pl != null ? pl.ControlMoney.Money : 0,
-            Player != null && Player.LifeControl != null ? Player.LifeControl.Health : 0,
+            Player != null && Player.LifeControl != null ? Player.LifeControl.HP : 0,
             CopContrlN.Instance != null ? CopContrlN.Instance.Stars : 0, TrafficCars(), Alive<WlkrMainCtrl>(), Alive<CopNPC>());
     }
 

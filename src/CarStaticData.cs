@@ -29,7 +29,7 @@ public enum CategoryCar
 }
 
 /// <summary>
-/// Справочник машин: every car with its stats, grouped by category, and the prefab paths: type 0
+/// The car catalogue: every car with its stats, grouped by category, and the prefab paths: type 0
 /// is the shop and garage model ("Cars/Models/" + name), type 1 the wrecked car
 /// ("Cars/WreckedCars/" + name), type 2 the car itself ("Cars/PrefabCars/" + name).
 /// </summary>

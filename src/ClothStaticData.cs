@@ -41,7 +41,7 @@ public enum ClothesSlotType
 }
 
 /// <summary>
-/// Справочник одежды: every piece with its slot, grouped by category, and the prefab paths: type 0
+/// The clothes catalogue: every piece with its slot, grouped by category, and the prefab paths: type 0
 /// is worn on the hero ("Clothes/OnHero/" + name), type 1 is the shop model ("Clothes/Models/" + name).
 /// </summary>
 public class ClothStaticData : TemplateStaticData<ClothInfo, ClothData>

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Пул объектов по префабу. Spawn takes an instance kept for the prefab, or makes a new one; Recycle
+/// Object pools by prefab. Spawn takes an instance kept for the prefab, or makes a new one; Recycle
 /// hides an instance and keeps it for the next Spawn of its prefab. A pool is made by CreatePool or
 /// by the first Spawn of a prefab. An object not spawned from a pool is destroyed by Recycle.
 /// </summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
-/// Общие данные игры: the player's saved data (PD), which PlayerPrefs hold and which are loaded when
+/// The game's shared data: the player's saved data (PD), which PlayerPrefs hold and which are loaded when
 /// StaticData is first used, the language of the texts, and the game's limits.
 /// </summary>
 public static class StaticData
@@ -12,7 +12,7 @@ public static class StaticData
     public const int MaxPlayerHealth = 100;
     public const int MaxPlayerArmor = 100;
 
-    //квадраты дальности отрисовки: от 30 до 500 метров
+    //squared render distances: 30 to 500 metres
     public const float MinRenderSqrDistance = 900f;
     public const float MaxRenderSqrDistance = 250000f;
 
@@ -48,7 +48,7 @@ public static class StaticData
     }
 
     /// <summary>
-    /// Патроны, которые даёт пополнение для вида оружия: one clip.
+    /// The ammo one refill gives for a weapon kind: one clip.
     /// </summary>
     public static int GetCountAmmo(int type)
     {

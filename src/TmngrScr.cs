@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Менеджер времени: the game's time scale, pause, and the time values the scripts read.
+/// The time manager: the game's time scale, pause, and the time values the scripts read.
 /// </summary>
 public static class TmngrScr
 {

@@ -34,7 +34,7 @@ public enum WeaponsSubTypes
 }
 
 /// <summary>
-/// Справочник оружия: every weapon with its stats, grouped by category, and the paths of the shop
+/// The weapon catalogue: every weapon with its stats, grouped by category, and the paths of the shop
 /// models (prefab type 1: "Weapons/Models/" + name).
 /// </summary>
 public class WeaponStaticData : TemplateStaticData<WeaponInfo, WeaponData>

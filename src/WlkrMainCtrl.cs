@@ -158,6 +158,12 @@ public class WlkrMainCtrl : MonoBehaviour
 
 
 		lc = Info.lane;
+		// A walker off the lanes (a gang member at its base) flees to the nearest one.
+		if (lc == null)
+		{
+			MoveNearLane();
+			return;
+		}
 		Vector3 curPos = AI.Character.TF.position;
 		Vector3 targetPos = lc.points[Info.curPoint];
 

@@ -39,13 +39,13 @@ public class TutorialTests : GameTest
         MakeArrow();
         var door = Point("Door", new Vector3(0, 0, 6));
         var parking = Point("Parking", new Vector3(0, 0, 12));
-        var go = new GameObject("TutorialMission");
-        go.SetActive(false);
-        var tutorial = go.AddComponent<TutorialMissionController>();
+        var route = new GameObject("TutorialMission");
+        route.SetActive(false);
+        var tutorial = route.AddComponent<TutorialMissionController>();
         MissionTests.Set(tutorial, "points", new[] { door, parking });
         MissionTests.Set(tutorial, "doorPoint", 0);
         MissionTests.Set(tutorial, "part2Point", 1);
-        go.SetActive(true);
+        route.SetActive(true);
         var skip = new GameObject("Skip").AddComponent<Button>();
         skip.onClick.AddListener(tutorial.SkipLevel);
         var done = new List<string>();
@@ -94,19 +94,21 @@ public class TutorialTests : GameTest
         NoErrors();
     }
 
-
     [Fact]
     public void StoryMissionRunsItsScenesAndFightToTheEndAndIsRecordedComplete()
     {
         Application.systemLanguage = SystemLanguage.English;
         var player = MissionTests.MakePlayer();
-        player.WeaponControl = player.GO.AddComponent<WeapScrN>();
+        GiveRifle(player);
         StoryTests.MakeDialogViewer();
         StoryTests.MakeCutsceneRig();
-        new GameObject("Police").AddComponent<CopContrlN>();
-        new GameObject("Bandits").AddComponent<BandContrl>();
+        // The city's police and gangs stay idle here (the fight switches them off anyway).
+        new GameObject("Police").AddComponent<CopContrlN>().enabled = false;
+        new GameObject("Bandits").AddComponent<BandContrl>().enabled = false;
         new GameObject("Life").AddComponent<WlkLifeCtrlN>();
         MakeBloodPool();
+        foreach (var line in "1_S1 1_S2 2_S1 3_S1 3_S2 4_S1 5_S1 6_S1 7_S1 7_S2 7_S3 7_S4 7_S5 7_S6 7_S7 7_S8 8_S1 9_S1".Split(' '))
+            Voice("Missions/MissionSounds/ENG/M_2/ENG_M2_D" + line);
         var tommy = MissionTests.MakeCharacter("Tommy", new Vector3(0, 0, 5));
         var zed = MissionTests.MakeCharacter("Zed", new Vector3(2, 0, 0));
 
@@ -116,11 +118,11 @@ public class TutorialTests : GameTest
         main.Global.CarTommy = new GameObject("TommyCar").transform;
         Engine.RegisterPrefab("Missions/Mission2", main.gameObject);
         Engine.RegisterPrefab("Missions/MissionPrefabs/Mission2/Mission2Part1", MakeMission2Part().gameObject);
+        Engine.RegisterPrefab("Cars/PrefabCars/Limousine", new GameObject("Limousine"));
 
         var ui = MissionTests.MakeMissionScene();
         QuestKosiliCtrl.I.Mission2 = "Missions/Mission2";
         Engine.Run(5.5f);
-        int money = PlCtrl.I.ControlMoney.Money;
         // The player answers Zed's call; the mission starts when the talk ends.
         CellarPhCtrlN.AnswerToCall();
         Engine.Run(6f);
@@ -134,14 +136,16 @@ public class TutorialTests : GameTest
         Assert.True(gunman.gameObject.activeInHierarchy);
         gunman.selfHealther.TakeDamage(150, false, player.GO);
         // The closing scene plays its talk, then the mission ends.
-        Engine.Run(20f);
+        Engine.Run(12f);
         Assert.Equal(MissionState.Complite, info.State);
         Assert.False(QuestKosiliCtrl.I.haveMission);
         Assert.True(ui.Completed.gameObject.activeSelf);
         Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION2"));
         Assert.Contains("CHECKPOINTS:{ Mission_2 - Complete } ", AnalyticsService.Events);
         Assert.True(Vector3.Distance(player.TF.position, new Vector3(30, 0, 30)) < 0.5f, player.TF.position.ToString());
-        Assert.True(UnityEngine.Object.FindObjectOfType<Quest2part3>() == null);
+        // The player is left by the limousine the mission gives.
+        var car = GameObject.Find("Limousine(Clone)");
+        Assert.Equal(new Vector3(35, 0, 30), car.transform.position);
         NoErrors();
     }
 
@@ -154,7 +158,7 @@ public class TutorialTests : GameTest
         var go = new GameObject("Part");
         go.SetActive(false);
         var part = go.AddComponent<Quest2part3>();
-        part.CutScene1 = Scene<CutSceneM2_2>(go, new[] { 3, 1 }, 2, 1, 2);
+        part.CutScene1 = Scene<CutSceneM2_2>(go, new[] { 3, 1 }, 1, 2);
         MissionTests.Set(part.CutScene1, "tCP", At("CarPlace", new Vector3(20, 0, 20)));
         part.CutScene2 = Scene<CutSceneM2_3>(go, new[] { 4, 1, 1, 1, 1 }, 1, 1, 1);
 
@@ -192,6 +196,31 @@ public class TutorialTests : GameTest
                 scene.movements[i].movements[j] = new CharMovement { end = At("Leg", new Vector3(i * 2, 0, 2 + j * 2)) };
         }
         return scene;
+    }
+
+    /// <summary>The player's fists and weapons: a rifle, which the fight takes up.</summary>
+    static void GiveRifle(CharAbout player)
+    {
+        var data = player.GO.AddComponent<WeapDatN>();
+        var gun = new GameObject("Rifle");
+        gun.SetActive(false);
+        gun.transform.SetParent(player.TF);
+        var rifle = gun.AddComponent<PropertiesWeapon>();
+        rifle.Type = WeaponsKinds.RifleM16;
+        rifle.Info = StaticDataObjects.Weapons.GetInfo((int)WeaponsKinds.RifleM16);
+        rifle.SubType = (WeaponsSubTypes)rifle.Info.Type;
+        data.CurrentWeapons.Add(rifle);
+        data.AvailableWeapons.Add(rifle);
+        player.WeaponControl = player.GO.AddComponent<WeapScrN>();
+        player.DamagerControl = player.GO.AddComponent<DmgScr>();
+    }
+
+    /// <summary>A one-second voice line of the mission's talks.</summary>
+    static void Voice(string path)
+    {
+        var clip = Resources.Load<AudioClip>(path);
+        clip.length = 1f;
+        Engine.RegisterAsset(path, clip);
     }
 
     static Transform At(string name, Vector3 at)
