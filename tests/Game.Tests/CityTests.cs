@@ -13,9 +13,7 @@ public class CityTests : GameTest
 
     void BuildPlayer()
     {
-        MobileJoystick joystick;
-        FreeLookCam cam;
-        player = PlayerScene.Build(0f, out joystick, out cam);
+        player = PlayerScene.Build(0f, out _, out _);
     }
 
     /// <summary>
@@ -106,7 +104,7 @@ public class CityTests : GameTest
     }
 
     [Fact]
-    public void A_crime_raises_the_wanted_level_and_a_cop_comes_after_the_player()
+    public void ACrimeRaisesTheWantedLevelAndACopComesAfterThePlayer()
     {
         BuildPlayer();
         BuildPolice(WalkLanes(new[] { new Vector3(60f, 0f, 0f), new Vector3(60f, 0f, 20f) }));
@@ -128,7 +126,7 @@ public class CityTests : GameTest
     }
 
     [Fact]
-    public void The_wanted_level_runs_out_while_no_cop_is_near()
+    public void TheWantedLevelRunsOutWhileNoCopIsNear()
     {
         BuildPlayer();
         BuildPolice(WalkLanes());
@@ -171,7 +169,7 @@ public class CityTests : GameTest
     }
 
     [Fact]
-    public void An_explosion_wrecks_the_car_under_it_and_hurts_and_throws_who_stands_near()
+    public void AnExplosionWrecksTheCarUnderItAndHurtsAndThrowsWhoStandsNear()
     {
         BuildPlayer();
         var wreck = new GameObject("Sedan_Wrecked");
@@ -200,7 +198,7 @@ public class CityTests : GameTest
     // ---- 18: pedestrians ----
 
     [Fact]
-    public void Pedestrians_appear_on_the_lanes_around_the_player_and_walk_them()
+    public void PedestriansAppearOnTheLanesAroundThePlayerAndWalkThem()
     {
         BuildPlayer();
         WalkLanes(new[] { new Vector3(35f, 0f, -10f), new Vector3(35f, 0f, 0f), new Vector3(35f, 0f, 10f) });
@@ -208,8 +206,7 @@ public class CityTests : GameTest
         go.SetActive(false);
         var people = go.AddComponent<WMetaCtrlN>();
         people.LocalMaxPeople = 2;
-        typeof(WMetaCtrlN).GetField("walkerPrefabs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .SetValue(people, new[] { CharacterPrefab<WlkrMainCtrl>("Test/Walker") });
+        Set(people, "walkerPrefabs", new[] { CharacterPrefab<WlkrMainCtrl>("Test/Walker") });
         go.SetActive(true);
 
         Engine.Run(0.5f);

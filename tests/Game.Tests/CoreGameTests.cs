@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Text;
 using BonusPickup;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UserDialogMessage;
 using Xunit;
@@ -14,42 +13,21 @@ using Xunit;
 /// messages to the player and the log console. Each scene is built as the level's scene holds it:
 /// objects made inactive, wired, then loaded together.
 /// </summary>
-public sealed class CoreGameTests : GameTest, IDisposable
+public sealed class CoreGameTests : GameTest
 {
     readonly List<GameObject> unloaded = new List<GameObject>();
-    readonly List<string> exceptions = new List<string>();
-
-    public CoreGameTests()
-    {
-        StaticData.PD = new PlayerData();
-        AudioController.DeepPause(false);
-        AudioController.Pause(false);
-        Application.logMessageReceived += OnLog;
-    }
-
-    void IDisposable.Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-        StaticData.PD = new PlayerData();
-        Dispose();
-    }
-
-    void OnLog(string text, string stack, LogType type)
-    {
-        if (type == LogType.Exception) exceptions.Add(text + "\n" + stack);
-    }
 
     // ---------------------------------------------------------------- jobs
 
     [Fact]
-    public void Job02_BonusesButtonPausesTheGameAndCancelResumesIt()
+    public void BonusesButtonPausesTheGameAndCancelResumesIt()
     {
         new GameObject("GameController").AddComponent<GameController>();
         var pause = Obj("PausePanel").AddComponent<UIPausePanel>();
         var bonuses = Child(pause.gameObject, "Bonuses").AddComponent<UIBonusesPanel>();
         var ctrl = Obj("Bonuses").AddComponent<BonCotrlScrN>();
         ctrl.BonusesPanel = bonuses;
-        ctrl.PlusButton = Buttons(ctrl.gameObject, "Plus", 1);
+        ctrl.PlusButton = Buttons(Child(ctrl.gameObject, "Plus"), 1);
         var cancel = Child(bonuses.gameObject, "Cancel").AddComponent<Button>();
         cancel.onClick.AddListener(bonuses.OnClickCancelButton);
         var sound = new GameObject("Sound").AddComponent<AudioSource>();
@@ -76,11 +54,11 @@ public sealed class CoreGameTests : GameTest, IDisposable
         Assert.False(pause.gameObject.activeSelf);
         Assert.True(Time.time > frozenAt + 0.9f);
         Assert.True(sound.isPlaying);
-        Assert.Empty(exceptions);
+        Assert.Empty(Exceptions);
     }
 
     [Fact]
-    public void Job03_AutosaveKeepsProgressThatTheNextStartRestores()
+    public void AutosaveKeepsProgressThatTheNextStartRestores()
     {
         var lvl = Level();
         Obj("Saver").AddComponent<SavDatCtrlN>();
@@ -102,11 +80,11 @@ public sealed class CoreGameTests : GameTest, IDisposable
 
         Assert.Equal(750, lvl.Ctrl.ControlMoney.Money);
         Assert.Equal(70, lvl.Player.LifeControl.HP);
-        Assert.Empty(exceptions);
+        Assert.Empty(Exceptions);
     }
 
     [Fact]
-    public void Job04_RestartReloadsTheLevelAndMenuGoesToTheMenuScene()
+    public void RestartReloadsTheLevelAndMenuGoesToTheMenuScene()
     {
         int levels = 0, menus = 0;
         LevelParts level = null;
@@ -133,11 +111,11 @@ public sealed class CoreGameTests : GameTest, IDisposable
         Assert.Equal(1, menus);
         Assert.Equal(350, PlayerPrefs.GetInt("Money"));
         Assert.Null(UnityEngine.Object.FindObjectOfType<PlCtrl>());
-        Assert.Empty(exceptions);
+        Assert.Empty(Exceptions);
     }
 
     [Fact]
-    public void Job09_ArmourTakesDamageFirstDeathOpensDialogAndRestartRespawns()
+    public void ArmourTakesDamageFirstDeathOpensDialogAndRestartRespawns()
     {
         var lvl = Level();
         var life = LifeScene(lvl);
@@ -174,11 +152,11 @@ public sealed class CoreGameTests : GameTest, IDisposable
         Assert.True(lvl.Hud.gameObject.activeSelf);
         Assert.False(life.Dialog.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);
-        Assert.Empty(exceptions);
+        Assert.Empty(Exceptions);
     }
 
     [Fact]
-    public void Job10_KilledNpcDropsMoneyThePlayerPicksUpAndTheHudCountsIt()
+    public void KilledNpcDropsMoneyThePlayerPicksUpAndTheHudCountsIt()
     {
         var lvl = Level();
         var label = Obj("MoneyLabel").AddComponent<MoneyUILabel>();
@@ -205,11 +183,11 @@ public sealed class CoreGameTests : GameTest, IDisposable
         Assert.Equal("+120", UnityEngine.Object.FindObjectOfType<TakenMoneyView>().Label.text);
         Engine.Run(1f);
         Assert.Equal("120", label.moneyLabelText.text);
-        Assert.Empty(exceptions);
+        Assert.Empty(Exceptions);
     }
 
     [Fact]
-    public void Job21_HealthPickupHealsAndFreesItsPointBonusesPanelOffersBonuses()
+    public void HealthPickupHealsAndFreesItsPointBonusesPanelOffersBonuses()
     {
         var lvl = Level();
         Obj("Ads").AddComponent<AdGenerator>();
@@ -236,11 +214,11 @@ public sealed class CoreGameTests : GameTest, IDisposable
         Assert.Equal(new[] { "Money", "Health", "Armor" }, Array.ConvertAll(panels, p => p.NameText.text));
         Assert.Equal("1000", panels[0].NumberText.text);
         Assert.All(panels, p => Assert.False(p.TakeBonusButton.enabled));
-        Assert.Empty(exceptions);
+        Assert.Empty(Exceptions);
     }
 
     [Fact]
-    public void Job33_MessagePausesUntilClosedHintExpiresDialogRunsTheAnswer()
+    public void MessagePausesUntilClosedHintExpiresDialogRunsTheAnswer()
     {
         var msg = MessageScene();
         var hint = Obj("Hints").AddComponent<ControllerHintMessage>();
@@ -274,11 +252,11 @@ public sealed class CoreGameTests : GameTest, IDisposable
         Press(dialog.Buttons, 1);
         Assert.True(accepted);
         Assert.False(dialog.gameObject.activeSelf);
-        Assert.Empty(exceptions);
+        Assert.Empty(Exceptions);
     }
 
     [Fact]
-    public void Job38_ConsoleCollectsTheLogAcrossLevelsAndBackQuoteShowsIt()
+    public void ConsoleCollectsTheLogAcrossLevelsAndBackQuoteShowsIt()
     {
         var console = new GameObject("Console").AddComponent<test_console2>();
         Engine.RegisterScene(2, () => { });
@@ -297,7 +275,7 @@ public sealed class CoreGameTests : GameTest, IDisposable
         Assert.Contains("car spawned", text);
         Assert.Contains("lane missing", text);
         Assert.Equal(1, (int)Field(console, "error_count"));
-        Assert.Empty(exceptions);
+        Assert.Empty(Exceptions);
     }
 
     // ---------------------------------------------------------------- rules
@@ -659,11 +637,11 @@ public sealed class CoreGameTests : GameTest, IDisposable
         lvl.Hud = hud.AddComponent<UIGamePanel>();
         lvl.Hud.Char = Child(hud, "Char");
         lvl.Hud.Car = Child(hud, "Car");
-        lvl.Hud.ButtonsCharControl = Buttons(hud, "CharButtons", 3);
+        lvl.Hud.ButtonsCharControl = Buttons(Child(hud, "CharButtons"), 3);
         lvl.Hud.AttackButton = Child(hud, "Attack").AddComponent<ButtonAttack>();
-        lvl.Hud.AttackButton.Button = Buttons(lvl.Hud.AttackButton.gameObject, "Trigger", 1);
-        lvl.Hud.ButtonMiniMap = Buttons(hud, "MiniMap", 1);
-        lvl.Hud.ButtonCar = Buttons(hud, "CarButton", 1);
+        lvl.Hud.AttackButton.Button = Buttons(Child(lvl.Hud.AttackButton.gameObject, "Trigger"), 1);
+        lvl.Hud.ButtonMiniMap = Buttons(Child(hud, "MiniMap"), 1);
+        lvl.Hud.ButtonCar = Buttons(Child(hud, "CarButton"), 1);
         var ceb = Child(hud, "CarEnter");
         ceb.AddComponent<Image>();
         lvl.Hud.CEB = ceb.AddComponent<CarEnterButton>();
@@ -729,7 +707,7 @@ public sealed class CoreGameTests : GameTest, IDisposable
         ui.CancelImage = Child(ui.gameObject, "CancelImage").AddComponent<Image>();
         ui.AcceptMesssage = Child(ui.gameObject, "Accept").AddComponent<Text>();
         ui.AcceptImage = Child(ui.gameObject, "AcceptImage").AddComponent<Image>();
-        ui.Buttons = Buttons(ui.gameObject, "Buttons", 2);
+        ui.Buttons = Buttons(Child(ui.gameObject, "Buttons"), 2);
         ui.gameObject.SetActive(false);
         ctrl.UIDialog = ui;
         return ui;
@@ -746,7 +724,7 @@ public sealed class CoreGameTests : GameTest, IDisposable
         ui.OnlyMessage = Child(ui.gameObject, "Text").AddComponent<Text>();
         ui.MessageWithIcon = Child(ui.gameObject, "IconText").AddComponent<Text>();
         ui.Icon = Child(ui.gameObject, "Icon").AddComponent<Image>();
-        ui.Button = Buttons(ui.gameObject, "Ok", 1);
+        ui.Button = Buttons(Child(ui.gameObject, "Ok"), 1);
         ui.gameObject.SetActive(false);
         ctrl.UIMessagePanel = ui;
         return ctrl;
@@ -755,7 +733,7 @@ public sealed class CoreGameTests : GameTest, IDisposable
     BonCotrlScrN BonusesScene()
     {
         var ctrl = Obj("Bonuses").AddComponent<BonCotrlScrN>();
-        ctrl.PlusButton = Buttons(ctrl.gameObject, "Plus", 1);
+        ctrl.PlusButton = Buttons(Child(ctrl.gameObject, "Plus"), 1);
         ctrl.BonusesPanel = Child(ctrl.gameObject, "BonusesPanel").AddComponent<UIBonusesPanel>();
         var quick = new BonPan[3];
         for (int i = 0; i < quick.Length; i++)
@@ -840,60 +818,13 @@ public sealed class CoreGameTests : GameTest, IDisposable
         foreach (var go in roots) go.SetActive(true);
     }
 
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    /// <summary>A row of pointer buttons, each an image taking the pointer.</summary>
-    static UIPointerDownUpElements Buttons(GameObject parent, string name, int count)
-    {
-        var go = Child(parent, name);
-        var buttons = go.AddComponent<UIPointerDownUpElements>();
-        buttons.Triggers = new Image[count];
-        buttons.Visuals = new Image[count];
-        for (int i = 0; i < count; i++)
-        {
-            buttons.Triggers[i] = Child(go, "Trigger" + i).AddComponent<Image>();
-            buttons.Visuals[i] = Child(go, "Visual" + i).AddComponent<Image>();
-        }
-        return buttons;
-    }
-
-    /// <summary>A finger pressed on a button and lifted.</summary>
-    static void Press(UIPointerDownUpElements buttons, int id, float hold = 0f)
-    {
-        var trigger = buttons.Triggers[id].GetComponent<EventTrigger>();
-        trigger.OnPointerDown(new PointerEventData(EventSystem.current));
-        if (hold > 0f) Engine.Run(hold);
-        trigger.OnPointerUp(new PointerEventData(EventSystem.current));
-    }
-
     /// <summary>The app started anew: the saved player data are loaded, as on first use.</summary>
     static void Relaunch()
     {
         typeof(StaticData).GetMethod("LoadPlayerData", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
     }
 
-    /// <summary>A field the scene sets in the inspector (private [SerializeField] ones too).</summary>
-    static void Set(object target, string name, object value)
-    {
-        FieldOf(target, name).SetValue(target, value);
-    }
-
     static object Field(object target, string name) { return FieldOf(target, name).GetValue(target); }
-
-    static FieldInfo FieldOf(object target, string name)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null) return f;
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
-    }
 
     /// <summary>The text the console shows.</summary>
     static string ConsoleText(test_console2 console) { return ((StringBuilder)Field(console, "strb")).ToString(); }

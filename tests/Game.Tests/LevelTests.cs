@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -12,25 +11,12 @@ public class LevelTests : GameTest
     [Fact]
     public void LevelRunsAndSpawnsTrafficAndPedestrians()
     {
-        var errors = new List<string>();
-        Application.LogCallback log = (text, stack, type) =>
-        {
-            if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack);
-        };
-        Application.logMessageReceived += log;
-        try
-        {
-            Engine.RegisterScene(2, Level.Build);
-            SceneManager.LoadScene(2);
-            Engine.Step(Engine.FrameTime);
-            Engine.Run(3f);
-        }
-        finally
-        {
-            Application.logMessageReceived -= log;
-        }
+        Engine.RegisterScene(2, Level.Build);
+        SceneManager.LoadScene(2);
+        Engine.Step(Engine.FrameTime);
+        Engine.Run(3f);
 
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
         Assert.NotNull(PlCtrl.I);
         int cars = 0;
         foreach (var car in TStraffSpawnItN.I.AllCars) if (car.GO.activeSelf) cars++;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using GameMaps;
 using OptimizeOnDistance;
 using UnityEngine;
@@ -11,51 +10,8 @@ using Xunit;
 /// Jobs 29 (cover shooting), 30 (map and minimap), 36 (crane), 37 (editor tools) and 40 (render
 /// distance), through the game's own classes.
 /// </summary>
-public class MapAndCoverTests : GameTest, IDisposable
+public class MapAndCoverTests : GameTest
 {
-    readonly List<string> errors = new List<string>();
-
-    public MapAndCoverTests()
-    {
-        Application.logMessageReceived += OnLog;
-    }
-
-    public new void Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-        base.Dispose();
-    }
-
-    void OnLog(string text, string stack, LogType type)
-    {
-        if (type == LogType.Error || type == LogType.Exception) errors.Add(text);
-    }
-
-    /// <summary>A component on an object that wakes (Awake, OnEnable) only after setup, as a scene loads it.</summary>
-    static T Make<T>(string name, Action<T> setup = null, Transform parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        if (setup != null) setup(c);
-        go.SetActive(true);
-        return c;
-    }
-
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-    }
-
-    static Transform At(string name, Vector3 position, Transform parent = null)
-    {
-        var t = new GameObject(name).transform;
-        if (parent != null) t.SetParent(parent, false);
-        t.localPosition = position;
-        return t;
-    }
-
     // ---------- 29 cover shooting ----------
 
     /// <summary>The player as the level holds it: character parts, a cover controller and its gun.</summary>
@@ -112,11 +68,6 @@ public class MapAndCoverTests : GameTest, IDisposable
         return enemy;
     }
 
-    static NewCoverLine Line(HWenemy enemy)
-    {
-        return new NewCoverLine { LinePoints = new[] { enemy.coverPoint }, EnemiesInLine = new[] { enemy } };
-    }
-
     [Fact]
     public void PlayerInCoverShootsLineByLineUntilTheEncounterIsCleared()
     {
@@ -125,7 +76,7 @@ public class MapAndCoverTests : GameTest, IDisposable
         var far = MakeEnemy("Far", new Vector3(9, 0, 1.5f));
         var quest = Make<HWquest>("Hallway", q =>
         {
-            q.Lines = new[] { Line(near), Line(far) };
+            q.Lines = new[] { StoryTests.Line(near), StoryTests.Line(far) };
             q.StartPoint = Make<CoverPoint>("Start", c => c.type = CoverType.TALL_R);
         });
         int completed = 0, nearDeaths = 0;
@@ -151,7 +102,7 @@ public class MapAndCoverTests : GameTest, IDisposable
         Assert.Equal(1, nearDeaths);
         Assert.False(far.gameObject.activeSelf);
         Assert.Equal(player.gun.clipSize - 14, player.gun.currentAmmo);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -298,7 +249,7 @@ public class MapAndCoverTests : GameTest, IDisposable
         Engine.Step(0.1f);
         Assert.Equal(0, MpObjCtrl.MinimapIconsRoot.childCount);
         Assert.Equal(0, MpObjCtrl.MapIconsRoot.childCount);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -380,7 +331,7 @@ public class MapAndCoverTests : GameTest, IDisposable
         shown = Array.FindAll(pointer.GetComponentsInChildren<Transform>(true), a => a != pointer.transform && a.gameObject.activeSelf);
         Assert.Single(shown);
         Assert.Equal(1f, shown[0].position.x, 3);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     // ---------- 36 crane ----------
@@ -443,7 +394,7 @@ public class MapAndCoverTests : GameTest, IDisposable
         Assert.Null(magnet.GetComponent<FixedJoint>());
         Assert.Equal(0f, box.transform.position.y, 2);
         Assert.Equal(1, picked);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     // ---------- 37 editor tools ----------

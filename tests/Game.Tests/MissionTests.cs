@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -7,22 +5,10 @@ using OSM;
 
 public class MissionTests : GameTest
 {
-    static readonly List<string> errors = new List<string>();
-    static bool hooked;
-
     public MissionTests()
     {
-        errors.Clear();
-        if (!hooked)
-            Application.logMessageReceived += OnLog;
-        hooked = true;
         // A side mission left running by a failed test would refuse the next one.
         typeof(OSMMissionControl).GetField("current", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-    }
-
-    static void OnLog(string text, string trace, LogType type)
-    {
-        if (type == LogType.Exception) errors.Add(text + "\n" + trace);
     }
 
     [Fact]
@@ -55,7 +41,7 @@ public class MissionTests : GameTest
         Assert.False(QuestKosiliCtrl.I.haveMission);
         Assert.Equal(OSMQuestGiverState.Ready, giver.Info.State);
         Assert.False(card.gameObject.activeSelf);
-        NoErrors();
+        NoExceptions();
     }
 
     [Fact]
@@ -74,7 +60,7 @@ public class MissionTests : GameTest
         // The result panel hides itself after five seconds.
         Engine.Run(5.5f);
         Assert.False(ui.Failed.gameObject.activeSelf);
-        NoErrors();
+        NoExceptions();
     }
 
     [Fact]
@@ -89,7 +75,7 @@ public class MissionTests : GameTest
         Engine.Run(2.5f);
         Assert.Equal(OSMMissionState.Complete, giver.Info.Mission.State);
         Assert.Equal(money + 300, PlCtrl.I.ControlMoney.Money);
-        NoErrors();
+        NoExceptions();
     }
 
     [Fact]
@@ -107,7 +93,7 @@ public class MissionTests : GameTest
         Assert.Equal(OSMMissionState.Start, giver.Info.Mission.State);
         car.SetDamage(1f);
         Assert.Equal(OSMMissionState.Complete, giver.Info.Mission.State);
-        NoErrors();
+        NoExceptions();
     }
 
     [Fact]
@@ -133,7 +119,7 @@ public class MissionTests : GameTest
         Assert.Equal(OSMMissionState.Fail, giver.Info.Mission.State);
         Assert.True(ui.Failed.gameObject.activeSelf);
         Assert.False(ui.Canceled.gameObject.activeSelf);
-        NoErrors();
+        NoExceptions();
     }
 
     [Fact]
@@ -151,7 +137,7 @@ public class MissionTests : GameTest
         Assert.True(fired);
         Engine.Run(3f);
         Assert.False(ui.Canceled.gameObject.activeSelf);
-        NoErrors();
+        NoExceptions();
     }
 
     [Fact]
@@ -166,7 +152,7 @@ public class MissionTests : GameTest
         var running = first.Info.State == OSMQuestGiverState.Busy ? first : second;
         OSMMissionControl.CancelMission();
         Assert.Equal(OSMQuestGiverState.Ready, running.Info.State);
-        NoErrors();
+        NoExceptions();
     }
 
     /// <summary>What the level holds for missions: timers, the mission controller with its
@@ -236,18 +222,6 @@ public class MissionTests : GameTest
         var go = new GameObject("Person");
         go.transform.position = at;
         return go.AddComponent<HealScr>();
-    }
-
-    void NoErrors() { Assert.True(errors.Count == 0, string.Join("\n---\n", new HashSet<string>(errors))); }
-
-    /// <summary>Sets a serialized field as a scene file would, private ones too.</summary>
-    internal static void Set(object target, string field, object value)
-    {
-        var t = target.GetType();
-        System.Reflection.FieldInfo f = null;
-        for (; f == null && t != null; t = t.BaseType)
-            f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-        f.SetValue(target, value);
     }
 
     /// <summary>A walking character as the level's prefabs hold one.</summary>

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -37,7 +36,7 @@ public class PlayerMoveTests : GameTest
     }
 
     [Fact]
-    public void Joystick_walks_the_player_where_the_camera_looks_and_the_camera_follows()
+    public void JoystickWalksThePlayerWhereTheCameraLooksAndTheCameraFollows()
     {
         BuildPlayer(90f);
 
@@ -58,7 +57,7 @@ public class PlayerMoveTests : GameTest
     [InlineData(0.05f, 0f)]
     [InlineData(0.3f, 1.5f)]
     [InlineData(3f, 4f)]
-    public void A_small_push_walks_a_strong_one_runs_and_a_tiny_one_stands(float push, float metresPerSecond)
+    public void ASmallPushWalksAStrongOneRunsAndATinyOneStands(float push, float metresPerSecond)
     {
         BuildPlayer(0f);
 
@@ -110,7 +109,7 @@ public class PlayerMoveTests : GameTest
     }
 
     [Fact]
-    public void The_car_button_walks_the_player_into_the_car_he_drives_it_and_gets_out()
+    public void TheCarButtonWalksThePlayerIntoTheCarHeDrivesItAndGetsOut()
     {
         BuildPlayer(0f);
         var car = BuildCar();
@@ -144,7 +143,7 @@ public class PlayerMoveTests : GameTest
     }
 
     [Fact]
-    public void A_car_out_of_reach_is_not_boarded_and_the_joystick_keeps_control()
+    public void ACarOutOfReachIsNotBoardedAndTheJoystickKeepsControl()
     {
         BuildPlayer(0f);
         var car = BuildCar();
@@ -196,8 +195,7 @@ static class PlayerScene
         camera.transform.SetParent(pivot.transform, false);
         camera.AddComponent<Camera>();
         cam = rig.AddComponent<FreeLookCam>();
-        typeof(FreeLookCam).GetField("TPad", BindingFlags.NonPublic | BindingFlags.Instance)
-            .SetValue(cam, new GameObject("LookPad").AddComponent<TouchPad>());
+        GameTest.Set(cam, "TPad", new GameObject("LookPad").AddComponent<TouchPad>());
         rig.SetActive(true);
         return player;
     }

@@ -11,47 +11,11 @@ using Xunit;
 /// Jobs 32 (ads and ad rewards), 34 (Russian/English texts), 35 (local notifications), 39 (house
 /// banner) and 41 (analytics), through the game's own classes.
 /// </summary>
-public class ServicesTests : GameTest, IDisposable
+public class ServicesTests : GameTest
 {
-    readonly List<string> errors = new List<string>();
-
     public ServicesTests()
     {
-        AnalyticsService.Events.Clear();
-        Application.systemLanguage = SystemLanguage.English;
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        Application.logMessageReceived += OnLog;
         ElterexAnalitics.osmNumMussion = 0;
-    }
-
-    public new void Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-        Application.systemLanguage = SystemLanguage.English;
-        Time.timeScale = 1f;
-        base.Dispose();
-    }
-
-    void OnLog(string text, string stack, LogType type)
-    {
-        if (type == LogType.Error || type == LogType.Exception) errors.Add(text);
-    }
-
-    /// <summary>A component on an object that wakes (Awake, OnEnable) only after setup, as a scene loads it.</summary>
-    static T Make<T>(string name, Action<T> setup = null) where T : Component
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        if (setup != null) setup(c);
-        go.SetActive(true);
-        return c;
-    }
-
-    /// <summary>Sets a private serialized field, as the inspector does.</summary>
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
     // ---------- 32 ads and ad rewards ----------
@@ -70,7 +34,7 @@ public class ServicesTests : GameTest, IDisposable
 
         Assert.Equal(new[] { false }, answers);
         Assert.False(AdGenerator.I.ShowAnyAD(true));
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -114,7 +78,7 @@ public class ServicesTests : GameTest, IDisposable
             AdCernel.AdShow -= onShow;
         }
         Assert.Empty(shown);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
         Assert.False(AdGenerator.I.ShowInterstitial(true));
     }
 
@@ -171,7 +135,7 @@ public class ServicesTests : GameTest, IDisposable
         label.gameObject.SetActive(true);
 
         Assert.Equal("x", label.text);
-        Assert.Single(errors);
+        Assert.Single(Errors);
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameTest;
 
 /// <summary>
 /// Jobs 11 to 15: buying weapons, clothes and cars, the home storage and entering shops; and the shop
@@ -9,11 +10,6 @@ using Xunit;
 /// </summary>
 public class ShopTests : GameTest
 {
-    public ShopTests()
-    {
-        StaticData.PD = new PlayerData();
-    }
-
     [Fact]
     public void BuyingThePistolInTheGunShopTakesTheMoneyAndGivesAmmo()
     {
@@ -60,7 +56,7 @@ public class ShopTests : GameTest
         var s = new ShopScene(carControl: true);
         ControllerShopCars shop = s.CarShop(new Vector3(30f, 0f, 0f));
         var sedan = new ShopCar { Type = CarsKinds.Sedan, PriceMoney = 1000, Available = 1, Visible = 1 };
-        WeaponScene.SetField(shop, "categories", new List<ShopCarCategory> { new ShopCarCategory { Category = CategoryCar.CUSTOM, Available = 1, Visible = 1, Models = new List<ShopCar> { sedan } } });
+        Set(shop, "categories", new List<ShopCarCategory> { new ShopCarCategory { Category = CategoryCar.CUSTOM, Available = 1, Visible = 1, Models = new List<ShopCar> { sedan } } });
         s.Start();
 
         s.WalkInto(s.Door(ObjectType.CARS_SHOP));
@@ -264,7 +260,7 @@ internal sealed class ShopScene
         House.Weapons = house.AddComponent<ControllerHouseWeapons>();
         House.Clothes = house.AddComponent<ControllerHouseClothes>();
 
-        Head = WeaponScene.Child(Player.Player.gameObject, "Head").transform;
+        Head = Child(Player.Player.gameObject, "Head").transform;
         Head.localPosition = new Vector3(0f, 1.8f, 0f);
         Player.Root("Clothes").AddComponent<ClCtrlN>().HeadPoint = Head;
         foreach (ClothKinds kind in new[] { ClothKinds.Cap, ClothKinds.CowboyHat })
@@ -277,14 +273,14 @@ internal sealed class ShopScene
     {
         var shop = Player.Root("WeaponShop").AddComponent<ControllerShopWeapons>();
         shop.UI = Window;
-        WeaponScene.SetField(shop, "categories", new List<ShopWeaponCategory>(categories));
+        Set(shop, "categories", new List<ShopWeaponCategory>(categories));
     }
 
     public void ClothesShop(params ShopClothCategory[] categories)
     {
         var shop = Player.Root("ClothesShop").AddComponent<ControllerShopClothes>();
         shop.UI = Window;
-        WeaponScene.SetField(shop, "categories", new List<ShopClothCategory>(categories));
+        Set(shop, "categories", new List<ShopClothCategory>(categories));
     }
 
     /// <summary>The car shop, whose zone 1 (4 x 4 m) at zone is where bought cars stand.</summary>
@@ -352,35 +348,35 @@ internal sealed class ShopScene
         ui.Categories = new SetUIShopContN[3];
         for (int i = 0; i < 3; i++)
         {
-            GameObject tab = WeaponScene.Child(go, "Category" + i);
+            GameObject tab = Child(go, "Category" + i);
             var cat = ui.Categories[i] = tab.AddComponent<SetUIShopContN>();
             cat.Button = tab.AddComponent<Image>();
             tab.AddComponent<Button>();
             cat.Name = Text(tab, "Name");
-            cat.Lock = WeaponScene.Child(tab, "Lock").AddComponent<Image>();
+            cat.Lock = Child(tab, "Lock").AddComponent<Image>();
         }
 
-        GameObject panel = WeaponScene.Child(go, "Container");
+        GameObject panel = Child(go, "Container");
         panel.SetActive(false);
         var c = ui.Container = panel.AddComponent<ContainerUI>();
-        c.ItemPanel = WeaponScene.Child(panel, "ItemPanel");
-        c.NextItemButton = WeaponScene.Child(panel, "Next").AddComponent<Button>();
-        c.PrevItemButton = WeaponScene.Child(panel, "Prev").AddComponent<Button>();
-        c.BuyButton = WeaponScene.Child(panel, "Buy").AddComponent<Button>();
-        c.BackButton = WeaponScene.Child(panel, "Back");
+        c.ItemPanel = Child(panel, "ItemPanel");
+        c.NextItemButton = Child(panel, "Next").AddComponent<Button>();
+        c.PrevItemButton = Child(panel, "Prev").AddComponent<Button>();
+        c.BuyButton = Child(panel, "Buy").AddComponent<Button>();
+        c.BackButton = Child(panel, "Back");
         c.BackButton.AddComponent<Button>();
-        c.DressClothesButton = WeaponScene.Child(panel, "Dress").AddComponent<Button>();
+        c.DressClothesButton = Child(panel, "Dress").AddComponent<Button>();
         c.ClothesButtonText = Text(panel, "DressText");
         c.MoneyText = Text(panel, "Money");
         c.ItemNameText = Text(panel, "ItemName");
         c.ItemsNumbersText = Text(panel, "ItemNumbers");
         c.PriceItemText = Text(panel, "Price");
-        c.LockItemImage = WeaponScene.Child(panel, "Lock").AddComponent<Image>();
+        c.LockItemImage = Child(panel, "Lock").AddComponent<Image>();
         return ui;
     }
 
     static Text Text(GameObject parent, string name)
     {
-        return WeaponScene.Child(parent, name).AddComponent<Text>();
+        return Child(parent, name).AddComponent<Text>();
     }
 }

@@ -1,27 +1,10 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 public class StoryTests : GameTest
 {
-    static readonly List<string> errors = new List<string>();
-    static bool hooked;
-
-    public StoryTests()
-    {
-        errors.Clear();
-        if (!hooked)
-            Application.logMessageReceived += (text, trace, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + trace); };
-        hooked = true;
-        Application.systemLanguage = SystemLanguage.English;
-    }
-
-    void NoErrors() { Assert.True(errors.Count == 0, string.Join("\n---\n", new HashSet<string>(errors))); }
-
     [Fact]
     public void DialogShowsSubtitlesInTurnAndPlaysEachVoiceOnItsTime()
     {
@@ -49,7 +32,7 @@ public class StoryTests : GameTest
         Assert.True(shown);
         Assert.True(called);
         Assert.False(viewer.MiniDialog.gameObject.activeSelf);
-        NoErrors();
+        NoExceptions();
     }
 
     [Fact]
@@ -73,7 +56,7 @@ public class StoryTests : GameTest
         Assert.True(phone.MobilePhonePanel.activeSelf);
         Assert.Equal("Boss", phone.CallerNameText.text);
 
-        Press(phone.Buttons.Triggers[0]);
+        Press(phone.Buttons, 0);
         Assert.False(phone.MobilePhonePanel.activeSelf);
         Engine.Run(0.1f);
         Assert.Equal("Zed: I found that guy, let's take guns and go to him.", viewer.MiniDialog.Text.text);
@@ -83,7 +66,7 @@ public class StoryTests : GameTest
         // The caller is gone: no more rings.
         Engine.Run(35f);
         Assert.False(phone.MobilePhonePanel.activeSelf);
-        NoErrors();
+        NoExceptions();
     }
 
     [Fact]
@@ -116,7 +99,7 @@ public class StoryTests : GameTest
         Assert.True(UIGamePanel.I.gameObject.activeSelf);
         Assert.False(player.LifeControl.isInvulnerable);
         Assert.True(FreeLookCam.I.enabled);
-        NoErrors();
+        NoExceptions();
     }
 
     [Fact]
@@ -145,7 +128,7 @@ public class StoryTests : GameTest
         Assert.True(done);
         Assert.Equal(HallwayMissionState.COMPLETE, hall.MissionState);
         Assert.False(second.gameObject.activeSelf);
-        NoErrors();
+        NoExceptions();
     }
 
     [Fact]
@@ -177,7 +160,7 @@ public class StoryTests : GameTest
         Assert.Equal("Zed", phone.CallerNameText.text);
         Assert.False(QuestKosiliCtrl.I.haveMission);
 
-        Press(phone.Buttons.Triggers[0]);
+        Press(phone.Buttons, 0);
         Engine.Run(4f);
         Assert.True(QuestKosiliCtrl.I.haveMission);
         Assert.Equal(MissionState.Start, StaticMissionData.MainTreeMissions.Table[1].Core.State);
@@ -185,12 +168,12 @@ public class StoryTests : GameTest
         Assert.True(running.CutScene1.gameObject.activeSelf);
         Assert.False(UIGamePanel.I.gameObject.activeSelf);
         Assert.False(ui.Completed.gameObject.activeSelf);
-        NoErrors();
+        NoExceptions();
     }
 
     // ---- scene parts ----
 
-    static void MakeBloodPool()
+    internal static void MakeBloodPool()
     {
         var go = new GameObject("Pool");
         go.SetActive(false);
@@ -202,13 +185,13 @@ public class StoryTests : GameTest
         go.SetActive(true);
     }
 
-    static NewCoverLine Line(HWenemy enemy)
+    internal static NewCoverLine Line(HWenemy enemy)
     {
         return new NewCoverLine { EnemiesInLine = new[] { enemy }, LinePoints = new[] { enemy.coverPoint } };
     }
 
     /// <summary>A hallway gunman at his cover point, as the mission's prefab holds him.</summary>
-    static HWenemy MakeHallwayEnemy(Vector3 at)
+    internal static HWenemy MakeHallwayEnemy(Vector3 at)
     {
         var point = new GameObject("Cover").AddComponent<CoverPoint>();
         point.transform.position = at;
@@ -238,8 +221,8 @@ public class StoryTests : GameTest
         cam.AddComponent<Camera>();
         cam.transform.SetParent(pivot);
         var flying = fly.AddComponent<FlyingCamImproved>();
-        MissionTests.Set(flying, "pivot", pivot);
-        MissionTests.Set(flying, "cam", cam.transform);
+        Set(flying, "pivot", pivot);
+        Set(flying, "cam", cam.transform);
         fly.SetActive(true);
         flying.enabled = false;
 
@@ -253,13 +236,6 @@ public class StoryTests : GameTest
         hud.enabled = false;
     }
 
-    static Transform Point(string name, Vector3 at)
-    {
-        var t = new GameObject(name).transform;
-        t.position = at;
-        return t;
-    }
-
     /// <summary>Mission 2's chase-end scene: Tommy runs off, the player follows in two legs.</summary>
     static CutSceneM2_2 MakeCutsceneM2_2(Vector3 carPlace)
     {
@@ -267,13 +243,13 @@ public class StoryTests : GameTest
         go.SetActive(false);
         var scene = go.AddComponent<CutSceneM2_2>();
         scene.stepLength = new[] { 3, 1 };
-        scene.camMoves = new[] { new CamMovement { end = Point("Cam1", new Vector3(0, 3, -5)) }, new CamMovement { end = Point("Cam2", new Vector3(0, 3, 5)) } };
+        scene.camMoves = new[] { new CamMovement { end = At("Cam1", new Vector3(0, 3, -5)) }, new CamMovement { end = At("Cam2", new Vector3(0, 3, 5)) } };
         scene.movements = new[]
         {
-            new CutsceneCharMovememnts { movements = new[] { new CharMovement { end = Point("TommyDoor", new Vector3(0, 0, 8)), movementType = MovementType.Run } } },
-            new CutsceneCharMovememnts { movements = new[] { new CharMovement { end = Point("Follow1", new Vector3(0, 0, -2)) }, new CharMovement { end = Point("Follow2", new Vector3(0, 0, -6)) } } },
+            new CutsceneCharMovememnts { movements = new[] { new CharMovement { end = At("TommyDoor", new Vector3(0, 0, 8)), movementType = MovementType.Run } } },
+            new CutsceneCharMovememnts { movements = new[] { new CharMovement { end = At("Follow1", new Vector3(0, 0, -2)) }, new CharMovement { end = At("Follow2", new Vector3(0, 0, -6)) } } },
         };
-        MissionTests.Set(scene, "tCP", Point("CarPlace", carPlace));
+        Set(scene, "tCP", At("CarPlace", carPlace));
         return scene;
     }
 
@@ -289,7 +265,7 @@ public class StoryTests : GameTest
         macro.gameObject.SetActive(false);
         macro.Text = MissionTests.Child<Text>(macro.gameObject, "Text");
         macro.Icon = MissionTests.Child<Image>(macro.gameObject, "Icon");
-        macro.SkipButton = Buttons(macro.gameObject, 1);
+        macro.SkipButton = TriggerButtons(macro.gameObject, 1);
         macro.gameObject.SetActive(true);
         viewer.MacroDialog = macro;
         go.SetActive(true);
@@ -304,13 +280,13 @@ public class StoryTests : GameTest
         ui.MobilePhonePanel = new GameObject("Panel");
         ui.MobilePhonePanel.transform.SetParent(go.transform);
         ui.CallerNameText = MissionTests.Child<Text>(ui.MobilePhonePanel, "Name");
-        ui.Buttons = Buttons(ui.MobilePhonePanel, 2);
+        ui.Buttons = TriggerButtons(ui.MobilePhonePanel, 2);
         go.SetActive(true);
         return ui;
     }
 
     /// <summary>Buttons held down and released by touch (UIPointerDownUpElements).</summary>
-    static UIPointerDownUpElements Buttons(GameObject parent, int count)
+    static UIPointerDownUpElements TriggerButtons(GameObject parent, int count)
     {
         var go = new GameObject("Buttons");
         go.SetActive(false);
@@ -322,14 +298,7 @@ public class StoryTests : GameTest
         return b;
     }
 
-    static void Press(Image button)
-    {
-        var trigger = button.GetComponent<EventTrigger>();
-        trigger.OnPointerDown(new PointerEventData(null));
-        trigger.OnPointerUp(new PointerEventData(null));
-    }
-
-    static AudioClip Voice(string path, float length)
+    internal static AudioClip Voice(string path, float length)
     {
         var clip = Resources.Load<AudioClip>(path);
         clip.length = length;

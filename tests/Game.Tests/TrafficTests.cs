@@ -9,26 +9,11 @@ using Xunit;
 /// </summary>
 public class TrafficTests : GameTest
 {
-    static readonly System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
-    static bool hooked;
-
-    public TrafficTests()
-    {
-        errors.Clear();
-        if (!hooked) Application.logMessageReceived += OnLog;
-        hooked = true;
-    }
-
-    static void OnLog(string text, string stack, LogType type)
-    {
-        if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack);
-    }
-
     /// <summary>Frames run, and no script of the game threw meanwhile.</summary>
     void Run(float seconds)
     {
         Engine.Run(seconds);
-        Assert.True(errors.Count == 0, string.Join("\n", errors));
+        Assert.True(Errors.Count == 0, string.Join("\n", Errors));
     }
 
     // ---- 17: traffic ----
@@ -115,7 +100,7 @@ public class TrafficTests : GameTest
     }
 
     [Fact]
-    public void A_traffic_car_drives_its_lane_stops_at_the_red_light_and_goes_on_at_green()
+    public void ATrafficCarDrivesItsLaneStopsAtTheRedLightAndGoesOnAtGreen()
     {
         CarPrefabs();
         var spawner = Spawner(BuildRoad(14f), 1);
@@ -136,7 +121,7 @@ public class TrafficTests : GameTest
     }
 
     [Fact]
-    public void A_car_that_comes_up_behind_another_stops_behind_it()
+    public void ACarThatComesUpBehindAnotherStopsBehindIt()
     {
         CarPrefabs();
         var spawner = Spawner(BuildRoad(60f), 2);
@@ -157,7 +142,7 @@ public class TrafficTests : GameTest
     [Theory]
     [InlineData(3)]
     [InlineData(4)]
-    public void The_lights_of_a_crossing_take_turns_at_green(int count)
+    public void TheLightsOfACrossingTakeTurnsAtGreen(int count)
     {
         var manager = BuildRoad(1f);
         var crossing = new GameObject("Crossing");
@@ -199,9 +184,7 @@ public class TrafficTests : GameTest
     /// </summary>
     void BuildGangs(Vector3 at)
     {
-        MobileJoystick joystick;
-        FreeLookCam cam;
-        player = PlayerScene.Build(0f, out joystick, out cam);
+        player = PlayerScene.Build(0f, out _, out _);
         player.TF.position = at;
         new GameObject("Shots").AddComponent<ShootCtrlSctN>();
         new GameObject("BulletHits").AddComponent<BullHitCtrlPool>();
@@ -275,7 +258,7 @@ public class TrafficTests : GameTest
     }
 
     [Fact]
-    public void Gangs_gather_at_their_bases_out_of_sight_and_a_ghetto_gang_goes_for_the_player_who_comes_near()
+    public void GangsGatherAtTheirBasesOutOfSightAndAGhettoGangGoesForThePlayerWhoComesNear()
     {
         BuildGangs(new Vector3(300f, 0f, 0f));
         Run(3f);
@@ -316,8 +299,7 @@ public class TrafficTests : GameTest
         var arrows = new GameObject("Arrows");
         arrows.SetActive(false);
         var parent = new GameObject("Parent").AddComponent<RectTransform>();
-        typeof(MiniPullCheckArrow).GetField("ParentArrows", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public)
-            .SetValue(arrows.AddComponent<MiniPullCheckArrow>(), parent);
+        Set(arrows.AddComponent<MiniPullCheckArrow>(), "ParentArrows", parent);
         arrows.AddComponent<CheckPointArrow>();
         arrows.SetActive(true);
 
@@ -341,11 +323,9 @@ public class TrafficTests : GameTest
     }
 
     [Fact]
-    public void Driving_through_the_checkpoints_in_order_finishes_the_course()
+    public void DrivingThroughTheCheckpointsInOrderFinishesTheCourse()
     {
-        MobileJoystick joystick;
-        FreeLookCam cam;
-        player = PlayerScene.Build(0f, out joystick, out cam);
+        player = PlayerScene.Build(0f, out _, out _);
         var course = BuildCourse();
         Run(0.2f);
         int finished = 0;
@@ -387,7 +367,7 @@ public class TrafficTests : GameTest
     /// player falls behind, drops the cap once he is near, and gives up once when he is too far.
     /// </summary>
     [Fact]
-    public void An_escort_car_waits_for_a_player_who_falls_behind_and_gives_up_when_he_is_lost()
+    public void AnEscortCarWaitsForAPlayerWhoFallsBehindAndGivesUpWhenHeIsLost()
     {
         CarPrefabs();
         var prefab = Resources.Load<GameObject>("Cars/PrefabCars/Sedan");

@@ -11,20 +11,6 @@ using Xunit;
 /// </summary>
 public class TutorialTests : GameTest
 {
-    static readonly List<string> errors = new List<string>();
-    static bool hooked;
-
-    public TutorialTests()
-    {
-        errors.Clear();
-        if (!hooked)
-            Application.logMessageReceived += (text, trace, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + trace); };
-        hooked = true;
-        AnalyticsService.Events.Clear();
-    }
-
-    void NoErrors() { Assert.True(errors.Count == 0, string.Join("\n---\n", new HashSet<string>(errors))); }
-
     [Fact]
     public void TutorialLessonsAndRouteAdvanceAsThePlayerGoesAndItsEndOpensTheGameLevel()
     {
@@ -33,8 +19,8 @@ public class TutorialTests : GameTest
         var tutor = new GameObject("Tutor");
         tutor.SetActive(false);
         var handler = tutor.AddComponent<TutHandlerScr>();
-        MissionTests.Set(handler, "lookHint", hints[0]);
-        MissionTests.Set(handler, "moveHint", hints[1]);
+        Set(handler, "lookHint", hints[0]);
+        Set(handler, "moveHint", hints[1]);
         tutor.SetActive(true);
         MakeArrow();
         var door = Point("Door", new Vector3(0, 0, 6));
@@ -42,9 +28,9 @@ public class TutorialTests : GameTest
         var route = new GameObject("TutorialMission");
         route.SetActive(false);
         var tutorial = route.AddComponent<TutorialMissionController>();
-        MissionTests.Set(tutorial, "points", new[] { door, parking });
-        MissionTests.Set(tutorial, "doorPoint", 0);
-        MissionTests.Set(tutorial, "part2Point", 1);
+        Set(tutorial, "points", new[] { door, parking });
+        Set(tutorial, "doorPoint", 0);
+        Set(tutorial, "part2Point", 1);
         route.SetActive(true);
         var skip = new GameObject("Skip").AddComponent<Button>();
         skip.onClick.AddListener(tutorial.SkipLevel);
@@ -91,13 +77,12 @@ public class TutorialTests : GameTest
         // The game level takes the hand-over: the tutorial car keeps its colour there.
         Assert.False(StaticData.ChangeTutorialOnGame);
         Assert.Equal(1f, StaticData.TutorialCarColor.a);
-        NoErrors();
+        NoExceptions();
     }
 
     [Fact]
     public void StoryMissionRunsItsScenesAndFightToTheEndAndIsRecordedComplete()
     {
-        Application.systemLanguage = SystemLanguage.English;
         var player = MissionTests.MakePlayer();
         GiveRifle(player);
         StoryTests.MakeDialogViewer();
@@ -106,9 +91,9 @@ public class TutorialTests : GameTest
         new GameObject("Police").AddComponent<CopContrlN>().enabled = false;
         new GameObject("Bandits").AddComponent<BandContrl>().enabled = false;
         new GameObject("Life").AddComponent<WlkLifeCtrlN>();
-        MakeBloodPool();
+        StoryTests.MakeBloodPool();
         foreach (var line in "1_S1 1_S2 2_S1 3_S1 3_S2 4_S1 5_S1 6_S1 7_S1 7_S2 7_S3 7_S4 7_S5 7_S6 7_S7 7_S8 8_S1 9_S1".Split(' '))
-            Voice("Missions/MissionSounds/ENG/M_2/ENG_M2_D" + line);
+            StoryTests.Voice("Missions/MissionSounds/ENG/M_2/ENG_M2_D" + line, 1f);
         var tommy = MissionTests.MakeCharacter("Tommy", new Vector3(0, 0, 5));
         var zed = MissionTests.MakeCharacter("Zed", new Vector3(2, 0, 0));
 
@@ -146,7 +131,7 @@ public class TutorialTests : GameTest
         // The player is left by the limousine the mission gives.
         var car = GameObject.Find("Limousine(Clone)");
         Assert.Equal(new Vector3(35, 0, 30), car.transform.position);
-        NoErrors();
+        NoExceptions();
     }
 
     // ---- scene parts ----
@@ -159,14 +144,14 @@ public class TutorialTests : GameTest
         go.SetActive(false);
         var part = go.AddComponent<Quest2part3>();
         part.CutScene1 = Scene<CutSceneM2_2>(go, new[] { 3, 1 }, 1, 2);
-        MissionTests.Set(part.CutScene1, "tCP", At("CarPlace", new Vector3(20, 0, 20)));
+        Set(part.CutScene1, "tCP", At("CarPlace", new Vector3(20, 0, 20)));
         part.CutScene2 = Scene<CutSceneM2_3>(go, new[] { 4, 1, 1, 1, 1 }, 1, 1, 1);
 
         var hall = new GameObject("Hallway");
         hall.transform.SetParent(go.transform);
         var quest = hall.AddComponent<HWquest>();
-        var enemy = MakeGunman(new Vector3(0, 0, 10));
-        quest.Lines = new[] { new NewCoverLine { EnemiesInLine = new[] { enemy }, LinePoints = new[] { enemy.coverPoint } } };
+        var enemy = StoryTests.MakeHallwayEnemy(new Vector3(0, 0, 10));
+        quest.Lines = new[] { StoryTests.Line(enemy) };
         part.CoverSystem = hall.AddComponent<CoverSysReworkedN>();
         part.Perestrelka_iopta = hall.AddComponent<TestHallwayController>();
         part.Perestrelka_iopta.Missions = new[] { quest };
@@ -215,51 +200,6 @@ public class TutorialTests : GameTest
         player.DamagerControl = player.GO.AddComponent<DmgScr>();
     }
 
-    /// <summary>A one-second voice line of the mission's talks.</summary>
-    static void Voice(string path)
-    {
-        var clip = Resources.Load<AudioClip>(path);
-        clip.length = 1f;
-        Engine.RegisterAsset(path, clip);
-    }
-
-    static Transform At(string name, Vector3 at)
-    {
-        var t = new GameObject(name).transform;
-        t.position = at;
-        return t;
-    }
-
-    /// <summary>A hallway gunman at his cover point.</summary>
-    static HWenemy MakeGunman(Vector3 at)
-    {
-        var point = new GameObject("Cover").AddComponent<CoverPoint>();
-        point.transform.position = at;
-        var go = new GameObject("Gunman");
-        go.SetActive(false);
-        go.transform.position = at;
-        go.AddComponent<CapsuleCollider>();
-        go.AddComponent<Animator>();
-        var health = go.AddComponent<HealScr>();
-        go.AddComponent<EnemyHallwayAnimator>();
-        MissionTests.Child<GunFireReworkN>(go, "Gun");
-        var enemy = go.AddComponent<HWenemy>();
-        enemy.coverPoint = point;
-        enemy.selfHealther = health;
-        return enemy;
-    }
-
-    static void MakeBloodPool()
-    {
-        var go = new GameObject("Pool");
-        go.SetActive(false);
-        var pool = go.AddComponent<BullHitCtrlPool>();
-        pool.HitPrefabs = new GameObject[0];
-        pool.BloodPrefab = new GameObject("Blood");
-        pool.BloodPrefab.AddComponent<ParticleSystem>();
-        go.SetActive(true);
-    }
-
     /// <summary>The player, the joystick and the free-look camera with its look pad.</summary>
     static CharAbout MakeTutorialPlayer(out MobileJoystick joystick, out TouchArea lookArea)
     {
@@ -286,7 +226,7 @@ public class TutorialTests : GameTest
         MissionTests.Child<Camera>(pivot, "Camera");
         var cam = rig.AddComponent<FreeLookCam>();
         cam.Smooth = false;
-        MissionTests.Set(cam, "TPad", pad.AddComponent<TouchPad>());
+        Set(cam, "TPad", pad.AddComponent<TouchPad>());
         pad.SetActive(true);
         rig.SetActive(true);
         return player;
@@ -316,7 +256,7 @@ public class TutorialTests : GameTest
         Engine.RegisterPrefab("Game/CheckPointArrow", arrow);
         var go = new GameObject("Arrows");
         go.SetActive(false);
-        MissionTests.Set(go.AddComponent<MiniPullCheckArrow>(), "ParentArrows", MissionTests.Child<RectTransform>(go, "Parent"));
+        Set(go.AddComponent<MiniPullCheckArrow>(), "ParentArrows", MissionTests.Child<RectTransform>(go, "Parent"));
         go.AddComponent<CheckPointArrow>();
         go.SetActive(true);
     }

@@ -1,21 +1,15 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static GameTest;
 
 /// <summary>
 /// Jobs 7 (choose a weapon and shoot) and 8 (sniper scope and zoom), and the weapon rules they rest on.
 /// </summary>
 public class WeaponTests : GameTest
 {
-    public WeaponTests()
-    {
-        StaticData.PD = new PlayerData();
-    }
-
     [Fact]
     public void NextWeaponButtonTakesThePistolAndTheAttackButtonShootsTheEnemy()
     {
@@ -24,7 +18,7 @@ public class WeaponTests : GameTest
         HealScr enemy = s.Enemy(new Vector3(0f, 0f, 10f));
         s.Start();
 
-        WeaponScene.Click(s.ChooseButtons, 1);
+        Press(s.ChooseButtons, 1);
         Assert.Equal(WeaponsSubTypes.PISTOLS, s.Weapon.CurrentTypeWeapon);
 
         WeaponScene.Press(s.AttackButton, 0, true);
@@ -51,7 +45,7 @@ public class WeaponTests : GameTest
         Engine.Step(Engine.FrameTime);
         Assert.Equal(SniperRifleControl.SniperControlState.On, sniper.State);
 
-        WeaponScene.Click(s.CharButtons, 0); // the aim button
+        Press(s.CharButtons, 0); // the aim button
         Assert.Equal(SniperRifleControl.SniperControlState.Aim, sniper.State);
         Assert.False(sniper.MainCamera.enabled);
         Assert.True(sniper.FirstCamera.enabled);
@@ -101,10 +95,10 @@ public class WeaponTests : GameTest
         var seen = new List<WeaponsSubTypes>();
         for (int i = 0; i < 3; i++)
         {
-            WeaponScene.Click(s.ChooseButtons, 1);
+            Press(s.ChooseButtons, 1);
             seen.Add(s.Weapon.CurrentTypeWeapon);
         }
-        WeaponScene.Click(s.ChooseButtons, 0);
+        Press(s.ChooseButtons, 0);
         seen.Add(s.Weapon.CurrentTypeWeapon);
 
         Assert.Equal(new[] { WeaponsSubTypes.PISTOLS, WeaponsSubTypes.SNIPER_RIFLES, WeaponsSubTypes.FISTS, WeaponsSubTypes.SNIPER_RIFLES }, seen);
@@ -139,7 +133,7 @@ public class WeaponTests : GameTest
         s.Start();
         PlCtrl.I.ControlWeapon.ChooseWeapon(WeaponsSubTypes.SNIPER_RIFLES);
         Engine.Step(Engine.FrameTime);
-        WeaponScene.Click(s.CharButtons, 0);
+        Press(s.CharButtons, 0);
 
         // A tenth of an inch to the right (16 px at 160 dpi) in the middle of the screen.
         Swipe(new Vector2(640f, 360f), new Vector2(656f, 360f));
@@ -168,16 +162,16 @@ public class WeaponTests : GameTest
         var s = new WeaponScene(WeaponsKinds.DefaultPistol);
         GameObject go = s.Root("PausePanel");
         var panel = go.AddComponent<UIPanelChooseWeaponInPause>();
-        panel.ButtonsChooseWeaponPanel = WeaponScene.Buttons(go, 4);
+        panel.ButtonsChooseWeaponPanel = Buttons(go, 4);
         panel.ButtonsChooseWeaponPanels = new UIButtonChooseWeapon[4];
         for (int i = 0; i < 4; i++)
         {
-            GameObject b = WeaponScene.Child(go, "Button" + i);
+            GameObject b = Child(go, "Button" + i);
             var button = panel.ButtonsChooseWeaponPanels[i] = b.AddComponent<UIButtonChooseWeapon>();
             button.TypeButton = (WeaponsSubTypes)i;
             button.Label = b.AddComponent<Text>();
-            button.ChooseImage = WeaponScene.Child(b, "Choose").AddComponent<Image>();
-            button.Images = new[] { WeaponScene.Child(b, "Icon").AddComponent<Image>() };
+            button.ChooseImage = Child(b, "Choose").AddComponent<Image>();
+            button.Images = new[] { Child(b, "Icon").AddComponent<Image>() };
         }
         s.Start();
         panel.Init(s.Weapon);
@@ -190,9 +184,9 @@ public class WeaponTests : GameTest
         Assert.Equal(0.5f, rifles.Images[0].color.a);
         Assert.True(panel.ButtonsChooseWeaponPanels[0].ChooseImage.enabled); // fists in hand
 
-        WeaponScene.Click(panel.ButtonsChooseWeaponPanel, (int)WeaponsSubTypes.RIFLES);
+        Press(panel.ButtonsChooseWeaponPanel, (int)WeaponsSubTypes.RIFLES);
         Assert.Equal(WeaponsSubTypes.FISTS, s.Weapon.CurrentTypeWeapon);
-        WeaponScene.Click(panel.ButtonsChooseWeaponPanel, (int)WeaponsSubTypes.PISTOLS);
+        Press(panel.ButtonsChooseWeaponPanel, (int)WeaponsSubTypes.PISTOLS);
         Assert.Equal(WeaponsSubTypes.PISTOLS, s.Weapon.CurrentTypeWeapon);
     }
 
@@ -283,7 +277,7 @@ internal sealed class WeaponScene
         Rig = rig.AddComponent<FreeLookCam>();
         Child(Child(rig, "Pivot"), "MainCamera").AddComponent<Camera>();
         TouchPad pad = Root("TouchPad").AddComponent<TouchPad>();
-        SetField(Rig, "TPad", pad);
+        Set(Rig, "TPad", pad);
         Root("Joystick").AddComponent<MobileJoystick>();
 
         GameObject panel = Root("GamePanel");
@@ -363,27 +357,6 @@ internal sealed class WeaponScene
         return Child(Scene, name);
     }
 
-    public static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    /// <summary>A set of press-and-release buttons, one trigger image each.</summary>
-    public static UIPointerDownUpElements Buttons(GameObject go, int count)
-    {
-        var b = go.AddComponent<UIPointerDownUpElements>();
-        b.Triggers = new Image[count];
-        b.Visuals = new Image[count];
-        for (int i = 0; i < count; i++)
-        {
-            b.Triggers[i] = Child(go, "Trigger" + i).AddComponent<Image>();
-            b.Visuals[i] = Child(go, "Visual" + i).AddComponent<Image>();
-        }
-        return b;
-    }
-
     /// <summary>A finger going down (true) or up (false) on a button.</summary>
     public static void Press(UIPointerDownUpElements buttons, int id, bool down)
     {
@@ -392,26 +365,5 @@ internal sealed class WeaponScene
             trigger.OnPointerDown(new PointerEventData(null));
         else
             trigger.OnPointerUp(new PointerEventData(null));
-    }
-
-    public static void Click(UIPointerDownUpElements buttons, int id)
-    {
-        Press(buttons, id, true);
-        Press(buttons, id, false);
-    }
-
-    /// <summary>Sets a private serialized field, as the scene file would.</summary>
-    public static void SetField(object target, string name, object value)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
     }
 }
