@@ -47,7 +47,7 @@ public class CarStaticData : TemplateStaticData<CarStatsInfo, CarStatsData>
         itemsList = new List<CarStatsInfo>();
         categoryList = new List<CarStatsData>();
 
-        //прочность, скорость, управление
+        // health, speed, control
         Add(itemsList, categoryList, CategoryCar.CUSTOM,
             Item(CarsKinds.Sedan, 500f, 120f, 0.6f),
             Item(CarsKinds.Hatchback, 400f, 110f, 0.7f),
@@ -68,7 +68,7 @@ public class CarStaticData : TemplateStaticData<CarStatsInfo, CarStatsData>
     }
 
     /// <summary>
-    /// Характеристики машины по виду, относительно лучших в её категории.
+    /// The car's stats by kind, against the best in its category.
     /// </summary>
     public Stats[] ViewStats(CarsKinds kind)
     {

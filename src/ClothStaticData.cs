@@ -75,7 +75,7 @@ public class ClothStaticData : TemplateStaticData<ClothInfo, ClothData>
     }
 
     /// <summary>
-    /// Характеристики одежды по виду (у одежды их нет).
+    /// The stats of a piece of clothing by kind (clothes have none).
     /// </summary>
     public Stats[] ViewStats(ClothKinds kind)
     {

@@ -10,7 +10,7 @@ public class GarCtrlNN : MonoBehaviour
     public static GarCtrlNN I;
 
     public CarsKinds[] Cars;
-    public InteractiveCarsStore CarsStore;//где создаётся машина из гаража
+    public InteractiveCarsStore CarsStore;//where the garage's cars are placed
     public int ZoneID;
 
     void Awake()

@@ -8,9 +8,9 @@ using UnityEngine;
 /// </summary>
 public static class ObjPoolScrN
 {
-    //префаб -> спрятанные экземпляры
+    //prefab -> its hidden instances
     static Dictionary<GameObject, List<GameObject>> pooledObjects = new Dictionary<GameObject, List<GameObject>>();
-    //экземпляр -> его префаб
+    //spawned instance -> its prefab
     static Dictionary<GameObject, GameObject> spawnedObjects = new Dictionary<GameObject, GameObject>();
 
     public static void CreatePool<T>(T prefab, int initialPoolSize) where T : Component

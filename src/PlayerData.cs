@@ -16,8 +16,8 @@ public class PlayerData
     public Dictionary<int, int> Clothes = new Dictionary<int, int>();
     //slot (ClothesSlotType) -> the cloth kind worn, -1 when empty
     public Dictionary<int, int> ClothesOnHero = new Dictionary<int, int>();
-    //номер миссии -> 1, если пройдена
+    //mission number -> 1 when completed
     public Dictionary<int, int> CompletedMissions = new Dictionary<int, int>();
-    //1 - звук включён
+    //1 - sound on
     public float Sound = 1f;
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// side.
 /// </summary>
 public class RotateObjectOnPlace : MonoBehaviour {
-    public float Speed = 30f;//градусов в секунду
+    public float Speed = 30f;//degrees per second
 
     private void Update() {
         transform.Rotate(0f, Speed * Time.deltaTime, 0f);

@@ -10,7 +10,7 @@ public class TakenMoneyView : MonoBehaviour {
     public Color PositiveColor = Color.green;
     public Color NegativeColor = Color.red;
     public float LifeTime = 1f;
-    public float Speed = 60f;//пикселей в секунду
+    public float Speed = 60f;//pixels per second
 
     private float timer;
 

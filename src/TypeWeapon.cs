@@ -3,6 +3,6 @@
 /// </summary>
 public static class TypeWeapon
 {
-    //без оружия: голые руки
+    //no weapon: bare hands
     public const WeaponsSubTypes NoGun = WeaponsSubTypes.Hands;
 }

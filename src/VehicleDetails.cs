@@ -26,12 +26,11 @@ public class VehicleDetails : MonoBehaviour
     public bool BlockEnterToGarage;
 
     /// <summary>
-    /// Raised when the vehicle starts (true) or stops (false) chasing the player.
+    /// For a vehicle that starts (true) or stops (false) chasing the player.
     /// </summary>
     public event Action<bool> OnChangeChasePlayer;
 
     readonly List<GameObject> passengers = new List<GameObject>();
-    bool chasePlayer;
 
     public Vector3 SizeVeh
     {
@@ -51,18 +50,6 @@ public class VehicleDetails : MonoBehaviour
                     size = new Vector3(2f, 1.5f, 4.5f);
             }
             return size;
-        }
-    }
-
-    public bool ChasePlayer
-    {
-        get { return chasePlayer; }
-        set
-        {
-            if (chasePlayer == value) return;
-            chasePlayer = value;
-            if (OnChangeChasePlayer != null)
-                OnChangeChasePlayer(value);
         }
     }
 

@@ -50,7 +50,7 @@ public class WeaponStaticData : TemplateStaticData<WeaponInfo, WeaponData>
         itemsList = new List<WeaponInfo>();
         categoryList = new List<WeaponData>();
 
-        //магазин, всего патронов, урон по объектам, урон по телу, перезарядка, между выстрелами, дальность
+        //clip, all ammo, damage to objects, damage to bodies, reload, between shots, range
         Add(itemsList, categoryList, WeaponsSubTypes.FISTS, "КУЛАКИ", "FISTS",
             Item(WeaponsKinds.Fists, 0, 0, 5, 10, 0f, 0.5f, 1.5f));
         Add(itemsList, categoryList, WeaponsSubTypes.MELEE, "ХОЛОДНОЕ", "MELEE",
@@ -72,7 +72,7 @@ public class WeaponStaticData : TemplateStaticData<WeaponInfo, WeaponData>
     }
 
     /// <summary>
-    /// Характеристики оружия по виду, относительно лучших в его категории.
+    /// The stats of a weapon kind, against the best in its category.
     /// </summary>
     public Stats[] ViewStats(WeaponsKinds kind)
     {

@@ -13,18 +13,9 @@ namespace UnityEngine
 
         protected readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            this.className = className;
-            Record("<init>", args);
-        }
-
         protected AndroidJavaObject(string className) { this.className = className; }
 
-        public void Call(string methodName, params object[] args) { Record(methodName, args); }
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) { Record(methodName, args); return default(ReturnType); }
         public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { Record(methodName, args); return default(ReturnType); }
 
         public void Dispose() { }
 

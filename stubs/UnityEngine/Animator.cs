@@ -12,25 +12,19 @@ namespace UnityEngine
 
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public AnimatorOverrideController() { }
-        public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
     }
 
     public struct AnimatorStateInfo
     {
         internal int nameHash;
 
-        public int fullPathHash { get { return nameHash; } }
-        public int shortNameHash { get { return nameHash; } }
         public bool IsName(string name) { return Animator.StringToHash(name) == nameHash; }
     }
 
     /// <summary>Base of the scripts on an animator state; the stand-in has no states, so no callbacks come.</summary>
     public abstract class StateMachineBehaviour : Object
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
@@ -38,8 +32,6 @@ namespace UnityEngine
     {
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-        readonly Dictionary<int, int> ints = new Dictionary<int, int>();
-        readonly Dictionary<int, AnimatorStateInfo> states = new Dictionary<int, AnimatorStateInfo>();
         RuntimeAnimatorController controller;
 
         public float speed { get; set; } = 1f;
@@ -55,7 +47,7 @@ namespace UnityEngine
             {
                 if (ReferenceEquals(controller, value)) return;
                 controller = value;
-                bools.Clear(); floats.Clear(); ints.Clear(); states.Clear();
+                bools.Clear(); floats.Clear();
             }
         }
 
@@ -81,32 +73,11 @@ namespace UnityEngine
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
 
-        public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
-        public void SetInteger(int id, int value) { ints[id] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id) { int v; return ints.TryGetValue(id, out v) ? v : 0; }
-
-        /// <summary>A trigger stays set until reset, as no transition consumes it here.</summary>
+        /// <summary>A trigger stays set, as no transition consumes it here.</summary>
         public void SetTrigger(string name) { SetBool(name, true); }
         public void SetTrigger(int id) { SetBool(id, true); }
-        public void ResetTrigger(string name) { SetBool(name, false); }
-        public void ResetTrigger(int id) { SetBool(id, false); }
 
-        /// <summary>Jumps to the named state of the layer (all layers for -1).</summary>
-        public void Play(string stateName) { Play(stateName, -1); }
-        public void Play(string stateName, int layer)
-        {
-            var info = new AnimatorStateInfo { nameHash = StringToHash(stateName) };
-            if (layer < 0) { states.Clear(); states[-1] = info; }
-            else states[layer] = info;
-        }
-
-        /// <summary>The state that Play last chose on the layer (an unnamed one before any Play).</summary>
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            AnimatorStateInfo info;
-            if (states.TryGetValue(layerIndex, out info) || states.TryGetValue(-1, out info)) return info;
-            return new AnimatorStateInfo();
-        }
+        /// <summary>An unnamed state, as there are no states here.</summary>
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 
         /// <summary>Raised on the thread that logged.</summary>
         public static event LogCallback logMessageReceivedThreaded;
-        public static event LogCallback logMessageReceived;
 
         static string persistentPath = Path.Combine(Path.GetTempPath(), "UnityStandIn", "persistent");
 
@@ -44,24 +43,16 @@ namespace UnityEngine
         {
             var threaded = logMessageReceivedThreaded;
             if (threaded != null) threaded(condition, stackTrace, type);
-            var main = logMessageReceived;
-            if (main != null) main(condition, stackTrace, type);
         }
     }
 
     /// <summary>A phone screen of a fixed size.</summary>
     public static class Screen
     {
-        public static int width { get; private set; } = 1280;
-        public static int height { get; private set; } = 720;
+        public static int width { get { return 1280; } }
+        public static int height { get { return 720; } }
         public static float dpi { get { return 160f; } }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
     }
 
     public static class SystemInfo

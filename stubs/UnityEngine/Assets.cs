@@ -11,12 +11,6 @@ namespace UnityEngine
         public virtual int height { get; set; } = 64;
     }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        internal Texture2D() { }
-    }
-
     public class RenderTexture : Texture
     {
         public int depth;
@@ -38,7 +32,6 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Bounds bounds { get; set; } = new Bounds(Vector3.zero, new Vector3(1f, 1f, 0f));
-        public Texture2D texture { get; set; }
         internal Sprite() { }
     }
 
@@ -53,12 +46,6 @@ namespace UnityEngine
     {
         public Bounds bounds { get; set; }
         public Mesh() { }
-    }
-
-    public sealed class Font : Object
-    {
-        public Font() { }
-        public Font(string name) { this.name = name; }
     }
 
     public sealed class Shader : Object
@@ -94,7 +81,6 @@ namespace UnityEngine
         Dictionary<int, Color> colors = new Dictionary<int, Color>();
         Dictionary<int, Texture> textures = new Dictionary<int, Texture>();
         Dictionary<int, Vector2> offsets = new Dictionary<int, Vector2>();
-        Dictionary<int, Vector2> scales = new Dictionary<int, Vector2>();
 
         public Shader shader { get; set; }
 
@@ -111,7 +97,6 @@ namespace UnityEngine
             foreach (var p in source.colors) colors[p.Key] = p.Value;
             foreach (var p in source.textures) textures[p.Key] = p.Value;
             foreach (var p in source.offsets) offsets[p.Key] = p.Value;
-            foreach (var p in source.scales) scales[p.Key] = p.Value;
         }
 
         static int MainTex { get { return Shader.PropertyToID("_MainTex"); } }
@@ -119,21 +104,16 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture(MainTex); } set { SetTexture(MainTex, value); } }
         public Vector2 mainTextureOffset { get { return Get(offsets, MainTex, Vector2.zero); } set { offsets[MainTex] = value; } }
-        public Vector2 mainTextureScale { get { return Get(scales, MainTex, Vector2.one); } set { scales[MainTex] = value; } }
 
         public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
         public void SetFloat(int nameID, float value) { floats[nameID] = value; }
         public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
         public float GetFloat(int nameID) { return Get(floats, nameID, 0f); }
 
-        public void SetInt(string name, int value) { SetFloat(name, value); }
         public void SetInt(int nameID, int value) { SetFloat(nameID, value); }
-        public int GetInt(string name) { return (int)GetFloat(name); }
-        public int GetInt(int nameID) { return (int)GetFloat(nameID); }
 
         public void SetVector(string name, Vector4 value) { SetVector(Shader.PropertyToID(name), value); }
         public void SetVector(int nameID, Vector4 value) { vectors[nameID] = value; }
-        public Vector4 GetVector(string name) { return GetVector(Shader.PropertyToID(name)); }
         public Vector4 GetVector(int nameID) { return Get(vectors, nameID, new Vector4(0f, 0f, 0f, 0f)); }
 
         public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
@@ -143,7 +123,6 @@ namespace UnityEngine
 
         public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
         public void SetTexture(int nameID, Texture value) { textures[nameID] = value; }
-        public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
         public Texture GetTexture(int nameID) { return Get(textures, nameID, null); }
 
         static T Get<T>(Dictionary<int, T> values, int id, T fallback)
@@ -160,11 +139,10 @@ namespace UnityEngine
         {
             Object asset;
             if (type == typeof(Sprite)) asset = new Sprite();
-            else if (type == typeof(Texture) || type == typeof(Texture2D)) asset = new Texture2D();
+            else if (type == typeof(Texture)) asset = new Texture();
             else if (type == typeof(AudioClip)) asset = new AudioClip();
             else if (type == typeof(Material)) asset = new Material(Shader.Find("Standard"));
             else if (type == typeof(Mesh)) asset = new Mesh();
-            else if (type == typeof(Font)) asset = new Font();
             else if (type == typeof(Shader)) return Shader.Find(name);
             else if (type == typeof(AnimatorOverrideController)) asset = new AnimatorOverrideController();
             else if (type == typeof(RuntimeAnimatorController)) asset = new RuntimeAnimatorController();

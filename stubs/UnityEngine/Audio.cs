@@ -11,9 +11,7 @@ namespace UnityEngine
 
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public float spatialBlend;
         public bool playOnAwake = true;
 
@@ -53,7 +51,7 @@ namespace UnityEngine
         /// <summary>Sound runs on real time, whatever Time.timeScale is.</summary>
         internal override void EngineUpdate()
         {
-            float dt = Time.unscaledDeltaTime * Mathf.Abs(pitch);
+            float dt = Time.unscaledDeltaTime;
             for (int i = oneShotsLeft.Count - 1; i >= 0; i--)
                 if ((oneShotsLeft[i] -= dt) <= 0f) oneShotsLeft.RemoveAt(i);
             if (!playing || paused) return;

@@ -1,13 +1,10 @@
 // Part of the plain stand-in of the Unity engine API: a Camera that renders nothing but does Unity's
 // projection math (perspective or orthographic) between the world, the viewport and the screen.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        static readonly List<Camera> enabledCameras = new List<Camera>();
-
         float? aspectOverride;
 
         public float fieldOfView { get; set; } = 60f;
@@ -15,36 +12,18 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
-        /// <summary>The part of the screen (or target texture) the camera draws to, from 0 to 1.</summary>
-        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture { get; set; }
-
-        /// <summary>The first enabled camera tagged "MainCamera".</summary>
-        public static Camera main
-        {
-            get
-            {
-                foreach (var c in enabledCameras) if (c.CompareTag("MainCamera")) return c;
-                return null;
-            }
-        }
 
         /// <summary>The camera rendering right now; none, as the stand-in renders nothing.</summary>
         public static Camera current { get { return null; } }
 
-        public static Camera[] allCameras { get { return enabledCameras.ToArray(); } }
-
+        /// <summary>The whole screen, or the whole target texture.</summary>
         public Rect pixelRect
         {
             get
             {
-                float w = targetTexture != null ? targetTexture.width : Screen.width;
-                float h = targetTexture != null ? targetTexture.height : Screen.height;
-                var r = rect;
-                float x0 = Mathf.Clamp01(r.x), y0 = Mathf.Clamp01(r.y);
-                float x1 = Mathf.Clamp01(r.x + r.width), y1 = Mathf.Clamp01(r.y + r.height);
-                return new Rect(x0 * w, y0 * h, (x1 - x0) * w, (y1 - y0) * h);
+                return targetTexture != null ? new Rect(0f, 0f, targetTexture.width, targetTexture.height)
+                                             : new Rect(0f, 0f, Screen.width, Screen.height);
             }
         }
 
@@ -62,9 +41,6 @@ namespace UnityEngine
             }
             set { aspectOverride = value; }
         }
-
-        internal override void EngineEnable() { if (!enabledCameras.Contains(this)) enabledCameras.Add(this); }
-        internal override void EngineDisable() { enabledCameras.Remove(this); }
 
         /// <summary>Half the height of the view at a depth along the camera's forward.</summary>
         float HalfHeight(float depth)

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal bool isActiveAndEnabled { get { return enabled0 && go != null && go.activeInHierarchy; } }
         public Rigidbody attachedRigidbody { get { return go == null ? null : go.GetComponentInParent<Rigidbody>(); } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-        public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
 
         internal override void EngineEnable() { Physics.colliders.Add(this); }
         internal override void EngineDisable() { Physics.colliders.Remove(this); }
@@ -64,28 +63,16 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider
-    {
-        public bool convex;
-        public Mesh sharedMesh;
-        public override Bounds bounds { get { return sharedMesh == null ? base.bounds : WorldBox(sharedMesh.bounds.center, sharedMesh.bounds.size); } }
-    }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float mass = 1f;
-        public float drag;
-        public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
         public Vector3 centerOfMass;
         bool sleeping;
-
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         internal override void EngineEnable() { Physics.bodies.Add(this); }
         internal override void EngineDisable() { Physics.bodies.Remove(this); }
@@ -97,17 +84,11 @@ namespace UnityEngine
             {
                 case ForceMode.Force: velocity += force * Time.fixedDeltaTime / mass; break;
                 case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
+                default: velocity += force / mass; break;
             }
         }
 
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
-
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-        {
-            angularVelocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? torque / (mode == ForceMode.Impulse ? mass : 1f) : torque * Time.fixedDeltaTime / mass;
-        }
 
         /// <summary>A push away from the centre that falls off to nothing at the radius.</summary>
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
@@ -120,17 +101,13 @@ namespace UnityEngine
             AddForce((dist > 1e-5f ? dir / dist : Vector3.up) * explosionForce * falloff, mode);
         }
 
-        public void MovePosition(Vector3 p) { transform.position = p; }
         public void MoveRotation(Quaternion q) { transform.rotation = q; }
         public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() { return sleeping; }
 
         internal void Move(float dt)
         {
             if (isKinematic || destroyed || !go.activeInHierarchy || (sleeping && velocity == Vector3.zero)) return;
             if (useGravity) velocity += Physics.gravity * dt;
-            if (drag > 0f) velocity *= Mathf.Clamp01(1f - drag * dt);
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0f;
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0f;
             if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0f;
@@ -147,7 +124,6 @@ namespace UnityEngine
     {
         public Rigidbody connectedBody;
         public float breakForce = Mathf.Infinity;
-        public float breakTorque = Mathf.Infinity;
     }
 
     /// <summary>Holds its body at the same place relative to the connected body each fixed step; where its

@@ -19,10 +19,8 @@ namespace UnityEngine
 
         public bool CompareTag(string tag) { return go.tag == tag; }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
@@ -124,8 +122,6 @@ namespace UnityEngine
             return byName[name] = m;
         }
 
-        internal bool Has(string message) { return FindMethod(GetType(), message) != null; }
-
         internal override void Call(string message, object arg = null)
         {
             var m = FindMethod(GetType(), message);
@@ -177,7 +173,6 @@ namespace UnityEngine
             foreach (var t in invokes.ToArray())
                 if (t.method == methodName) { t.cancelled = true; invokes.Remove(t); }
         }
-        public bool IsInvoking(string methodName) { return invokes.Exists(t => t.method == methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }

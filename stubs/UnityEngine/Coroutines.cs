@@ -13,12 +13,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
@@ -35,7 +29,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -47,7 +40,6 @@ namespace UnityEngine
         internal bool done;
         // What the coroutine waits for: a time, a phase, another coroutine or an operation.
         internal float until = float.NegativeInfinity;
-        internal bool realtime;
         internal int phase; // 0 after Update, 1 end of frame, 2 after a fixed step
         internal Coroutine waitFor;
         internal AsyncOperation operation;
@@ -73,7 +65,7 @@ namespace UnityEngine
             if (operation != null && !operation.isDone) return false;
             if (phase != currentPhase && currentPhase != -1) return false;
             if (Time.frameCount < resumeFrame) return false;
-            return (realtime ? Time.realtimeSinceStartup : Time.time) >= until;
+            return Time.time >= until;
         }
 
         /// <summary>Runs the routine up to its next yield and records what it waits for.</summary>
@@ -82,7 +74,6 @@ namespace UnityEngine
             waitFor = null;
             operation = null;
             until = float.NegativeInfinity;
-            realtime = false;
             phase = 0;
             resumeFrame = Time.frameCount + 1;
             while (stack.Count > 0)
@@ -96,7 +87,6 @@ namespace UnityEngine
                 var y = top.Current;
                 if (y is IEnumerator) { stack.Push((IEnumerator)y); continue; }
                 if (y is WaitForSeconds) until = Time.time + ((WaitForSeconds)y).seconds;
-                else if (y is WaitForSecondsRealtime) { until = Time.realtimeSinceStartup + ((WaitForSecondsRealtime)y).seconds; realtime = true; }
                 else if (y is WaitForEndOfFrame) { phase = 1; resumeFrame = Time.frameCount; }
                 else if (y is WaitForFixedUpdate) phase = 2;
                 else if (y is Coroutine) waitFor = (Coroutine)y;

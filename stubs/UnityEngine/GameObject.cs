@@ -18,10 +18,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { Attach(new Transform()); }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool unused)
         {
@@ -36,7 +32,6 @@ namespace UnityEngine
         {
             get { return activeSelf0 && !destroyed && !isPrefab && (tf == null || tf.parent == null || tf.parent.gameObject.activeInHierarchy); }
         }
-        public bool isStatic { get; set; }
 
         public bool CompareTag(string other) { return tag == other; }
 
@@ -146,12 +141,6 @@ namespace UnityEngine
             var found = GetComponentsInChildren<T>(includeInactive);
             return found.Length > 0 ? found[0] : default(T);
         }
-        public Component GetComponentInChildren(Type type)
-        {
-            var list = new List<Component>();
-            Collect(type, false, list);
-            return list.Count > 0 ? list[0] : null;
-        }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -191,15 +180,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (var go in all.ToArray())
-                if (go.activeInHierarchy && go.tag == tag) return go;
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
         internal override void DestroyNow()
         {

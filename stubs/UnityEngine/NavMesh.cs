@@ -3,7 +3,7 @@
 
 namespace UnityEngine
 {
-    public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
+    public enum NavMeshPathStatus { PathComplete = 0, PathInvalid = 2 }
 
     public sealed class NavMeshPath
     {
@@ -11,14 +11,7 @@ namespace UnityEngine
 
         public NavMeshPath() { }
 
-        public Vector3[] corners { get { return (Vector3[])points.Clone(); } }
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-
-        public void ClearCorners()
-        {
-            points = new Vector3[0];
-            status = NavMeshPathStatus.PathInvalid;
-        }
     }
 
     /// <summary>
@@ -47,7 +40,6 @@ namespace UnityEngine
         public bool hasPath { get { return hasDestination; } }
         public bool pathPending { get { return false; } }
         public NavMeshPathStatus pathStatus { get { return hasDestination ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid; } }
-        public Vector3 destination { get { return hasDestination ? end : nextPosition; } set { SetDestination(value); } }
         public Vector3 pathEndPosition { get { return hasDestination ? end : nextPosition; } }
 
         public float remainingDistance { get { return hasDestination ? Vector3.Distance(nextPosition, end) : 0f; } }

@@ -22,13 +22,10 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 
         public static bool HasKey(string key) { Load(); return values.ContainsKey(key); }
 
-        public static void DeleteKey(string key) { Load(); values.Remove(key); Save(); }
-        public static void DeleteAll() { Load(); values.Clear(); Save(); }
 
         /// <summary>Writes every key, one a line: type, key and value, tab-separated and escaped.</summary>
         public static void Save()

@@ -14,8 +14,6 @@ namespace UnityEngine
         /// <summary>Seen by some camera: here, any enabled renderer on an active object.</summary>
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
-        public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
-
         /// <summary>The renderer's own copy of its material, made on first use, as in Unity.</summary>
         public Material material
         {

@@ -3,18 +3,10 @@
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IAchievement
-    {
-        string id { get; set; }
-        double percentCompleted { get; set; }
-    }
+    public interface IAchievement { }
 }
 
 namespace UnityEngine.SocialPlatforms.Impl
 {
-    public class Achievement : IAchievement
-    {
-        public string id { get; set; }
-        public double percentCompleted { get; set; }
-    }
+    public class Achievement : IAchievement { }
 }

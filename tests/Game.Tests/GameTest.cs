@@ -34,12 +34,12 @@ public abstract class GameTest : IDisposable
         AnalyticsService.Events.Clear();
         Application.systemLanguage = SystemLanguage.English;
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        Application.logMessageReceived += OnLog;
+        Application.logMessageReceivedThreaded += OnLog;
     }
 
     public void Dispose()
     {
-        Application.logMessageReceived -= OnLog;
+        Application.logMessageReceivedThreaded -= OnLog;
         Engine.Reset();
         Directory.Delete(SaveFolder, true);
     }

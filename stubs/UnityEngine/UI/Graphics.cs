@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
-        public virtual Material material { get; set; }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
@@ -17,11 +16,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        float fill = 1f;
-
         public Sprite sprite { get; set; }
-        /// <summary>From 0 to 1.</summary>
-        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
 
     public class RawImage : MaskableGraphic
@@ -34,9 +29,5 @@ namespace UnityEngine.UI
         string content = "";
 
         public string text { get { return content; } set { content = value ?? ""; } }
-        public Font font { get; set; }
-        public int fontSize { get; set; } = 14;
-        public FontStyle fontStyle { get; set; }
-        public TextAnchor alignment { get; set; }
     }
 }
