@@ -298,6 +298,7 @@ public static class Level
             Engine.RegisterPrefab("Cars/WreckedCars/" + kind, Wreck(kind.ToString()));
             Engine.RegisterPrefab("Cars/Models/" + kind, Prefab(kind + "Model"));
         }
+        Engine.RegisterPrefab("Game/VisualEffects/Explosion", Prefab("Explosion"));
         walkerPrefab = Prefab("Walker");
         walkerPrefab.tag = "AI";
         CharacterParts(walkerPrefab);

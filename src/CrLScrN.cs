@@ -55,8 +55,7 @@ public class CrLScrN : MonoBehaviour
         if (details != null)
             details.KickAllPassengers();
 
-        if (StaticCarData.Get(VisualEffectController.explosionForce) != null)
-            VisualEffectController.AddExplosion(new DefaultParameters(tf.position, tf.rotation), true, true, ExplosionForce);
+        VisualEffectController.AddExplosion(new DefaultParameters(tf.position, tf.rotation), true, true, ExplosionForce);
 
         // The wreck pool knows the car by the ID its body's colouring carries.
         Renderer body = details != null ? details.ModelRenderer : null;

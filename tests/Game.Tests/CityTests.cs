@@ -177,9 +177,14 @@ public class CityTests : GameTest
         wreck.AddComponent<MeshFilter>();
         wreck.AddComponent<MeshRenderer>();
         Engine.RegisterPrefab("Cars/WreckedCars/Sedan", wreck);
+        Engine.RegisterPrefab("Game/VisualEffects/Explosion", new GameObject("CarExplosion"));
         new GameObject("Wrecks").AddComponent<DestroyedVechN>();
         var car = BuildCar(new Vector3(20f, 0f, 0f));
         var walker = ((GameObject)Object.Instantiate(CharacterPrefab<WlkrMainCtrl>("Test/Walker"), new Vector3(26f, 0f, 0f), Quaternion.identity)).GetComponent<HealScr>();
+        var crate = new GameObject("Crate");
+        crate.transform.position = new Vector3(24f, 0f, 0f);
+        crate.AddComponent<BoxCollider>();
+        var crateBody = crate.AddComponent<Rigidbody>();
         Engine.Run(0.1f);
 
         var boom = new GameObject("Explosion");
@@ -191,8 +196,9 @@ public class CityTests : GameTest
         Assert.True(car == null);
         var placed = Object.FindObjectsOfType<MeshFilter>().Single(m => m.name.StartsWith("Sedan_Wrecked"));
         Assert.Equal(new Vector3(20f, 0f, 0f), placed.transform.position);
-        Assert.Equal(10, walker.HP);
-        Assert.True(walker.GetComponent<Rigidbody>().velocity.x > 0f);
+        // 90 from the blast, then the wrecked car's own explosion finishes him.
+        Assert.Equal(0, walker.HP);
+        Assert.True(crateBody.velocity.x > 0f);
     }
 
     // ---- 18: pedestrians ----
