@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -153,6 +154,114 @@ public class MissionTests : GameTest
         OSMMissionControl.CancelMission();
         Assert.Equal(OSMQuestGiverState.Ready, running.Info.State);
         NoExceptions();
+    }
+
+    [Fact]
+    public void CarStealIsWonByDrivingTheMarkedCarToTheBaseAndLostWithTheCar()
+    {
+        var player = PlayerScene.Build(0f, out _, out _);
+        MakeMissionScene();
+        MakeMissionCars();
+        TrafficTests.BuildCourse();
+        var yard = new GameObject("WaypointsCars");
+        yard.SetActive(false);
+        var baseZone = At("Base", new Vector3(0, 0, 60), yard.transform).gameObject;
+        baseZone.AddComponent<BoxCollider>().isTrigger = true;
+        baseZone.GetComponent<BoxCollider>().size = new Vector3(8, 4, 8);
+        baseZone.AddComponent<TriggerZone>();
+        var parking = At("Parking", new Vector3(30, 0, 0), yard.transform);
+        yard.AddComponent<WaypointsCars>();
+        yard.SetActive(true);
+        var giver = MakeGiver(new Vector3(-10, 0, 0), TypeOSMMission.CarSteal, 0, 400);
+        Engine.Run(0.5f);
+        int money = PlCtrl.I.ControlMoney.Money;
+
+        var car = StartAndBoard(player, giver);
+        Assert.Equal(parking.position, car.TF.position);
+        Assert.True(baseZone.activeSelf);
+        car.TF.position = baseZone.transform.position;
+        Engine.Run(0.5f);
+        Assert.Equal(OSMMissionState.Complete, giver.Info.Mission.State);
+        Assert.Equal(money + 400, PlCtrl.I.ControlMoney.Money);
+        Assert.False(player.GetCarControl.CharInVehicle);
+        Assert.True(car == null);
+
+        // The next run is lost once the marked car is wrecked, before it reaches the base.
+        car = StartAndBoard(player, giver);
+        car.LifeControlVehicle.SetDamage(1000);
+        Engine.Run(0.5f);
+        Assert.Equal(OSMMissionState.Fail, giver.Info.Mission.State);
+        Assert.Equal(money + 400, PlCtrl.I.ControlMoney.Money);
+        Assert.False(baseZone.activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void CheckpointRaceIsWonThroughTheCheckpointsInOrderAndLostWithTheCar()
+    {
+        var player = PlayerScene.Build(0f, out _, out _);
+        MakeMissionScene();
+        MakeMissionCars();
+        var course = TrafficTests.BuildCourse();
+        var points = new[] { 0, 1, 2 }.Select(i => course.transform.GetChild(0).GetChild(i)).ToArray();
+        var giver = MakeGiver(new Vector3(-10, 0, 0), TypeOSMMission.CheckPoints, 0, 250);
+        Engine.Run(0.5f);
+        int money = PlCtrl.I.ControlMoney.Money;
+
+        // The car waits on the first checkpoint: getting in passes it and lights the second.
+        var car = StartAndBoard(player, giver);
+        Assert.False(points[0].gameObject.activeSelf);
+        Assert.True(points[1].gameObject.activeSelf);
+        // Skipping ahead to the last one counts for nothing.
+        car.TF.position = points[2].position;
+        Engine.Run(0.3f);
+        Assert.Equal(OSMMissionState.Start, giver.Info.Mission.State);
+        for (int i = 1; i < 3; i++)
+        {
+            car.TF.position = points[i].position + new Vector3(0, 0, -10);
+            Engine.Run(0.3f);
+            car.TF.position = points[i].position;
+            Engine.Run(0.3f);
+        }
+        Assert.Equal(OSMMissionState.Complete, giver.Info.Mission.State);
+        Assert.Equal(money + 250, PlCtrl.I.ControlMoney.Money);
+        Assert.True(car == null);
+
+        // The next run is lost with its car.
+        car = StartAndBoard(player, giver);
+        car.LifeControlVehicle.SetDamage(1000);
+        Engine.Run(0.5f);
+        Assert.Equal(OSMMissionState.Fail, giver.Info.Mission.State);
+        Assert.Equal(money + 250, PlCtrl.I.ControlMoney.Money);
+        NoExceptions();
+    }
+
+    /// <summary>The player walks into the giver, then up to the mission's marked car, and gets in
+    /// with the car button.</summary>
+    static AboutCar StartAndBoard(CharAbout player, OSMQuestGiver giver)
+    {
+        player.TF.position = giver.transform.position + new Vector3(0, 0, -20);
+        Engine.Run(0.3f);
+        player.TF.position = giver.transform.position;
+        Engine.Run(0.5f);
+        Assert.Equal(OSMMissionState.Start, giver.Info.Mission.State);
+        var car = Object.FindObjectsOfType<ElterexCarRotate>().Single().GetComponent<AboutCar>();
+        player.TF.position = car.TF.position + new Vector3(-2.5f, 0, 0);
+        Engine.Run(0.5f);
+        UserInterfaceCallback.OnClickButtonCar();
+        Engine.Run(2f);
+        Assert.True(PlCtrl.I.CarControl.IsPlayerCar(car));
+        return car;
+    }
+
+    /// <summary>The cars the side missions spawn, their explosion, and the icon that marks theirs.</summary>
+    static void MakeMissionCars()
+    {
+        TrafficTests.CarPrefabs();
+        Engine.RegisterPrefab("Game/VisualEffects/Explosion", new GameObject("CarExplosion"));
+        var icon = new GameObject("Icon");
+        icon.AddComponent<IconFollower>();
+        Engine.RegisterPrefab("Maps/Icon", icon);
     }
 
     /// <summary>What the level holds for missions: timers, the mission controller with its

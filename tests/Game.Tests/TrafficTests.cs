@@ -62,7 +62,7 @@ public class TrafficTests : GameTest
     /// The traffic car prefabs, as the level's assets hold them: body, drive, lane navigation,
     /// traffic AI, life.
     /// </summary>
-    static void CarPrefabs()
+    internal static void CarPrefabs()
     {
         foreach (CarsKinds kind in System.Enum.GetValues(typeof(CarsKinds)))
         {
@@ -290,7 +290,7 @@ public class TrafficTests : GameTest
     /// The courses' holder: one course of three trigger checkpoints 30 m apart along z, and the
     /// pointer arrow with its pool.
     /// </summary>
-    static CheckpointsCars BuildCourse()
+    internal static CheckpointsCars BuildCourse()
     {
         new GameObject("PausePanel").AddComponent<UIPausePanel>();
         var arrow = new GameObject("CheckPointArrow");
