@@ -111,7 +111,7 @@ public enum AudioFlags {
 }
 
 /// <summary>
-/// Звук игры. Registers the scene's audio sources so that a pause reaches them, and plays clips at a
+/// The game's sound. Registers the scene's audio sources so that a pause reaches them, and plays clips at a
 /// position from a pool of sources; a pooled source goes back to the pool when its lifetime is up.
 /// A pause stops every sound that is not on unscaled time; a deep pause stops them all.
 /// </summary>
@@ -138,7 +138,7 @@ public static class AudioController {
 
 	private static PoolElement<AudioSourceData> pool;
 	private static AudioControllerUpdater updater;
-	//зарегистрированные и играющие источники
+	//registered and playing sources
 	private static List<AudioSourceData> sources = new List<AudioSourceData>();
 	private static int lastID;
 	private static bool paused, deepPaused;
