@@ -154,10 +154,7 @@ public class CityTests : GameTest
     {
         var go = new GameObject("Car");
         go.transform.position = pos;
-        go.AddComponent<Rigidbody>();
-        var box = go.AddComponent<BoxCollider>();
-        box.center = new Vector3(0f, 0.75f, 0f);
-        box.size = new Vector3(2f, 1.5f, 4.5f);
+        CarBody(go);
         var body = new GameObject("Body");
         body.transform.SetParent(go.transform, false);
         body.AddComponent<MeshFilter>();

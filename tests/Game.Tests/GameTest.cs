@@ -85,6 +85,15 @@ public abstract class GameTest : IDisposable
         return c;
     }
 
+    /// <summary>A car's body: a rigidbody and its 2 x 1.5 x 4.5 m box.</summary>
+    internal static void CarBody(GameObject go)
+    {
+        go.AddComponent<Rigidbody>();
+        var box = go.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, 0.75f, 0f);
+        box.size = new Vector3(2f, 1.5f, 4.5f);
+    }
+
     internal static GameObject Child(GameObject parent, string name)
     {
         var go = new GameObject(name);

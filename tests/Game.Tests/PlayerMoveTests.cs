@@ -75,10 +75,7 @@ public class PlayerMoveTests : GameTest
         var go = new GameObject("Car");
         go.transform.position = new Vector3(2.5f, 0f, 0f);
         go.tag = "TrafficCar";
-        go.AddComponent<Rigidbody>();
-        var box = go.AddComponent<BoxCollider>();
-        box.center = new Vector3(0f, 0.75f, 0f);
-        box.size = new Vector3(2f, 1.5f, 4.5f);
+        CarBody(go);
         go.AddComponent<VehicleDetails>();
         go.AddComponent<CrLScrN>();
         go.AddComponent<CarCtrlStyleELRIVIO>();

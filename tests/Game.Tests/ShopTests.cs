@@ -294,10 +294,7 @@ internal sealed class ShopScene
         shop.InteractiveCarsStore = store;
 
         var prefab = new GameObject("Sedan");
-        prefab.AddComponent<Rigidbody>();
-        var box = prefab.AddComponent<BoxCollider>();
-        box.center = new Vector3(0f, 0.75f, 0f);
-        box.size = new Vector3(2f, 1.5f, 4.5f);
+        CarBody(prefab);
         prefab.AddComponent<VehicleDetails>();
         prefab.AddComponent<CrLScrN>();
         prefab.AddComponent<CarCtrlStyleELRIVIO>();

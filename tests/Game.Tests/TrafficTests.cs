@@ -69,10 +69,7 @@ public class TrafficTests : GameTest
             var go = new GameObject(kind.ToString());
             go.SetActive(false);
             go.tag = "TrafficCar";
-            go.AddComponent<Rigidbody>();
-            var box = go.AddComponent<BoxCollider>();
-            box.center = new Vector3(0f, 0.75f, 0f);
-            box.size = new Vector3(2f, 1.5f, 4.5f);
+            CarBody(go);
             go.AddComponent<VehicleDetails>();
             go.AddComponent<CrLScrN>();
             go.AddComponent<CarCtrlStyleTGA>();
