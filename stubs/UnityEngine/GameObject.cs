@@ -171,13 +171,8 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            foreach (var go in all.ToArray())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (name.Contains("/") ? go.tf.Path().EndsWith(name.TrimStart('/')) && (!name.StartsWith("/") || go.tf.Path() == name.TrimStart('/'))
-                                       : go.name == name)
-                    return go;
-            }
+            foreach (var go in all)
+                if (go.activeInHierarchy && go.name == name) return go;
             return null;
         }
 

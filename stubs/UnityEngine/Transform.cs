@@ -66,8 +66,6 @@ namespace UnityEngine
 
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
-        internal string Path() { return parent0 == null ? go.name : parent0.Path() + "/" + go.name; }
-
         public void SetSiblingIndex(int index)
         {
             if (parent0 == null) return;
