@@ -26,16 +26,19 @@ public static class Level
         Add<SavDatCtrlN>(managers);
         Add<PackagesControl>(managers);
 
-        var pad = BuildMenu();
+        var panel = BuildMenu();
         Player = BuildPlayer(new Vector3(0f, 0f, 0f));
-        var camera = BuildCamera(pad);
+        var camera = BuildCamera(panel.LookTouchPad);
         var health = Root("EnemyHealthCanvas");
         Add<Canvas>(health);
-        Add<EnemyHealCtrlN>(health).MotionCamera = camera;
-        Parts(health.GetComponent<EnemyHealCtrlN>());
+        var healthBars = Add<EnemyHealCtrlN>(health);
+        healthBars.MotionCamera = camera.gameObject;
+        healthBars.MotionCameraTransform = camera.transform;
+        Parts(healthBars);
         var map = Add<GameMaps.NMCtrlN>(Root("Map"));
         map.miniMapMaterial = new Material((Shader)null);
         Parts(map);
+        var controllers = new List<Component>();
         foreach (var t in new[] { typeof(ChWeapCtrlN), typeof(BonusPickup.PickUpSpawnerN), typeof(ControllerAdBonus),
             typeof(GarCtrlNN), typeof(BullHitCtrlPool), typeof(ShootCtrlSctN), typeof(CondContrlScr), typeof(DialogViewer),
             typeof(OSMTimeController), typeof(ControllerTerrain), typeof(GameMaps.MpObjCtrl),
@@ -44,8 +47,17 @@ public static class Level
             typeof(ElterexTextures), typeof(ClCtrlN), typeof(ControllerMessageForUser), typeof(CtrlGoToBild), typeof(BlackColScr),
             typeof(AdGenerator), typeof(ControllerShopCars), typeof(DestroyedVechN), typeof(BannerController), typeof(IconsData),
             typeof(VechCtrlMediator), typeof(CellarPhCtrlN), typeof(QuestKosiliCtrl), typeof(CtrlMainQuest),
-            typeof(CtrlHouseN), typeof(ControllerHintMessage), typeof(WlkLifeCtrlN), typeof(UserDialogMessage.ControllerUserDialogMessage) })
-            Parts(Root(t.Name).AddComponent(t));
+            typeof(CtrlHouseN), typeof(ControllerHintMessage), typeof(WlkLifeCtrlN), typeof(UserDialogMessage.ControllerUserDialogMessage),
+            typeof(UserInterfaceCallback), typeof(test_console2), typeof(LocalNotifications), typeof(ElterexAnalitics), typeof(InitAdCernel) })
+            controllers.Add(Root(t.Name).AddComponent(t));
+        // What the scene file points at the camera, the player and the game panel.
+        Get<ChWeapCtrlN>().ButtonsChooseWeapon = Buttons(panel.Char, "ChooseWeapon", 2);
+        Set(Get<MultitargetPointer>(), "FLCam", camera.transform);
+        Get<MultitargetPointer>().basePos = Player.TF;
+        Get<CheckPointArrow>().ViewCam = camera;
+        Get<ClCtrlN>().HeadPoint = Child(Player.gameObject, "Head").transform;
+        foreach (var c in controllers) Parts(c);
+        BuildSniperRifle(panel, camera);
         BuildTraffic(camera.transform.parent.parent);
         BuildWalkers();
 
@@ -106,7 +118,23 @@ public static class Level
         var go = Root("Player");
         go.tag = "Player";
         go.transform.position = at;
-        var about = CharacterParts(go);
+        var about = CharacterParts(go, MovementType.Run);
+        // The player's weapons: fists and a gun of each kind in the catalogue, ready to choose.
+        var weapons = Add<WeapDatN>(go);
+        foreach (WeaponsKinds kind in System.Enum.GetValues(typeof(WeaponsKinds)))
+        {
+            WeaponInfo info = StaticDataObjects.Weapons.GetInfo((int)kind);
+            if (info == null) continue;
+            var gun = Child(go, kind.ToString());
+            gun.SetActive(false);
+            var pw = Add<PropertiesWeapon>(gun);
+            pw.Type = kind;
+            pw.SubType = (WeaponsSubTypes)info.Type;
+            pw.Info = info;
+            weapons.CurrentWeapons.Add(pw);
+            weapons.AvailableWeapons.Add(pw);
+        }
+        about.WeaponControl.data = weapons;
 
         Add<TargetCrosshair>(go);
         Add<CrshPlayer>(go);
@@ -115,10 +143,11 @@ public static class Level
     }
 
     /// <summary>A character's parts, as every character prefab has them.</summary>
-    static CharAbout CharacterParts(GameObject go)
+    static CharAbout CharacterParts(GameObject go, MovementType move)
     {
         Add<Rigidbody>(go);
         var cld = Add<CapsuleCollider>(go);
+        cld.center = new Vector3(0f, 1f, 0f);
         Add<Animator>(go);
         Add<NavMeshAgent>(go);
         Add<ImprovedAICharacterControl>(go);
@@ -132,6 +161,7 @@ public static class Level
         var ai = go.GetComponent<ImprovedAICharacterControl>();
         ai.Character = about;
         ai.Agent = go.GetComponent<NavMeshAgent>();
+        ai.TypeMove = move;
         // The character's parts as its prefab's inspector holds them.
         about.AI = ai;
         about.Anim = go.GetComponent<Animator>();
@@ -146,15 +176,26 @@ public static class Level
         return about;
     }
 
-    static GameObject BuildCamera(TouchPad pad)
+    static Camera BuildCamera(TouchPad pad)
     {
         var rig = Root("FreeLookCameraRig");
         var pivot = Child(rig, "Pivot");
         var cam = Child(pivot, "Main Camera");
         cam.tag = "MainCamera";
-        Add<Camera>(cam);
         Set(Add<FreeLookCam>(rig), "TPad", pad);
-        return cam;
+        return Add<Camera>(cam);
+    }
+
+    /// <summary>The sniper scope: its own camera, and the scope panel of the game panel.</summary>
+    static void BuildSniperRifle(UIGamePanel panel, Camera camera)
+    {
+        var scope = Add<SniperRifleControl>(Root("SniperRifle"));
+        scope.MainCamera = camera;
+        scope.FirstCamera = Add<Camera>(Child(scope.gameObject, "ScopeCamera"));
+        scope.LookCam = camera.GetComponentInParent<FreeLookCam>();
+        scope.Crosshair = Player.GetComponent<CrshPlayer>();
+        scope.TargetCrosshair = Player.GetComponent<TargetCrosshair>();
+        scope.SniperRifleUI = panel.UISniperRiflePanel;
     }
 
     // ---- traffic: four lanes round a block, joined at the corners, and a light ----
@@ -235,7 +276,7 @@ public static class Level
 
     // ---- the menu: canvas, game panel, pause panel ----
 
-    static TouchPad BuildMenu()
+    static UIGamePanel BuildMenu()
     {
         var canvasGo = Root("Canvas");
         var canvas = Add<Canvas>(canvasGo);
@@ -244,24 +285,55 @@ public static class Level
         var panelGo = Child(canvasGo, "GamePanel");
         var panel = Add<UIGamePanel>(panelGo);
         panel.Car = Child(panelGo, "Car");
-        panel.ButtonCar = Buttons(panel.Car, "ButtonCar", 1);
-        panel.ButtonsCarControl = Buttons(panel.Car, "ButtonsCarControl", 3);
-        panel.CEB = Add<CarEnterButton>(Child(panelGo, "CarEnterButton"));
+        panel.ButtonCar = Buttons(panelGo, "ButtonCar", 1);
+        panel.ButtonsCarControl = Buttons(panel.Car, "ButtonsCarControl", 4);
+        var enter = Child(panelGo, "CarEnterButton");
+        Add<Image>(enter);
+        panel.CEB = Add<CarEnterButton>(enter);
         panel.Char = Child(panelGo, "Char");
         panel.Aim = Child(panel.Char, "Aim");
         panel.ButtonsCharControl = Buttons(panel.Char, "ButtonsCharControl", 3);
         panel.AttackButton = Add<ButtonAttack>(Child(panel.Char, "AttackButton"));
         panel.AttackButton.Button = Buttons(panel.AttackButton.gameObject, "Button", 1);
         panel.LookTouchPad = Add<TouchPad>(Child(panel.Char, "TouchPad"));
+        // Look areas: 0 on foot, 1 in a car.
+        panel.LookTouchPad.TouchAreas = new UnityStandardAssets.CrossPlatformInput.TouchArea[2];
+        for (int i = 0; i < 2; i++)
+        {
+            var area = Child(panel.LookTouchPad.gameObject, "TouchArea" + i);
+            Add<Image>(area);
+            panel.LookTouchPad.TouchAreas[i] = Add<UnityStandardAssets.CrossPlatformInput.TouchArea>(area);
+            panel.LookTouchPad.TouchAreas[i].ID = i;
+        }
         panel.MoveJoystick = Add<MobileJoystick>(Child(panel.Char, "Joystick"));
         panel.UISniperRiflePanel = Add<SniperRifleUI>(Child(panelGo, "SniperRifle"));
+        panel.UISniperRiflePanel.ZoomRifleSlider = Add<Slider>(Child(panel.UISniperRiflePanel.gameObject, "Zoom"));
+        panel.UISniperRiflePanel.ZoomText = Add<Text>(Child(panel.UISniperRiflePanel.gameObject, "ZoomText"));
         panel.ButtonMiniMap = Buttons(panelGo, "ButtonMiniMap", 1);
         panel.MiniMap = Child(panelGo, "MiniMap");
         panel.PackagesPanel = Add<UIPanelPackage>(Child(panelGo, "Packages"));
-        panel.PackagesPanel.Buttons = Buttons(panel.PackagesPanel.gameObject, "Buttons", 3);
+        panel.PackagesPanel.Buttons = Buttons(panel.PackagesPanel.gameObject, "Buttons", 2);
+        var stars = Add<CopStarsPan>(Child(panelGo, "Stars"));
+        stars.StarsImages = new Image[5];
+        for (int i = 0; i < 5; i++) stars.StarsImages[i] = Add<Image>(Child(stars.gameObject, "Star" + i));
+        var money = Add<MoneyUILabel>(Child(panelGo, "Money"));
+        money.moneyLabelText = Add<Text>(Child(money.gameObject, "Text"));
 
+        var phoneGo = Child(canvasGo, "Phone");
+        Add<AudioSource>(phoneGo);
+        var phone = Add<CellarPhoneUI>(phoneGo);
+        phone.MobilePhonePanel = Child(phoneGo, "Panel");
+        phone.Buttons = Buttons(phone.MobilePhonePanel, "Buttons", 2);
+        phone.CallerNameText = Add<Text>(Child(phone.MobilePhonePanel, "CallerName"));
+
+        // The pause panel's elements: the info tabs with the map.
         var pauseGo = Child(canvasGo, "PausePanel");
         var pause = Add<UIPausePanel>(pauseGo);
+        panel.InfoGame = Add<TabButtonsControl>(Child(pauseGo, "InfoGame"));
+        panel.InfoGame.Back = Add<Image>(Child(panel.InfoGame.gameObject, "Back"));
+        var mapTab = Add<TabButton>(Child(panel.InfoGame.gameObject, "MapTab"));
+        mapTab.Panel = Child(panel.InfoGame.gameObject, "MapPanel");
+        panel.InfoGame.TabButtons = new[] { mapTab };
 
         var menu = Add<GameMenu>(canvasGo);
         menu.Canvas = canvas;
@@ -269,7 +341,7 @@ public static class Level
         menu.GamePanel = panel;
         menu.PausePanel = pause;
         menu.ParentTakenMoneyView = Add<RectTransform>(Child(canvasGo, "TakenMoney"));
-        return panel.LookTouchPad;
+        return panel;
     }
 
     static UIPointerDownUpElements Buttons(GameObject parent, string name, int count)
@@ -294,20 +366,21 @@ public static class Level
         holder.SetActive(false);
         foreach (CarsKinds kind in System.Enum.GetValues(typeof(CarsKinds)))
         {
-            Engine.RegisterPrefab("Cars/PrefabCars/" + kind, Car(kind.ToString()));
+            Engine.RegisterPrefab("Cars/PrefabCars/" + kind, Car(kind));
             Engine.RegisterPrefab("Cars/WreckedCars/" + kind, Wreck(kind.ToString()));
             Engine.RegisterPrefab("Cars/Models/" + kind, Prefab(kind + "Model"));
         }
         Engine.RegisterPrefab("Game/VisualEffects/Explosion", Prefab("Explosion"));
         walkerPrefab = Prefab("Walker");
         walkerPrefab.tag = "AI";
-        CharacterParts(walkerPrefab);
+        CharacterParts(walkerPrefab, MovementType.Walk);
         Add<WlkrMainCtrl>(walkerPrefab).AI = walkerPrefab.GetComponent<ImprovedAICharacterControl>();
+        Add<DollarsOwn>(walkerPrefab);
         // Prefabs that the scene names directly are registered too, so they stay assets.
         Engine.RegisterPrefab("Walkers/Walker", walkerPrefab);
         copPrefab = Prefab("Cop");
         copPrefab.tag = "AI";
-        CharacterParts(copPrefab);
+        CharacterParts(copPrefab, MovementType.Run);
         var cop = Add<CopNPC>(copPrefab);
         cop.AI = copPrefab.GetComponent<ImprovedAICharacterControl>();
         cop.myHealther = copPrefab.GetComponent<HealScr>();
@@ -316,7 +389,7 @@ public static class Level
         Engine.RegisterPrefab("Police/Cop", copPrefab);
         banditPrefab = Prefab("Bandit");
         banditPrefab.tag = "AI";
-        CharacterParts(banditPrefab);
+        CharacterParts(banditPrefab, MovementType.Run);
         var bandit = Add<BandCtrlScrN>(banditPrefab);
         bandit.AI = banditPrefab.GetComponent<ImprovedAICharacterControl>();
         bandit.BanditAgressiveIcon = Child(banditPrefab, "AgressiveIcon");
@@ -334,15 +407,21 @@ public static class Level
     }
 
     /// <summary>A traffic car: body, drive, lane navigation, traffic AI and its life.</summary>
-    static GameObject Car(string name)
+    static GameObject Car(CarsKinds kind)
     {
-        var go = Prefab(name);
+        var go = Prefab(kind.ToString());
         go.tag = "TrafficCar";
         Add<Rigidbody>(go);
-        Add<BoxCollider>(go).size = new Vector3(2f, 1.5f, 4.5f);
-        Add<VehicleDetails>(go);
+        var box = Add<BoxCollider>(go);
+        box.center = new Vector3(0f, 0.75f, 0f);
+        box.size = new Vector3(2f, 1.5f, 4.5f);
+        // The body: its mesh and colouring carry the car's ID (its kind + 1), as the wreck pool reads it.
+        var body = Child(go, "Body");
+        Add<MeshFilter>(body);
+        Add<RandVechCol>(body).ID = (int)kind + 1;
+        Add<VehicleDetails>(go).ModelRenderer = Add<MeshRenderer>(body);
         Add<CrLScrN>(go);
-        Add<CarCtrlStyleTGA>(go);
+        Add<CarCtrlStyleELRIVIO>(go);
         Add<TsNavN>(go);
         Add<TScarsAITraff>(go);
         Add<AboutCar>(go);
@@ -355,6 +434,8 @@ public static class Level
         go.tag = "Wreck";
         Add<Rigidbody>(go);
         Add<BoxCollider>(go);
+        Add<MeshFilter>(go);
+        Add<MeshRenderer>(go);
         return go;
     }
 
@@ -377,8 +458,8 @@ public static class Level
 
     /// <summary>
     /// Gives a component the scene parts its inspector fields point at, as a scene file holds them:
-    /// an object of the level that has the wanted component, else a child object that carries it
-    /// (its own parts given in turn, a few levels deep). Art and data stay unset.
+    /// the level's controller of that type (the component on a root), else a child object of its
+    /// own that carries it (its own parts given in turn, a few levels deep). Art and data stay unset.
     /// </summary>
     static void Parts(Component c, int depth = 3)
     {
@@ -390,6 +471,10 @@ public static class Level
                 if (f.GetValue(c) as Object != null) continue;
                 var type = f.FieldType;
                 if (type == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
+                else if (type == typeof(Transform)) f.SetValue(c, Child(c.gameObject, f.Name).transform);
+                // A row of pointer buttons: the dialog's two answers (0 cancel, 1 accept), else one.
+                else if (type == typeof(UIPointerDownUpElements))
+                    f.SetValue(c, Buttons(c.gameObject, f.Name, c is UserDialogMessage.UIUserDialogMessage ? 2 : 1));
                 else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !Excluded(type))
                 {
                     Component found = Find(type);
@@ -403,13 +488,20 @@ public static class Level
             }
     }
 
-    /// <summary>The level's component of this type, active or not.</summary>
+    /// <summary>The level's controller of this type: the component on one of its roots.</summary>
     static Component Find(System.Type type)
     {
         foreach (var root in roots)
-            foreach (var c in root.GetComponentsInChildren<Component>(true))
-                if (type.IsInstanceOfType(c)) return c;
+        {
+            var c = root.GetComponent(type);
+            if (c != null) return c;
+        }
         return null;
+    }
+
+    static T Get<T>() where T : Component
+    {
+        return (T)Find(typeof(T));
     }
 
     /// <summary>Parts a scene leaves unset until a mission or cutscene brings them.</summary>

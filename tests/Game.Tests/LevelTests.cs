@@ -1,28 +1,86 @@
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 1, start the level: the host's scene 2 loads and runs without a script exception, and the
-/// traffic and the pedestrians come to life round the player.
+/// Job 1, start the level: the host's scene 2 loads and runs, and is played through its own UI
+/// without a script error.
 /// </summary>
 public class LevelTests : GameTest
 {
     [Fact]
-    public void LevelRunsAndSpawnsTrafficAndPedestrians()
+    public void LevelIsPlayedThroughItsOwnUI()
     {
+        StaticData.PD.CountAmmoWeapons[(int)WeaponsKinds.HeavyPistol] = 14;
         Engine.RegisterScene(2, Level.Build);
         SceneManager.LoadScene(2);
         Engine.Step(Engine.FrameTime);
         Engine.Run(3f);
+        var player = Level.Player;
+        var panel = UIGamePanel.I;
+        var walkers = Object.FindObjectsOfType<WlkrMainCtrl>().Where(w => w.GetType() == typeof(WlkrMainCtrl)).ToArray();
+        var cops = Object.FindObjectsOfType<CopNPC>();
+        Assert.NotEmpty(walkers);
+        Assert.NotEmpty(cops);
+        var walkerAt = walkers.Select(w => w.transform.position).ToArray();
+        var copAt = cops.Select(c => c.transform.position).ToArray();
 
+        // The joystick walks the player.
+        var start = new Vector2(200f, 200f);
+        panel.MoveJoystick.OnPointerDown(new PointerEventData(null) { pointerId = 1, position = start });
+        panel.MoveJoystick.OnDrag(new PointerEventData(null) { pointerId = 1, position = start + new Vector2(0f, panel.MoveJoystick.Radius) });
+        Engine.Run(1f);
+        panel.MoveJoystick.OnPointerUp(new PointerEventData(null) { pointerId = 1 });
+        Assert.True(player.TF.position.magnitude > 3f, "the player walked to " + player.TF.position);
+
+        // The car button walks him into the traffic car beside him; the car buttons drive it.
+        // A car that waits at the red light.
+        AboutCar car = null;
+        for (int i = 0; i < 600 && car == null; i++)
+        {
+            Engine.Step(Engine.FrameTime);
+            car = TStraffSpawnItN.I.AllCars.FirstOrDefault(c => c.GO.activeSelf && c.RB.velocity.magnitude < 0.1f);
+        }
+        player.TF.position = car.TF.position + car.TF.right * 2f;
+        Engine.Run(0.6f);
+        Press(panel.ButtonCar, 0);
+        Engine.Run(3f);
+        Assert.Same(car, player.GetCarControl.GetCurrentVehicle());
+        var from = car.TF.position;
+        Press(panel.ButtonsCarControl, 0, 2f);
+        Assert.True(Vector3.Distance(from, car.TF.position) > 5f, "the car drove " + Vector3.Distance(from, car.TF.position));
+        Press(panel.ButtonCar, 0);
+        Engine.Run(0.5f);
+        Assert.False(player.GetCarControl.CharInVehicle);
+
+        // The next-weapon button takes the bat, then the pistol; the attack button shoots
+        // the pedestrians ahead.
+        var walker = Object.FindObjectsOfType<WlkrMainCtrl>().First(w => w.GetType() == typeof(WlkrMainCtrl) && w.AI.Character.LifeControl.isLived);
+        Press(Get<ChWeapCtrlN>().ButtonsChooseWeapon, 1);
+        Press(Get<ChWeapCtrlN>().ButtonsChooseWeapon, 1);
+        Assert.Equal(WeaponsSubTypes.PISTOLS, player.WeaponControl.CurrentTypeWeapon);
+        walker.AI.Agent.Stop();
+        player.TF.position = walker.transform.position - walker.transform.forward * 5f;
+        player.TF.LookAt(walker.transform.position);
+        Press(panel.AttackButton.Button, 0, 1f);
+        Assert.Contains(Object.FindObjectsOfType<WlkrMainCtrl>(), w => w.AI.Character.LifeControl.HP < 100);
+
+        // Death: the death dialog's restart answer brings the player back.
+        player.LifeControl.TakeDamage(1000, false, null);
+        Engine.Run(4f);
+        var dialog = UserDialogMessage.ControllerUserDialogMessage.I.UIDialog;
+        Assert.True(dialog.gameObject.activeSelf);
+        Press(dialog.Buttons, 0);
+        Engine.Run(3f);
+        Assert.True(player.LifeControl.isLived);
+        Assert.True(panel.gameObject.activeSelf);
+
+        Assert.Contains(walkers, w => w != null && Vector3.Distance(w.transform.position, walkerAt[System.Array.IndexOf(walkers, w)]) > 1f);
+        Assert.Contains(cops, c => c != null && Vector3.Distance(c.transform.position, copAt[System.Array.IndexOf(cops, c)]) > 1f);
         Assert.Empty(Errors);
-        Assert.NotNull(PlCtrl.I);
-        int cars = 0;
-        foreach (var car in TStraffSpawnItN.I.AllCars) if (car.GO.activeSelf) cars++;
-        Assert.True(cars > 0, "no traffic car spawned");
-        int walkers = 0;
-        foreach (var w in Object.FindObjectsOfType<WlkrMainCtrl>()) if (w.GetType() == typeof(WlkrMainCtrl)) walkers++;
-        Assert.True(walkers > 0, "no pedestrian spawned");
     }
+
+    static T Get<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 }
