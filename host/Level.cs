@@ -119,27 +119,30 @@ public static class Level
         go.tag = "Player";
         go.transform.position = at;
         var about = CharacterParts(go, MovementType.Run);
-        // The player's weapons: fists and a gun of each kind in the catalogue, ready to choose.
+        // The player's weapons: fists and a gun of each kind in the catalogue.
         var weapons = Add<WeapDatN>(go);
         foreach (WeaponsKinds kind in System.Enum.GetValues(typeof(WeaponsKinds)))
-        {
-            WeaponInfo info = StaticDataObjects.Weapons.GetInfo((int)kind);
-            if (info == null) continue;
-            var gun = Child(go, kind.ToString());
-            gun.SetActive(false);
-            var pw = Add<PropertiesWeapon>(gun);
-            pw.Type = kind;
-            pw.SubType = (WeaponsSubTypes)info.Type;
-            pw.Info = info;
-            weapons.CurrentWeapons.Add(pw);
-            weapons.AvailableWeapons.Add(pw);
-        }
+            if (StaticDataObjects.Weapons.GetInfo((int)kind) != null) Gun(weapons, kind);
         about.WeaponControl.data = weapons;
 
         Add<TargetCrosshair>(go);
         Add<CrshPlayer>(go);
         Add<PlCtrl>(Root("PlayerControl")).PlayerTarget = about;
         return about;
+    }
+
+    /// <summary>A gun of the weapon list, put away and ready to choose, as the player's prefab holds it.</summary>
+    public static PropertiesWeapon Gun(WeapDatN weapons, WeaponsKinds kind)
+    {
+        var gun = Child(weapons.gameObject, kind.ToString());
+        gun.SetActive(false);
+        var pw = Add<PropertiesWeapon>(gun);
+        pw.Type = kind;
+        pw.Info = StaticDataObjects.Weapons.GetInfo((int)kind);
+        pw.SubType = (WeaponsSubTypes)pw.Info.Type;
+        weapons.CurrentWeapons.Add(pw);
+        weapons.AvailableWeapons.Add(pw);
+        return pw;
     }
 
     /// <summary>A character's parts, as every character prefab has them.</summary>
@@ -314,6 +317,8 @@ public static class Level
         panel.PackagesPanel = Add<UIPanelPackage>(Child(panelGo, "Packages"));
         panel.PackagesPanel.Buttons = Buttons(panel.PackagesPanel.gameObject, "Buttons", 2);
         var stars = Add<CopStarsPan>(Child(panelGo, "Stars"));
+        stars.StarOn = Resources.Load<Sprite>("StarOn");
+        stars.StarOff = Resources.Load<Sprite>("StarOff");
         stars.StarsImages = new Image[5];
         for (int i = 0; i < 5; i++) stars.StarsImages[i] = Add<Image>(Child(stars.gameObject, "Star" + i));
         var money = Add<MoneyUILabel>(Child(panelGo, "Money"));

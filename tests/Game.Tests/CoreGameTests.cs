@@ -753,13 +753,7 @@ public sealed class CoreGameTests : GameTest
     /// <summary>A pistol the player carries, ready to choose.</summary>
     static PropertiesWeapon Pistol(LevelParts lvl)
     {
-        var pistol = Child(lvl.Player.gameObject, "Pistol").AddComponent<PropertiesWeapon>();
-        pistol.Type = WeaponsKinds.DefaultPistol;
-        pistol.SubType = WeaponsSubTypes.PISTOLS;
-        var data = lvl.Player.GetComponent<WeapDatN>();
-        data.CurrentWeapons.Add(pistol);
-        data.AvailableWeapons.Add(pistol);
-        return pistol;
+        return global::Level.Gun(lvl.Player.GetComponent<WeapDatN>(), WeaponsKinds.DefaultPistol);
     }
 
     static GameObject MoneyPrefab(int count)

@@ -186,16 +186,7 @@ public class TutorialTests : GameTest
     /// <summary>The player's fists and weapons: a rifle, which the fight takes up.</summary>
     static void GiveRifle(CharAbout player)
     {
-        var data = player.GO.AddComponent<WeapDatN>();
-        var gun = new GameObject("Rifle");
-        gun.SetActive(false);
-        gun.transform.SetParent(player.TF);
-        var rifle = gun.AddComponent<PropertiesWeapon>();
-        rifle.Type = WeaponsKinds.RifleM16;
-        rifle.Info = StaticDataObjects.Weapons.GetInfo((int)WeaponsKinds.RifleM16);
-        rifle.SubType = (WeaponsSubTypes)rifle.Info.Type;
-        data.CurrentWeapons.Add(rifle);
-        data.AvailableWeapons.Add(rifle);
+        Level.Gun(player.GO.AddComponent<WeapDatN>(), WeaponsKinds.RifleM16);
         player.WeaponControl = player.GO.AddComponent<WeapScrN>();
         player.DamagerControl = player.GO.AddComponent<DmgScr>();
     }

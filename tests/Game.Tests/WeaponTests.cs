@@ -259,17 +259,7 @@ internal sealed class WeaponScene
         ai.Agent = agent;
         ai.Character = Player;
         foreach (WeaponsKinds kind in guns)
-        {
-            GameObject g = Child(p, kind.ToString());
-            g.SetActive(false);
-            var pw = g.AddComponent<PropertiesWeapon>();
-            WeaponInfo info = StaticDataObjects.Weapons.GetInfo((int)kind);
-            pw.Type = kind;
-            pw.SubType = (WeaponsSubTypes)info.Type;
-            pw.Info = info;
-            Data.CurrentWeapons.Add(pw);
-            Data.AvailableWeapons.Add(pw);
-        }
+            Level.Gun(Data, kind);
 
         Root("PlayerController").AddComponent<PlCtrl>().PlayerTarget = Player;
 
