@@ -17,6 +17,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
         internal static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+        internal static readonly Dictionary<string, Type> artFolders = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
         static float fixedAccumulator;
 
         /// <summary>The length of one frame that Run uses.</summary>
@@ -45,6 +46,10 @@ namespace UnityEngine
         /// load names no type; typed loads of art get blank placeholders anyway.</summary>
         public static void RegisterAsset(string path, Object asset) { assets[path] = asset; }
 
+        /// <summary>A folder that holds art of one type (the sounds, say): a load that names no type
+        /// answers a blank placeholder of that type for a path under it.</summary>
+        public static void RegisterArtFolder(string folder, Type type) { artFolders[folder] = type; }
+
         /// <summary>What SceneManager.LoadScene(index) builds.</summary>
         public static void RegisterScene(int index, Action build) { scenes[index] = build; }
 
@@ -59,6 +64,7 @@ namespace UnityEngine
             timers.Clear();
             prefabs.Clear();
             assets.Clear();
+            artFolders.Clear();
             scenes.Clear();
             SceneManager.Reset();
             Time.Reset();

@@ -1,6 +1,6 @@
 // Part of the plain stand-in of the Unity engine API: Resources.Load answers text assets from the
 // Resources folder next to the game's assembly, prefabs that the host registered, and blank
-// placeholders for art.
+// placeholders for art (for untyped loads too, under the art folders that the host registered).
 using System;
 using System.IO;
 
@@ -39,6 +39,10 @@ namespace UnityEngine
                     var file = Path.Combine(Folder, path + ext);
                     if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
                 }
+            if (systemTypeInstance == typeof(Object))
+                foreach (var folder in Engine.artFolders)
+                    if (path.StartsWith(folder.Key + "/", StringComparison.OrdinalIgnoreCase))
+                        return Placeholders.Create(folder.Value, Path.GetFileName(path));
             if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject)) return null;
             return Placeholders.Create(systemTypeInstance, Path.GetFileName(path));
         }
