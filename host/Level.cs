@@ -66,6 +66,7 @@ public static class Level
         roots.Remove(control);
         roots.Insert(0, control);
 
+        PathsAndArt();
         foreach (var go in roots) go.SetActive(true);
     }
 
@@ -322,7 +323,10 @@ public static class Level
         bandit.BanditAgressiveIcon = Child(banditPrefab, "AgressiveIcon");
         bandit.Gun = Add<PropertiesWeapon>(Child(banditPrefab, "Gun"));
         Engine.RegisterPrefab("Bandits/Bandit", banditPrefab);
+        ScriptPrefabs();
+        Engine.RegisterArtFolder("Missions/MissionSounds", typeof(AudioClip));
         Object.DestroyImmediate(holder);
+        Mission2();
     }
 
     static GameObject holder;
@@ -356,6 +360,158 @@ public static class Level
         Add<Rigidbody>(go);
         Add<BoxCollider>(go);
         return go;
+    }
+
+    /// <summary>The prefabs that scripts load by name (PrefabsData), the loading panel, the house
+    /// banner and the clothes worn on the hero.</summary>
+    static void ScriptPrefabs()
+    {
+        var money = Prefab("Money");
+        Add<SphereCollider>(money).isTrigger = true;
+        Add<MoneyCash>(money).CountMoney = 100;
+        Engine.RegisterPrefab("Game/DropObjects/Money", money);
+        var ammo = Prefab("PistolCash");
+        Add<SphereCollider>(ammo).isTrigger = true;
+        Add<WeaponCash>(ammo);
+        Engine.RegisterPrefab("Game/DropObjects/PistolCash", ammo);
+        var marker = Prefab("TargetMarker");
+        Add<TargeterController>(marker).ImageMarkers = Corners(marker);
+        Engine.RegisterPrefab("Game/TargetMarker", marker);
+        marker = Prefab("TargetMarkerNew");
+        Add<TargReworkN>(marker).ImageMarkers = Corners(marker);
+        Engine.RegisterPrefab("Game/TargetMarkerNew", marker);
+        var arrow = Prefab("CheckPointArrow");
+        Add<RectTransform>(arrow);
+        Engine.RegisterPrefab("Game/CheckPointArrow", arrow);
+        var icon = Prefab("Icon");
+        Add<IconFollower>(icon);
+        Engine.RegisterPrefab("Maps/Icon", icon);
+        var mapIcon = Add<GameMaps.MpIcN>(Prefab("IconMap"));
+        mapIcon.GO = mapIcon.gameObject;
+        mapIcon.Trans = mapIcon.transform;
+        mapIcon.Icon = Add<SpriteRenderer>(mapIcon.GO);
+        mapIcon.AnimControl = Add<SprtAnimPlayN>(mapIcon.GO);
+        Engine.RegisterPrefab("Maps/IconMap", mapIcon.GO);
+        var miniIcon = Add<GameMaps.MiniMapIcon>(Prefab("IconMiniMap"));
+        miniIcon.GO = miniIcon.gameObject;
+        miniIcon.Trans = Add<RectTransform>(miniIcon.GO);
+        miniIcon.Icon = Add<Image>(miniIcon.GO);
+        miniIcon.AnimControl = Add<AnimationsInCanvas>(miniIcon.GO);
+        Engine.RegisterPrefab("Maps/IconMiniMap", miniIcon.GO);
+        var taken = Prefab("TakenMoneyView");
+        Add<RectTransform>(taken);
+        Add<TakenMoneyView>(taken).Label = Add<Text>(taken);
+        Engine.RegisterPrefab("UI/TakenMoneyView", taken);
+
+        var loading = Add<UIPanelLoading>(Prefab("LoadingPanel"));
+        loading.LoadPercent = Add<Text>(Child(loading.gameObject, "Percent"));
+        loading.LoadText = Add<Text>(Child(loading.gameObject, "Text"));
+        loading.LoadSlider = Add<Slider>(Child(loading.gameObject, "Slider"));
+        Engine.RegisterPrefab("UI/LoadingPanel", loading.gameObject);
+        var banner = Prefab("Banner");
+        Add<RectTransform>(banner);
+        Add<BannerOpener>(banner);
+        Add<Image>(Child(banner, "Picture"));
+        Engine.RegisterPrefab("Banners/Banner", banner);
+        foreach (ClothKinds kind in System.Enum.GetValues(typeof(ClothKinds)))
+            Engine.RegisterPrefab("Clothes/OnHero/" + kind, Prefab(kind.ToString()));
+    }
+
+    /// <summary>A target marker's four corners, on its own rect.</summary>
+    static RectTransform[] Corners(GameObject marker)
+    {
+        Add<RectTransform>(marker);
+        var corners = new RectTransform[4];
+        for (int i = 0; i < 4; i++) corners[i] = Add<RectTransform>(Child(marker, "Corner" + i));
+        return corners;
+    }
+
+    /// <summary>
+    /// Mission 2, in a holder of its own, so the tests take it too: the mission (Tommy, Zed, Tommy's
+    /// car and the cutscene camera that its parts share) and the one part that its tree plays
+    /// through: the chase-end scene, the hallway fight with one gunman, the closing scene, and
+    /// where the player and a car are left.
+    /// </summary>
+    public static void Mission2()
+    {
+        holder = new GameObject("Prefabs");
+        holder.SetActive(false);
+        var main = Add<Quest2MainLineN>(Prefab("Mission2"));
+        main.Global.Tommy = CharacterParts(At(main.gameObject, "Tommy", new Vector3(0f, 0f, 5f)).gameObject);
+        main.Global.Z = CharacterParts(At(main.gameObject, "Zed", new Vector3(2f, 0f, 0f)).gameObject);
+        main.Global.CarTommy = At(main.gameObject, "TommyCar", Vector3.zero);
+        var fly = Child(main.gameObject, "FlyingCam");
+        var pivot = Child(fly, "Pivot");
+        var flying = Add<FlyingCamImproved>(fly);
+        Set(flying, "pivot", pivot.transform);
+        Set(flying, "cam", Add<Camera>(Child(pivot, "Cam")).transform);
+        flying.enabled = false;
+        Engine.RegisterPrefab("Missions/Mission2", main.gameObject);
+
+        var part = Add<Quest2part3>(Prefab("Mission2Part1"));
+        var go = part.gameObject;
+        go.SetActive(false);
+        part.CutScene1 = CutScene<CutSceneM2_2>(go, new[] { 3, 1 }, 1, 2);
+        Set(part.CutScene1, "tCP", At(part.CutScene1.gameObject, "CarPlace", new Vector3(20f, 0f, 20f)));
+        part.CutScene2 = CutScene<CutSceneM2_3>(go, new[] { 4, 1, 1, 1, 1 }, 1, 1, 1);
+        var hall = Child(go, "Hallway");
+        var point = Add<CoverPoint>(At(hall, "Cover", new Vector3(0f, 0f, 10f)).gameObject);
+        var gunman = At(hall, "Gunman", point.transform.localPosition).gameObject;
+        gunman.SetActive(false);
+        Add<CapsuleCollider>(gunman);
+        Add<Animator>(gunman);
+        var health = Add<HealScr>(gunman);
+        Add<EnemyHallwayAnimator>(gunman);
+        Add<GunFireReworkN>(Child(gunman, "Gun"));
+        var enemy = Add<HWenemy>(gunman);
+        enemy.coverPoint = point;
+        enemy.selfHealther = health;
+        var quest = Add<HWquest>(hall);
+        quest.Lines = new[] { new NewCoverLine { EnemiesInLine = new[] { enemy }, LinePoints = new[] { point } } };
+        part.CoverSystem = Add<CoverSysReworkedN>(hall);
+        part.Perestrelka_iopta = Add<TestHallwayController>(hall);
+        part.Perestrelka_iopta.Missions = new[] { quest };
+        part.Perestrelka_iopta.newCoverSystem = part.CoverSystem;
+        part.Perestrelka_iopta.mainCharacterCtrl = Add<HWMainCharCtrl>(Child(hall, "Moves"));
+        part.PlayerEndPos = At(go, "PlayerEnd", new Vector3(30f, 0f, 30f));
+        part.CarRespawn = At(go, "CarRespawn", new Vector3(35f, 0f, 30f));
+        part.Misc = At(go, "Misc", Vector3.zero);
+        Engine.RegisterPrefab("Missions/MissionPrefabs/Mission2/Mission2Part1", go);
+        Object.DestroyImmediate(holder);
+    }
+
+    /// <summary>A cutscene with the given steps, off until it starts; runner i has legs[i] runs to
+    /// points ahead, and the camera two points to fly to.</summary>
+    static T CutScene<T>(GameObject parent, int[] steps, params int[] legs) where T : CSbaseNN
+    {
+        var go = Child(parent, typeof(T).Name);
+        go.SetActive(false);
+        var scene = Add<T>(go);
+        scene.stepLength = steps;
+        scene.camMoves = new[] { new CamMovement { end = At(go, "Cam1", new Vector3(0f, 3f, -5f)) }, new CamMovement { end = At(go, "Cam2", new Vector3(0f, 3f, 5f)) } };
+        scene.movements = new CutsceneCharMovememnts[legs.Length];
+        for (int i = 0; i < legs.Length; i++)
+        {
+            scene.movements[i] = new CutsceneCharMovememnts { movements = new CharMovement[legs[i]] };
+            for (int j = 0; j < legs[i]; j++)
+                scene.movements[i].movements[j] = new CharMovement { end = At(go, "Leg", new Vector3(i * 2f, 0f, 2f + j * 2f)) };
+        }
+        return scene;
+    }
+
+    /// <summary>A point of a prefab, placed in its parent.</summary>
+    static Transform At(GameObject parent, string name, Vector3 at)
+    {
+        var t = Child(parent, name).transform;
+        t.localPosition = at;
+        return t;
+    }
+
+    /// <summary>The mission 2 that the level's quests load, and the icons of the side missions' cards.</summary>
+    static void PathsAndArt()
+    {
+        ((QuestKosiliCtrl)Find(typeof(QuestKosiliCtrl))).Mission2 = "Missions/Mission2";
+        ((IconsData)Find(typeof(IconsData))).Icons = new[] { Resources.Load<Sprite>("MissionKillHuman"), Resources.Load<Sprite>("MissionCarSteal") };
     }
 
     // ---- helpers ----
