@@ -141,18 +141,7 @@ public class StoryTests : GameTest
         Voice("Missions/MissionSounds/ENG/M_2/ENG_M2_D1_S1", 1.6f);
         Voice("Missions/MissionSounds/ENG/M_2/ENG_M2_D1_S2", 2.0f);
         Voice("Missions/MissionSounds/ENG/M_2/ENG_M2_D6_S1", 2.5f);
-        var tommy = MissionTests.MakeCharacter("Tommy", new Vector3(0, 0, 5));
-        var zed = MissionTests.MakeCharacter("Zed", new Vector3(2, 0, 0));
-
-        var main = new GameObject("Mission2Main").AddComponent<Quest2MainLineN>();
-        main.Global.Tommy = tommy;
-        main.Global.Z = zed;
-        main.Global.CarTommy = new GameObject("TommyCar").transform;
-        Engine.RegisterPrefab("Missions/Mission2", main.gameObject);
-        var part = new GameObject("Part").AddComponent<Quest2part3>();
-        part.CutScene1 = MakeCutsceneM2_2(new Vector3(20, 0, 20));
-        part.CutScene1.transform.SetParent(part.transform);
-        Engine.RegisterPrefab("Missions/MissionPrefabs/Mission2/Mission2Part1", part.gameObject);
+        Level.Mission2();
 
         var ui = MissionTests.MakeMissionScene();
         QuestKosiliCtrl.I.Mission2 = "Missions/Mission2";

@@ -94,15 +94,7 @@ public class TutorialTests : GameTest
         StoryTests.MakeBloodPool();
         foreach (var line in "1_S1 1_S2 2_S1 3_S1 3_S2 4_S1 5_S1 6_S1 7_S1 7_S2 7_S3 7_S4 7_S5 7_S6 7_S7 7_S8 8_S1 9_S1".Split(' '))
             StoryTests.Voice("Missions/MissionSounds/ENG/M_2/ENG_M2_D" + line, 1f);
-        var tommy = MissionTests.MakeCharacter("Tommy", new Vector3(0, 0, 5));
-        var zed = MissionTests.MakeCharacter("Zed", new Vector3(2, 0, 0));
-
-        var main = new GameObject("Mission2Main").AddComponent<Quest2MainLineN>();
-        main.Global.Tommy = tommy;
-        main.Global.Z = zed;
-        main.Global.CarTommy = new GameObject("TommyCar").transform;
-        Engine.RegisterPrefab("Missions/Mission2", main.gameObject);
-        Engine.RegisterPrefab("Missions/MissionPrefabs/Mission2/Mission2Part1", MakeMission2Part().gameObject);
+        Level.Mission2();
         Engine.RegisterPrefab("Cars/PrefabCars/Limousine", new GameObject("Limousine"));
 
         var ui = MissionTests.MakeMissionScene();
@@ -135,53 +127,6 @@ public class TutorialTests : GameTest
     }
 
     // ---- scene parts ----
-
-    /// <summary>Mission 2's part: the chase-end scene, the hallway fight with one gunman, the
-    /// closing scene with Tommy and Zed, and where the player and a car are left.</summary>
-    static Quest2part3 MakeMission2Part()
-    {
-        var go = new GameObject("Part");
-        go.SetActive(false);
-        var part = go.AddComponent<Quest2part3>();
-        part.CutScene1 = Scene<CutSceneM2_2>(go, new[] { 3, 1 }, 1, 2);
-        Set(part.CutScene1, "tCP", At("CarPlace", new Vector3(20, 0, 20)));
-        part.CutScene2 = Scene<CutSceneM2_3>(go, new[] { 4, 1, 1, 1, 1 }, 1, 1, 1);
-
-        var hall = new GameObject("Hallway");
-        hall.transform.SetParent(go.transform);
-        var quest = hall.AddComponent<HWquest>();
-        var enemy = StoryTests.MakeHallwayEnemy(new Vector3(0, 0, 10));
-        quest.Lines = new[] { StoryTests.Line(enemy) };
-        part.CoverSystem = hall.AddComponent<CoverSysReworkedN>();
-        part.Perestrelka_iopta = hall.AddComponent<TestHallwayController>();
-        part.Perestrelka_iopta.Missions = new[] { quest };
-        part.Perestrelka_iopta.newCoverSystem = part.CoverSystem;
-        part.Perestrelka_iopta.mainCharacterCtrl = MissionTests.Child<HWMainCharCtrl>(hall, "Moves");
-        part.PlayerEndPos = At("PlayerEnd", new Vector3(30, 0, 30));
-        part.CarRespawn = At("CarRespawn", new Vector3(35, 0, 30));
-        part.Misc = At("Misc", Vector3.zero);
-        part.Misc.SetParent(go.transform);
-        return part;
-    }
-
-    /// <summary>A cutscene with the given steps; each runner has legs walks to points ahead.</summary>
-    static T Scene<T>(GameObject parent, int[] steps, params int[] legs) where T : CSbaseNN
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        go.transform.SetParent(parent.transform);
-        var scene = go.AddComponent<T>();
-        scene.stepLength = steps;
-        scene.camMoves = new[] { new CamMovement { end = At("Cam1", new Vector3(0, 3, -5)) }, new CamMovement { end = At("Cam2", new Vector3(0, 3, 5)) } };
-        scene.movements = new CutsceneCharMovememnts[legs.Length];
-        for (int i = 0; i < legs.Length; i++)
-        {
-            scene.movements[i] = new CutsceneCharMovememnts { movements = new CharMovement[legs[i]] };
-            for (int j = 0; j < legs[i]; j++)
-                scene.movements[i].movements[j] = new CharMovement { end = At("Leg", new Vector3(i * 2, 0, 2 + j * 2)) };
-        }
-        return scene;
-    }
 
     /// <summary>The player's fists and weapons: a rifle, which the fight takes up.</summary>
     static void GiveRifle(CharAbout player)
