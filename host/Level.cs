@@ -523,8 +523,8 @@ public static class Level
         holder = new GameObject("Prefabs");
         holder.SetActive(false);
         var main = Add<Quest2MainLineN>(Prefab("Mission2"));
-        main.Global.Tommy = CharacterParts(At(main.gameObject, "Tommy", new Vector3(0f, 0f, 5f)).gameObject);
-        main.Global.Z = CharacterParts(At(main.gameObject, "Zed", new Vector3(2f, 0f, 0f)).gameObject);
+        main.Global.Tommy = CharacterParts(At(main.gameObject, "Tommy", new Vector3(0f, 0f, 5f)).gameObject, MovementType.Run);
+        main.Global.Z = CharacterParts(At(main.gameObject, "Zed", new Vector3(2f, 0f, 0f)).gameObject, MovementType.Run);
         main.Global.CarTommy = At(main.gameObject, "TommyCar", Vector3.zero);
         var fly = Child(main.gameObject, "FlyingCam");
         var pivot = Child(fly, "Pivot");
