@@ -524,6 +524,7 @@ public class CopNPC : WlkrMainCtrl
     private void StartRunToTarget() {
         moveType = MovementType.Idle;
         behaviorType = PolicemanState.RunToTarget;
+        MoveSpeed = runSpeed;
         SetAnimatorState(true, MoveSpeed, -1);
         AI.Move();
     }

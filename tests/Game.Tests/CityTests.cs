@@ -103,6 +103,18 @@ public class CityTests : GameTest
             Engine.Step(1f / fps);
     }
 
+    /// <summary>
+    /// The cop sent after the player gets over 2 m nearer to him in 3 s.
+    /// </summary>
+    void ChaserCloses()
+    {
+        var chaser = Object.FindObjectsOfType<CopNPC>().FirstOrDefault(c => c.createForPursuit);
+        Assert.NotNull(chaser);
+        float start = Vector3.Distance(chaser.transform.position, player.TF.position);
+        RunAt(60f, 3f);
+        Assert.True(Vector3.Distance(chaser.transform.position, player.TF.position) < start - 2f);
+    }
+
     [Fact]
     public void ACrimeRaisesTheWantedLevelAndACopComesAfterThePlayer()
     {
@@ -118,11 +130,23 @@ public class CityTests : GameTest
         Assert.Equal(3, StarsShown());
 
         RunAt(60f, 8f);
-        var chaser = Object.FindObjectsOfType<CopNPC>().FirstOrDefault(c => c.createForPursuit);
-        Assert.NotNull(chaser);
-        float start = Vector3.Distance(chaser.transform.position, player.TF.position);
-        RunAt(60f, 3f);
-        Assert.True(Vector3.Distance(chaser.transform.position, player.TF.position) < start - 2f);
+        ChaserCloses();
+    }
+
+    [Fact]
+    public void ACopKilledAndSentBackFromThePoolRunsAfterThePlayer()
+    {
+        BuildPlayer();
+        BuildPolice(WalkLanes(new[] { new Vector3(46f, 0f, 0f), new Vector3(46f, 0f, 20f) }));
+        Engine.Step(0.1f);
+        RunAt(60f, 1f);
+        // Its death stops the cop and puts it in the pool.
+        Object.FindObjectOfType<CopNPC>().myHealther.TakeDamage(1000);
+        RunAt(60f, 4f);
+
+        police.Stars = 2;
+        RunAt(60f, 11f);
+        ChaserCloses();
     }
 
     [Fact]
