@@ -91,8 +91,6 @@ public class TestHallwayController : MonoBehaviour {
                 PlayerWeapon.ShootingMode = WeaponMode.HALLWAY;
                 PoliceCtrl.CanAddStars = false;
                 PoliceCtrl.SetStarsToZero();
-                // Police and bandit controllers are turned off for the whole fight and are not
-                // turned back on by SetDefaultMode.
                 PoliceCtrl.enabled = false;
                 BanditsCtrl.enabled = false;
 
@@ -145,6 +143,18 @@ public class TestHallwayController : MonoBehaviour {
         }
 
         PlayerWeapon.ShootingMode = WeaponMode.CUSTOM;
+        PoliceCtrl.CanAddStars = true;
+        PoliceCtrl.enabled = true;
+        BanditsCtrl.enabled = true;
+
+        if (TStraffSpawnItN.I != null) {
+            TStraffSpawnItN.I.ActiveAllCars(true, true);
+        }
+
+        if (WMetaCtrlN.I != null) {
+            WMetaCtrlN.I.IsSpawningOnDistance = true;
+        }
+
         newCoverSystem.DisableMobs();
 
         PlCtrl.I.ControlWeapon.ChooseWeapon(WeaponsSubTypes.RIFLES);

@@ -87,9 +87,9 @@ public class TutorialTests : GameTest
         GiveRifle(player);
         StoryTests.MakeDialogViewer();
         StoryTests.MakeCutsceneRig();
-        // The city's police and gangs stay idle here (the fight switches them off anyway).
-        new GameObject("Police").AddComponent<CopContrlN>().enabled = false;
-        new GameObject("Bandits").AddComponent<BandContrl>().enabled = false;
+        // The city's police and gangs are there but idle.
+        Idle<CopContrlN>("Police");
+        Idle<BandContrl>("Bandits");
         new GameObject("Life").AddComponent<WlkLifeCtrlN>();
         StoryTests.MakeBloodPool();
         foreach (var line in "1_S1 1_S2 2_S1 3_S1 3_S2 4_S1 5_S1 6_S1 7_S1 7_S2 7_S3 7_S4 7_S5 7_S6 7_S7 7_S8 8_S1 9_S1".Split(' '))
@@ -134,6 +134,27 @@ public class TutorialTests : GameTest
         NoExceptions();
     }
 
+    [Fact]
+    public void TheHallwayFightGivesTheCityBackWhenItIsWon()
+    {
+        var player = MissionTests.MakePlayer();
+        GiveRifle(player);
+        StoryTests.MakeBloodPool();
+        StoryTests.MakeCutsceneRig();
+        var police = Idle<CopContrlN>("Police");
+        var gangs = Idle<BandContrl>("Bandits");
+        var traffic = Idle<TStraffSpawnItN>("Traffic");
+        var people = Idle<WMetaCtrlN>("Pedestrians");
+        var fight = MakeHallway();
+        Engine.Run(0.2f);
+
+        fight.StartMission();
+        Assert.False(police.enabled || gangs.enabled || traffic.enabled || people.IsSpawningOnDistance);
+        UnityEngine.Object.FindObjectOfType<HWenemy>().selfHealther.TakeDamage(150, false, player.GO);
+        Assert.True(police.enabled && police.CanAddStars && gangs.enabled && traffic.enabled && people.IsSpawningOnDistance);
+        NoExceptions();
+    }
+
     // ---- scene parts ----
 
     /// <summary>Mission 2's part: the chase-end scene, the hallway fight with one gunman, the
@@ -147,21 +168,36 @@ public class TutorialTests : GameTest
         Set(part.CutScene1, "tCP", At("CarPlace", new Vector3(20, 0, 20)));
         part.CutScene2 = Scene<CutSceneM2_3>(go, new[] { 4, 1, 1, 1, 1 }, 1, 1, 1);
 
-        var hall = new GameObject("Hallway");
-        hall.transform.SetParent(go.transform);
-        var quest = hall.AddComponent<HWquest>();
-        var enemy = StoryTests.MakeHallwayEnemy(new Vector3(0, 0, 10));
-        quest.Lines = new[] { StoryTests.Line(enemy) };
-        part.CoverSystem = hall.AddComponent<CoverSysReworkedN>();
-        part.Perestrelka_iopta = hall.AddComponent<TestHallwayController>();
-        part.Perestrelka_iopta.Missions = new[] { quest };
-        part.Perestrelka_iopta.newCoverSystem = part.CoverSystem;
-        part.Perestrelka_iopta.mainCharacterCtrl = MissionTests.Child<HWMainCharCtrl>(hall, "Moves");
+        part.Perestrelka_iopta = MakeHallway();
+        part.Perestrelka_iopta.transform.SetParent(go.transform);
+        part.CoverSystem = part.Perestrelka_iopta.newCoverSystem;
         part.PlayerEndPos = At("PlayerEnd", new Vector3(30, 0, 30));
         part.CarRespawn = At("CarRespawn", new Vector3(35, 0, 30));
         part.Misc = At("Misc", Vector3.zero);
         part.Misc.SetParent(go.transform);
         return part;
+    }
+
+    /// <summary>A controller of the city, awake but idle: its object is off, so it runs no frames.</summary>
+    static T Idle<T>(string name) where T : Behaviour
+    {
+        var controller = new GameObject(name).AddComponent<T>();
+        controller.gameObject.SetActive(false);
+        return controller;
+    }
+
+    /// <summary>The hallway fight with its one gunman, as mission 2's part holds it.</summary>
+    static TestHallwayController MakeHallway()
+    {
+        var hall = new GameObject("Hallway");
+        var quest = hall.AddComponent<HWquest>();
+        quest.Lines = new[] { StoryTests.Line(StoryTests.MakeHallwayEnemy(new Vector3(0, 0, 10))) };
+        var cover = hall.AddComponent<CoverSysReworkedN>();
+        var fight = hall.AddComponent<TestHallwayController>();
+        fight.Missions = new[] { quest };
+        fight.newCoverSystem = cover;
+        fight.mainCharacterCtrl = MissionTests.Child<HWMainCharCtrl>(hall, "Moves");
+        return fight;
     }
 
     /// <summary>A cutscene with the given steps; each runner has legs walks to points ahead.</summary>
