@@ -39,6 +39,16 @@ public static class OSMMissionControl
         return true;
     }
 
+    /// <summary>
+    /// Drops the mission of the level left behind: a level that loads starts with none running.
+    /// </summary>
+    public static void Clear()
+    {
+        if (current != null)
+            current.ChangeState -= OnChangeState;
+        current = null;
+    }
+
     public static void CancelMission()
     {
         if (current != null)

@@ -21,6 +21,7 @@ public class QuestKosiliCtrl : MonoBehaviour
     {
         I = this;
         haveMission = false;
+        OSMMissionControl.Clear();
     }
 
     void Start()

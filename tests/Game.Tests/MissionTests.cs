@@ -1,17 +1,12 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using OSM;
 
 public class MissionTests : GameTest
 {
-    public MissionTests()
-    {
-        // A side mission left running by a failed test would refuse the next one.
-        typeof(OSMMissionControl).GetField("current", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-    }
-
     [Fact]
     public void SideMissionFromGiverPaysRewardWhenKillsReachTarget()
     {
@@ -42,6 +37,27 @@ public class MissionTests : GameTest
         Assert.False(QuestKosiliCtrl.I.haveMission);
         Assert.Equal(OSMQuestGiverState.Ready, giver.Info.State);
         Assert.False(card.gameObject.activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ALevelRestartedDuringASideMissionCanStartOneAgain()
+    {
+        OSMQuestGiver giver = null;
+        Engine.RegisterScene(2, () =>
+        {
+            MakePlayer();
+            MakeMissionScene();
+            giver = MakeGiver(Vector3.zero, TypeOSMMission.ChaosWalker, 0, 100);
+        });
+        SceneManager.LoadScene(2);
+        Engine.Run(0.5f);
+        Assert.Equal(OSMMissionState.Start, giver.Info.Mission.State);
+
+        // The restart reloads the level while the mission runs; the new giver's mission starts.
+        SceneManager.LoadScene(2);
+        Engine.Run(0.5f);
+        Assert.Equal(OSMMissionState.Start, giver.Info.Mission.State);
         NoExceptions();
     }
 
