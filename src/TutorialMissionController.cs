@@ -52,7 +52,10 @@ public class TutorialMissionController : MonoBehaviour
     void Start()
     {
         if (endScene)
+        {
             endScene.OnEnd += EndLevel;
+            TutHandlerScr.I.OnEndPart2Tutorial += endScene.StartCS;
+        }
         for (int i = 0; i < points.Length; i++)
         {
             points[i].SetInActive();

@@ -155,6 +155,35 @@ public class TutorialTests : GameTest
         NoExceptions();
     }
 
+    [Fact]
+    public void TheParkingFightsEndStartsTheFinalCutscene()
+    {
+        var player = MakeTutorialPlayer(out _, out _);
+        StoryTests.MakeCutsceneRig();
+        var parking = new GameObject("ParkingFight");
+        parking.SetActive(false);
+        var fight = parking.AddComponent<CoverSysScr>();
+        Make<TutHandlerScr>("Tutor", h => Set(h, "parkingCover", fight));
+        var end = Make<CtSc_3>("FinalCutscene", c =>
+        {
+            c.camPos1 = c.playerPos1 = c.ZedPos = c.LookAtZed = At("Place", new Vector3(0, 0, 5));
+            c.mCam = At("CutsceneCam", Vector3.zero);
+            c.TPCam = FreeLookCam.I.transform;
+            c.jakeCS = new GameObject("Jake");
+            c.bagCS = new GameObject("Bag");
+            c.playerGO = player.GO;
+            c.Zed = MissionTests.MakeCharacter("Zed", Vector3.zero).GetComponent<ImprovedAICharacterControl>();
+        });
+        Make<TutorialMissionController>("TutorialMission", t => Set(t, "endScene", end));
+        Engine.Step(Engine.FrameTime);
+
+        // The parking fight ends as its cover system tells it, after the last line falls.
+        ((UnityEngine.Events.UnityAction)FieldOf(fight, "OnCombatEnd").GetValue(fight))();
+        Assert.True(end.jakeCS.activeSelf);
+        Assert.False(player.GO.activeSelf);
+        NoExceptions();
+    }
+
     // ---- scene parts ----
 
     /// <summary>Mission 2's part: the chase-end scene, the hallway fight with one gunman, the
