@@ -99,6 +99,18 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void HomeStorageHoldsWhatTheSavedDataOwnWhenTheLevelLoads()
+    {
+        StaticData.PD.Clothes[(int)ClothKinds.Cap] = 1;
+        StaticData.PD.CountAmmoWeapons[(int)WeaponsKinds.DefaultPistol] = 24;
+        var s = new ShopScene(WeaponsKinds.DefaultPistol);
+        s.Start();
+
+        Assert.Equal(new[] { (int)ClothKinds.Cap }, s.House.Clothes.GetCategories()[0].Types);
+        Assert.Equal(new[] { (int)WeaponsKinds.DefaultPistol }, s.House.Weapons.GetCategories()[0].Types);
+    }
+
+    [Fact]
     public void TheShopDoorOpensTheWindowTheBackButtonLeavesAndTheDoorOpensItAgain()
     {
         var s = new ShopScene(WeaponsKinds.DefaultPistol);
