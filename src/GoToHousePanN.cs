@@ -34,6 +34,9 @@ public class GoToHousePanN : MonoBehaviour
 
     void Start()
     {
+        InitTranslations();
+        EnterButton.onClick.AddListener(EnterToHouse);
+        ExitButton.onClick.AddListener(ClosePanel);
     }
 
     public event UnityAction ApplyHousePanelEvent;
@@ -86,5 +89,11 @@ public class GoToHousePanN : MonoBehaviour
 
     private void InitTranslations()
     {
+        Translations = new Dictionary<ObjectType, string[]>
+        {
+            { ObjectType.CARS_SHOP, new[] { "ВЫ ХОТИТЕ ЗАЙТИ В АВТОМАГАЗИН?", "DO YOU WANT TO ENTER CARS SHOP?" } },
+            { ObjectType.CLOTHES_SHOP, new[] { "ВЫ ХОТИТЕ ЗАЙТИ В МАГАЗИН ОДЕЖДЫ?", "DO YOU WANT TO ENTER CLOTHES SHOP?" } },
+            { ObjectType.WEAPON_SHOP, new[] { "ВЫ ХОТИТЕ ЗАЙТИ В ОРУЖЕЙНУЮ?", "DO YOU WANT TO ENTER WEAPON SHOP?" } }
+        };
     }
 }

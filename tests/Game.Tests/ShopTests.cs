@@ -133,6 +133,32 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void TheHomeDoorAsksToEnterAndEitherButtonClosesTheQuestion()
+    {
+        var s = new ShopScene();
+        var ask = s.Player.Root("HousePanel").AddComponent<GoToHousePanN>();
+        ask.EnterPanelUI = Child(ask.gameObject, "Panel").AddComponent<EnterToBuildingPanelUI>();
+        ask.EnterPanelText = Child(ask.EnterPanelUI.gameObject, "Text").AddComponent<Text>();
+        ask.EnterButton = Child(ask.EnterPanelUI.gameObject, "Enter").AddComponent<Button>();
+        ask.ExitButton = Child(ask.EnterPanelUI.gameObject, "Exit").AddComponent<Button>();
+        GameObject door = s.Door(ObjectType.CLOTHES_SHOP);
+        s.Player.Root("HomeTutor").AddComponent<BildTutor>().HomeDoor = door.GetComponent<MapInteractiveObject>();
+        s.Start();
+
+        foreach (Button button in new[] { ask.EnterButton, ask.ExitButton })
+        {
+            s.Player.Player.transform.position = Vector3.zero;
+            Engine.Run(0.2f);
+            s.WalkInto(door);
+            Assert.True(ask.EnterPanelUI.gameObject.activeSelf);
+            Assert.Equal("DO YOU WANT TO ENTER CLOTHES SHOP?", ask.EnterPanelText.text);
+            button.onClick.Invoke();
+            Assert.False(ask.EnterPanelUI.gameObject.activeSelf);
+        }
+        NoExceptions();
+    }
+
+    [Fact]
     public void WithoutEnoughMoneyThePriceShowsButNothingIsBought()
     {
         StaticData.PD.Money = 50;
