@@ -87,9 +87,9 @@ public class TutorialTests : GameTest
         GiveRifle(player);
         StoryTests.MakeDialogViewer();
         StoryTests.MakeCutsceneRig();
-        // The city's police and gangs stay idle here (the fight switches them off anyway).
-        new GameObject("Police").AddComponent<CopContrlN>().enabled = false;
-        new GameObject("Bandits").AddComponent<BandContrl>().enabled = false;
+        // The city's police and gangs are there but idle.
+        Idle<CopContrlN>("Police");
+        Idle<BandContrl>("Bandits");
         new GameObject("Life").AddComponent<WlkLifeCtrlN>();
         StoryTests.MakeBloodPool();
         foreach (var line in "1_S1 1_S2 2_S1 3_S1 3_S2 4_S1 5_S1 6_S1 7_S1 7_S2 7_S3 7_S4 7_S5 7_S6 7_S7 7_S8 8_S1 9_S1".Split(' '))
@@ -126,7 +126,70 @@ public class TutorialTests : GameTest
         NoExceptions();
     }
 
+    [Fact]
+    public void TheHallwayFightGivesTheCityBackWhenItIsWon()
+    {
+        var player = MissionTests.MakePlayer();
+        GiveRifle(player);
+        StoryTests.MakeBloodPool();
+        StoryTests.MakeCutsceneRig();
+        var police = Idle<CopContrlN>("Police");
+        var gangs = Idle<BandContrl>("Bandits");
+        var traffic = Idle<TStraffSpawnItN>("Traffic");
+        var people = Idle<WMetaCtrlN>("Pedestrians");
+        // The level's mission-2 hallway, switched on by itself.
+        Level.Mission2();
+        var part = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Missions/MissionPrefabs/Mission2/Mission2Part1"));
+        var fight = part.GetComponentInChildren<TestHallwayController>(true);
+        fight.transform.SetParent(null);
+        fight.gameObject.SetActive(true);
+        Engine.Run(0.2f);
+
+        fight.StartMission();
+        Assert.False(police.enabled || gangs.enabled || traffic.enabled || people.IsSpawningOnDistance);
+        UnityEngine.Object.FindObjectOfType<HWenemy>().selfHealther.TakeDamage(150, false, player.GO);
+        Assert.True(police.enabled && police.CanAddStars && gangs.enabled && traffic.enabled && people.IsSpawningOnDistance);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TheParkingFightsEndStartsTheFinalCutscene()
+    {
+        var player = MakeTutorialPlayer(out _, out _);
+        StoryTests.MakeCutsceneRig();
+        var parking = new GameObject("ParkingFight");
+        parking.SetActive(false);
+        var fight = parking.AddComponent<CoverSysScr>();
+        Make<TutHandlerScr>("Tutor", h => Set(h, "parkingCover", fight));
+        var end = Make<CtSc_3>("FinalCutscene", c =>
+        {
+            c.camPos1 = c.playerPos1 = c.ZedPos = c.LookAtZed = At("Place", new Vector3(0, 0, 5));
+            c.mCam = At("CutsceneCam", Vector3.zero);
+            c.TPCam = FreeLookCam.I.transform;
+            c.jakeCS = new GameObject("Jake");
+            c.bagCS = new GameObject("Bag");
+            c.playerGO = player.GO;
+            c.Zed = MissionTests.MakeCharacter("Zed", Vector3.zero).GetComponent<ImprovedAICharacterControl>();
+        });
+        Make<TutorialMissionController>("TutorialMission", t => Set(t, "endScene", end));
+        Engine.Step(Engine.FrameTime);
+
+        // The parking fight ends as its cover system tells it, after the last line falls.
+        ((UnityEngine.Events.UnityAction)FieldOf(fight, "OnCombatEnd").GetValue(fight))();
+        Assert.True(end.jakeCS.activeSelf);
+        Assert.False(player.GO.activeSelf);
+        NoExceptions();
+    }
+
     // ---- scene parts ----
+
+    /// <summary>A controller of the city, awake but idle: its object is off, so it runs no frames.</summary>
+    static T Idle<T>(string name) where T : Behaviour
+    {
+        var controller = new GameObject(name).AddComponent<T>();
+        controller.gameObject.SetActive(false);
+        return controller;
+    }
 
     /// <summary>The player's fists and weapons: a rifle, which the fight takes up.</summary>
     static void GiveRifle(CharAbout player)
