@@ -596,8 +596,8 @@ public static class Level
     /// <summary>The mission 2 that the level's quests load, and the icons of the side missions' cards.</summary>
     static void PathsAndArt()
     {
-        ((QuestKosiliCtrl)Find(typeof(QuestKosiliCtrl))).Mission2 = "Missions/Mission2";
-        ((IconsData)Find(typeof(IconsData))).Icons = new[] { Resources.Load<Sprite>("MissionKillHuman"), Resources.Load<Sprite>("MissionCarSteal") };
+        Get<QuestKosiliCtrl>().Mission2 = "Missions/Mission2";
+        Get<IconsData>().Icons = new[] { Resources.Load<Sprite>("MissionKillHuman"), Resources.Load<Sprite>("MissionCarSteal") };
     }
 
     // ---- helpers ----
