@@ -377,29 +377,21 @@ public static class Level
             Engine.RegisterPrefab("Cars/Models/" + kind, Prefab(kind + "Model"));
         }
         Engine.RegisterPrefab("Game/VisualEffects/Explosion", Prefab("Explosion"));
-        walkerPrefab = Prefab("Walker");
-        walkerPrefab.tag = "AI";
-        CharacterParts(walkerPrefab, MovementType.Walk);
-        Add<WlkrMainCtrl>(walkerPrefab).AI = walkerPrefab.GetComponent<ImprovedAICharacterControl>();
-        Add<DollarsOwn>(walkerPrefab);
+        var walker = NPC<WlkrMainCtrl>("Walker", MovementType.Walk);
+        Add<DollarsOwn>(walker.gameObject);
+        walkerPrefab = walker.gameObject;
         // Prefabs that the scene names directly are registered too, so they stay assets.
         Engine.RegisterPrefab("Walkers/Walker", walkerPrefab);
-        copPrefab = Prefab("Cop");
-        copPrefab.tag = "AI";
-        CharacterParts(copPrefab, MovementType.Run);
-        var cop = Add<CopNPC>(copPrefab);
-        cop.AI = copPrefab.GetComponent<ImprovedAICharacterControl>();
-        cop.myHealther = copPrefab.GetComponent<HealScr>();
-        cop.PoliceIcon = Child(copPrefab, "PoliceIcon");
-        cop.Gun = Add<PropertiesWeapon>(Child(copPrefab, "Gun"));
+        var cop = NPC<CopNPC>("Cop", MovementType.Run);
+        cop.myHealther = cop.GetComponent<HealScr>();
+        cop.PoliceIcon = Child(cop.gameObject, "PoliceIcon");
+        cop.Gun = Add<PropertiesWeapon>(Child(cop.gameObject, "Gun"));
+        copPrefab = cop.gameObject;
         Engine.RegisterPrefab("Police/Cop", copPrefab);
-        banditPrefab = Prefab("Bandit");
-        banditPrefab.tag = "AI";
-        CharacterParts(banditPrefab, MovementType.Run);
-        var bandit = Add<BandCtrlScrN>(banditPrefab);
-        bandit.AI = banditPrefab.GetComponent<ImprovedAICharacterControl>();
-        bandit.BanditAgressiveIcon = Child(banditPrefab, "AgressiveIcon");
-        bandit.Gun = Add<PropertiesWeapon>(Child(banditPrefab, "Gun"));
+        var bandit = NPC<BandCtrlScrN>("Bandit", MovementType.Run);
+        bandit.BanditAgressiveIcon = Child(bandit.gameObject, "AgressiveIcon");
+        bandit.Gun = Add<PropertiesWeapon>(Child(bandit.gameObject, "Gun"));
+        banditPrefab = bandit.gameObject;
         Engine.RegisterPrefab("Bandits/Bandit", banditPrefab);
         ScriptPrefabs();
         Engine.RegisterArtFolder("Missions/MissionSounds", typeof(AudioClip));
@@ -408,6 +400,17 @@ public static class Level
     }
 
     static GameObject holder;
+
+    /// <summary>A city character's prefab (pedestrian, cop, gunman): its parts and its AI at the given pace.</summary>
+    static T NPC<T>(string name, MovementType move) where T : WlkrMainCtrl
+    {
+        var go = Prefab(name);
+        go.tag = "AI";
+        var ai = CharacterParts(go, move).AI;
+        var npc = Add<T>(go);
+        npc.AI = ai;
+        return npc;
+    }
 
     /// <summary>A prefab's object: built asleep, under an inactive holder, as assets don't run.</summary>
     static GameObject Prefab(string name)

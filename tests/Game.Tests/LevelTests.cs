@@ -58,8 +58,8 @@ public class LevelTests : GameTest
         // The next-weapon button takes the bat, then the pistol; the attack button shoots
         // the pedestrians ahead.
         var walker = Object.FindObjectsOfType<WlkrMainCtrl>().First(w => w.GetType() == typeof(WlkrMainCtrl) && w.AI.Character.LifeControl.isLived);
-        Press(Get<ChWeapCtrlN>().ButtonsChooseWeapon, 1);
-        Press(Get<ChWeapCtrlN>().ButtonsChooseWeapon, 1);
+        Press(ChWeapCtrlN.Instance.ButtonsChooseWeapon, 1);
+        Press(ChWeapCtrlN.Instance.ButtonsChooseWeapon, 1);
         Assert.Equal(WeaponsSubTypes.PISTOLS, player.WeaponControl.CurrentTypeWeapon);
         walker.AI.Agent.Stop();
         player.TF.position = walker.transform.position - walker.transform.forward * 5f;
@@ -81,6 +81,4 @@ public class LevelTests : GameTest
         Assert.Contains(cops, c => c != null && Vector3.Distance(c.transform.position, copAt[System.Array.IndexOf(cops, c)]) > 1f);
         Assert.Empty(Errors);
     }
-
-    static T Get<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 }
