@@ -35,9 +35,7 @@ public static class Level
         healthBars.MotionCamera = camera.gameObject;
         healthBars.MotionCameraTransform = camera.transform;
         Parts(healthBars);
-        var map = Add<GameMaps.NMCtrlN>(Root("Map"));
-        map.miniMapMaterial = new Material((Shader)null);
-        Parts(map);
+        BuildMap();
         var controllers = new List<Component>();
         foreach (var t in new[] { typeof(ChWeapCtrlN), typeof(BonusPickup.PickUpSpawnerN), typeof(ControllerAdBonus),
             typeof(GarCtrlNN), typeof(BullHitCtrlPool), typeof(ShootCtrlSctN), typeof(CondContrlScr), typeof(DialogViewer),
@@ -56,6 +54,8 @@ public static class Level
         Get<MultitargetPointer>().basePos = Player.TF;
         Get<CheckPointArrow>().ViewCam = camera;
         Get<ClCtrlN>().HeadPoint = Child(Player.gameObject, "Head").transform;
+        SceneUI(panel);
+        SceneData();
         foreach (var c in controllers) Parts(c);
         BuildSniperRifle(panel, camera);
         BuildTraffic(camera.transform.parent.parent);
@@ -67,10 +67,11 @@ public static class Level
         var bandits = Add<BandContrl>(Root("Bandits"));
         bandits.BanditPrefabs = new[] { banditPrefab };
         bandits.BanditStartPoints = new Transform[4];
+        // The gangs' bases: inside the block, off the road.
         for (int i = 0; i < 4; i++)
         {
             bandits.BanditStartPoints[i] = Child(bandits.gameObject, "Start" + i).transform;
-            bandits.BanditStartPoints[i].position = corners[i] * 0.8f + new Vector3(0f, 0f, 10f);
+            bandits.BanditStartPoints[i].position = corners[i] * 0.5f;
         }
 
         // The player's controller wakes first: the level's scripts reach the player through it.
@@ -184,10 +185,100 @@ public static class Level
     {
         var rig = Root("FreeLookCameraRig");
         var pivot = Child(rig, "Pivot");
+        pivot.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+        // The camera sits behind the pivot, looking over the player's head.
         var cam = Child(pivot, "Main Camera");
+        cam.transform.localPosition = new Vector3(0f, 0f, -4f);
         cam.tag = "MainCamera";
         Set(Add<FreeLookCam>(rig), "TPad", pad);
         return Add<Camera>(cam);
+    }
+
+    /// <summary>
+    /// The UI that the level's controllers show, under the Canvas: the death dialog and the pause
+    /// message, hidden until shown; the hint text, empty until a hint; the house-entrance panel
+    /// with its text and buttons; the bonuses panel among the pause panel's elements, its cards
+    /// and Cancel, opened by the + row of the game panel; the minimap's icons and player arrow.
+    /// </summary>
+    static void SceneUI(UIGamePanel panel)
+    {
+        var canvas = panel.transform.parent.gameObject;
+        var dialog = Add<UserDialogMessage.UIUserDialogMessage>(Child(canvas, "UIDialog"));
+        dialog.gameObject.SetActive(false);
+        Parts(dialog);
+        Get<UserDialogMessage.ControllerUserDialogMessage>().UIDialog = dialog;
+        var message = Add<UImsgFUserN>(Child(canvas, "UIMessagePanel"));
+        message.gameObject.SetActive(false);
+        Parts(message);
+        Get<ControllerMessageForUser>().UIMessagePanel = message;
+        var hint = Add<HintPan>(Child(canvas, "Hint"));
+        Add<Text>(Child(hint.gameObject, "Text"));
+        Get<ControllerHintMessage>().UI = hint;
+
+        var house = Get<GoToHousePanN>();
+        house.EnterPanelUI = Add<EnterToBuildingPanelUI>(Child(canvas, "EnterPanel"));
+        house.EnterPanelText = Add<Text>(Child(house.EnterPanelUI.gameObject, "Text"));
+        house.EnterButton = Button(house.EnterPanelUI.gameObject, "Enter");
+        house.ExitButton = Button(house.EnterPanelUI.gameObject, "Exit");
+
+        var bonuses = Get<BonCotrlScrN>();
+        bonuses.PlusButton = Buttons(panel.gameObject, "PlusButton", 1);
+        var bonusesPanel = Add<UIBonusesPanel>(Child(canvas.GetComponent<GameMenu>().PausePanel.gameObject, "Bonuses"));
+        // A card for each bonus that BonCotrlScrN offers: money, health, armour.
+        bonusesPanel.QuickBonusesContainers = new BonPan[3];
+        for (int i = 0; i < 3; i++)
+        {
+            var card = Add<BonPan>(Child(bonusesPanel.gameObject, "Bonus" + i));
+            card.TakeBonusButton = Button(card.gameObject, "TakeBonusButton");
+            Parts(card);
+            bonusesPanel.QuickBonusesContainers[i] = card;
+        }
+        Button(bonusesPanel.gameObject, "Cancel", bonusesPanel.OnClickCancelButton);
+        Parts(bonusesPanel);
+        bonuses.BonusesPanel = bonusesPanel;
+
+        var icons = Get<GameMaps.MpObjCtrl>();
+        icons.minimapIconsRoot = Add<RectTransform>(Child(panel.MiniMap, "Icons"));
+        icons.playerMinimapArrow = Add<RectTransform>(Child(panel.MiniMap, "PlayerArrow"));
+    }
+
+    /// <summary>
+    /// What the scene's inspector holds: the pause message's and the reminders' texts, the pickups
+    /// and where they lie, and the blood that bleeding enemies leave.
+    /// </summary>
+    static void SceneData()
+    {
+        Get<ControllerMessageForUser>().RusEng_AppPause = new[] { "ИГРА НА ПАУЗЕ", "GAME PAUSED" };
+        Set(Get<LocalNotifications>(), "RusTexts", new[] { "Город ждёт тебя!" });
+        Set(Get<LocalNotifications>(), "EngTexts", new[] { "The city is waiting for you!" });
+
+        // Health, armour and antipolice pickups, at the middle of each sidewalk.
+        var pickups = Get<BonusPickup.PickUpSpawnerN>();
+        Set(pickups, "prefabPickups", pickupPrefabs.ToArray());
+        var points = new Vector3[4];
+        for (int i = 0; i < 4; i++) points[i] = (corners[i] + corners[(i + 1) % 4]) * 0.45f;
+        Set(pickups, "spawnpoints", points);
+
+        Get<BullHitCtrlPool>().BloodPrefab = bloodPrefab;
+    }
+
+    /// <summary>The map: one sprite over the whole level, lying flat, under an orthographic camera
+    /// looking down.</summary>
+    static void BuildMap()
+    {
+        var map = Add<GameMaps.NMCtrlN>(Root("Map"));
+        map.miniMapMaterial = new Material((Shader)null);
+        map.SpritesMap = Child(map.gameObject, "SpritesMap");
+        var sprite = Child(map.SpritesMap, "City");
+        sprite.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+        sprite.transform.localScale = new Vector3(100f, 100f, 1f);
+        Add<SpriteRenderer>(sprite).sprite = Resources.Load<Sprite>("Maps/City");
+        map.mapCam = Add<Camera>(Child(map.gameObject, "MapCamera"));
+        map.mapCam.orthographic = true;
+        map.mapCam.orthographicSize = 50f;
+        map.mapCam.transform.position = new Vector3(0f, 100f, 0f);
+        map.mapCam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+        Parts(map);
     }
 
     /// <summary>The sniper scope: its own camera, and the scope panel of the game panel.</summary>
@@ -326,7 +417,7 @@ public static class Level
         money.moneyLabelText = Add<Text>(Child(money.gameObject, "Text"));
 
         var phoneGo = Child(canvasGo, "Phone");
-        Add<AudioSource>(phoneGo);
+        Add<AudioSource>(phoneGo).clip = Resources.Load<AudioClip>("Sounds/PhoneRing");
         var phone = Add<CellarPhoneUI>(phoneGo);
         phone.MobilePhonePanel = Child(phoneGo, "Panel");
         phone.Buttons = Buttons(phone.MobilePhonePanel, "Buttons", 2);
@@ -347,7 +438,21 @@ public static class Level
         menu.GamePanel = panel;
         menu.PausePanel = pause;
         menu.ParentTakenMoneyView = Add<RectTransform>(Child(canvasGo, "TakenMoney"));
+        // The pause screen's buttons, as the scene wires them: back to the game, reload, menu.
+        Button(panel.InfoGame.gameObject, "Resume", () => panel.InfoGame.Active(false));
+        Button(panel.InfoGame.gameObject, "Reload", panel.InfoGame.OnClickButtonReload);
+        Button(panel.InfoGame.gameObject, "Menu", menu.OnMenu);
         return panel;
+    }
+
+    /// <summary>A button, its click wired in the inspector to call, if given.</summary>
+    static Button Button(GameObject parent, string name, UnityEngine.Events.UnityAction call = null)
+    {
+        var go = Child(parent, name);
+        Add<Image>(go);
+        var button = Add<Button>(go);
+        if (call != null) Engine.AddPersistentListener(button.onClick, call);
+        return button;
     }
 
     static UIPointerDownUpElements Buttons(GameObject parent, string name, int count)
@@ -370,6 +475,7 @@ public static class Level
     {
         holder = new GameObject("Prefabs");
         holder.SetActive(false);
+        pickupPrefabs.Clear();
         foreach (CarsKinds kind in System.Enum.GetValues(typeof(CarsKinds)))
         {
             Engine.RegisterPrefab("Cars/PrefabCars/" + kind, Car(kind));
@@ -390,16 +496,31 @@ public static class Level
         Engine.RegisterPrefab("Police/Cop", copPrefab);
         var bandit = NPC<BandCtrlScrN>("Bandit", MovementType.Run);
         bandit.BanditAgressiveIcon = Child(bandit.gameObject, "AgressiveIcon");
-        bandit.Gun = Add<PropertiesWeapon>(Child(bandit.gameObject, "Gun"));
+        // The gun in his hand: its model points along -forward, the way his shots go.
+        bandit.Gun = Add<PropertiesWeapon>(At(bandit.gameObject, "Gun", new Vector3(0.2f, 1.3f, 0.5f)).gameObject);
+        bandit.Gun.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
         banditPrefab = bandit.gameObject;
         Engine.RegisterPrefab("Bandits/Bandit", banditPrefab);
+        foreach (PickupType type in System.Enum.GetValues(typeof(PickupType)))
+        {
+            var pickup = Prefab(type.ToString());
+            Add<BoxCollider>(pickup).isTrigger = true;
+            Add<TriggerZone>(pickup);
+            Set(Add<BonusPickup.NewPickedN>(pickup), "type", type);
+            Engine.RegisterPrefab("Pickups/" + type, pickup);
+            pickupPrefabs.Add(pickup);
+        }
+        bloodPrefab = Prefab("Blood");
+        Add<ParticleSystem>(bloodPrefab);
+        Engine.RegisterPrefab("Game/VisualEffects/Blood", bloodPrefab);
         ScriptPrefabs();
         Engine.RegisterArtFolder("Missions/MissionSounds", typeof(AudioClip));
         Object.DestroyImmediate(holder);
         Mission2();
     }
 
-    static GameObject holder;
+    static GameObject holder, bloodPrefab;
+    static readonly List<GameObject> pickupPrefabs = new List<GameObject>();
 
     /// <summary>A city character's prefab (pedestrian, cop, gunman): its parts and its AI at the given pace.</summary>
     static T NPC<T>(string name, MovementType move) where T : WlkrMainCtrl
@@ -499,8 +620,10 @@ public static class Level
         Engine.RegisterPrefab("UI/LoadingPanel", loading.gameObject);
         var banner = Prefab("Banner");
         Add<RectTransform>(banner);
-        Add<BannerOpener>(banner);
-        Add<Image>(Child(banner, "Picture"));
+        var opener = Add<BannerOpener>(banner);
+        // Its picture opens the link and its close button closes it, as the prefab's inspector wires them.
+        Button(banner, "Picture", opener.URLOpen);
+        Button(banner, "Close", opener.Close);
         Engine.RegisterPrefab("Banners/Banner", banner);
         foreach (ClothKinds kind in System.Enum.GetValues(typeof(ClothKinds)))
             Engine.RegisterPrefab("Clothes/OnHero/" + kind, Prefab(kind.ToString()));
@@ -544,10 +667,15 @@ public static class Level
         Set(part.CutScene1, "tCP", At(part.CutScene1.gameObject, "CarPlace", new Vector3(20f, 0f, 20f)));
         part.CutScene2 = CutScene<CutSceneM2_3>(go, new[] { 4, 1, 1, 1, 1 }, 1, 1, 1);
         var hall = Child(go, "Hallway");
+        // The player's start cover faces the gunman's, 10 m ahead along the hallway.
+        var start = Add<CoverPoint>(At(hall, "StartCover", Vector3.zero).gameObject);
         var point = Add<CoverPoint>(At(hall, "Cover", new Vector3(0f, 0f, 10f)).gameObject);
         var gunman = At(hall, "Gunman", point.transform.localPosition).gameObject;
         gunman.SetActive(false);
-        Add<CapsuleCollider>(gunman);
+        // Tagged and drawn as the crosshair takes a target.
+        gunman.tag = "AI";
+        Add<CapsuleCollider>(gunman).center = new Vector3(0f, 1f, 0f);
+        Add<SkinnedMeshRenderer>(Child(gunman, "Body"));
         Add<Animator>(gunman);
         var health = Add<HealScr>(gunman);
         Add<EnemyHallwayAnimator>(gunman);
@@ -557,6 +685,7 @@ public static class Level
         enemy.selfHealther = health;
         var quest = Add<HWquest>(hall);
         quest.Lines = new[] { new NewCoverLine { EnemiesInLine = new[] { enemy }, LinePoints = new[] { point } } };
+        quest.StartPoint = start;
         part.CoverSystem = Add<CoverSysReworkedN>(hall);
         part.Perestrelka_iopta = Add<TestHallwayController>(hall);
         part.Perestrelka_iopta.Missions = new[] { quest };

@@ -130,6 +130,8 @@ public sealed class SniperRifleControl: MonoBehaviour
         ChWeapCtrlN.Instance.SniperRifleOn += OpenRifleMode;
         ChWeapCtrlN.Instance.SniperRifleOff += CloseRifleMode;
         UserInterfaceCallback.ClickAim += OnClickModeButton;
+        // state starts at Off, so it is set from On for Off to take effect.
+        this.state = SniperControlState.On;
         this.State = SniperControlState.Off;
     }
 

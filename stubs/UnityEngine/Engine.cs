@@ -50,6 +50,10 @@ namespace UnityEngine
         /// answers a blank placeholder of that type for a path under it.</summary>
         public static void RegisterArtFolder(string folder, Type type) { artFolders[folder] = type; }
 
+        /// <summary>A call wired to an event in the inspector: it runs before the listeners added by
+        /// code, and a clone's event calls the clone's copy of its target.</summary>
+        public static void AddPersistentListener(Events.UnityEvent unityEvent, Events.UnityAction call) { unityEvent.persistentCalls.Add(call); }
+
         /// <summary>What SceneManager.LoadScene(index) builds.</summary>
         public static void RegisterScene(int index, Action build) { scenes[index] = build; }
 

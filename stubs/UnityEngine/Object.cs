@@ -193,6 +193,10 @@ namespace UnityEngine
             if (value == null) return null;
             object mapped;
             if (value is Object) return map.TryGetValue(value, out mapped) ? mapped : value;
+            // An inspector-wired call goes to the clone's copy of its target, when that lies in the tree.
+            var call = value as Delegate;
+            if (call != null)
+                return call.Target != null && map.TryGetValue(call.Target, out mapped) ? Delegate.CreateDelegate(call.GetType(), mapped, call.Method) : call;
             var t = value.GetType();
             if (t.IsPrimitive || t.IsEnum || value is string || t.IsValueType) return value;
             if (value is Array)

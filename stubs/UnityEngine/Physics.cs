@@ -94,7 +94,8 @@ namespace UnityEngine
             {
                 if (!Hits(c, layerMask, q)) continue;
                 float dist; Vector3 normal;
-                if (RayBox(ray.origin, dir, c.bounds, out dist, out normal) && dist <= maxDistance)
+                // As the engine, a collider that the ray starts inside (distance 0) is not reported.
+                if (RayBox(ray.origin, dir, c.bounds, out dist, out normal) && dist > 0f && dist <= maxDistance)
                     result.Add(new RaycastHit { collider = c, distance = dist, point = ray.origin + dir * dist, normal = normal });
             }
             return result.ToArray();

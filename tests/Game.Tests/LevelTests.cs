@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -36,12 +37,12 @@ public class LevelTests : GameTest
         Assert.True(player.TF.position.magnitude > 3f, "the player walked to " + player.TF.position);
 
         // The car button walks him into the traffic car beside him; the car buttons drive it.
-        // A car that waits at the red light.
+        // A car that waits at the red light, on the light's lane.
         AboutCar car = null;
         for (int i = 0; i < 600 && car == null; i++)
         {
             Engine.Step(Engine.FrameTime);
-            car = TStraffSpawnItN.I.AllCars.FirstOrDefault(c => c.GO.activeSelf && c.RB.velocity.magnitude < 0.1f);
+            car = TStraffSpawnItN.I.AllCars.FirstOrDefault(c => c.GO.activeSelf && c.RB.velocity.magnitude < 0.1f && c.TF.position.z < -30f);
         }
         player.TF.position = car.TF.position + car.TF.right * 2f;
         Engine.Run(0.6f);
@@ -66,6 +67,13 @@ public class LevelTests : GameTest
         player.TF.LookAt(walker.transform.position);
         Press(panel.AttackButton.Button, 0, 1f);
         Assert.Contains(Object.FindObjectsOfType<WlkrMainCtrl>(), w => w.AI.Character.LifeControl.HP < 100);
+
+        // The map button pauses the game on the pause screen; its Resume button plays on.
+        Press(panel.ButtonMiniMap, 0);
+        Assert.True(GameController.Paused);
+        panel.InfoGame.GetComponentsInChildren<Button>().First(b => b.name == "Resume").onClick.Invoke();
+        Assert.False(GameController.Paused);
+        Assert.False(panel.InfoGame.gameObject.activeInHierarchy);
 
         // Death: the death dialog's restart answer brings the player back.
         player.LifeControl.TakeDamage(1000, false, null);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
@@ -83,35 +84,36 @@ public class TutorialTests : GameTest
     [Fact]
     public void StoryMissionRunsItsScenesAndFightToTheEndAndIsRecordedComplete()
     {
-        var player = MissionTests.MakePlayer();
-        GiveRifle(player);
-        StoryTests.MakeDialogViewer();
-        StoryTests.MakeCutsceneRig();
-        // The city's police and gangs are there but idle.
-        Idle<CopContrlN>("Police");
-        Idle<BandContrl>("Bandits");
-        new GameObject("Life").AddComponent<WlkLifeCtrlN>();
-        StoryTests.MakeBloodPool();
-        foreach (var line in "1_S1 1_S2 2_S1 3_S1 3_S2 4_S1 5_S1 6_S1 7_S1 7_S2 7_S3 7_S4 7_S5 7_S6 7_S7 7_S8 8_S1 9_S1".Split(' '))
-            StoryTests.Voice("Missions/MissionSounds/ENG/M_2/ENG_M2_D" + line, 1f);
-        Level.Mission2();
-        Engine.RegisterPrefab("Cars/PrefabCars/Limousine", new GameObject("Limousine"));
-
-        var ui = MissionTests.MakeMissionScene();
-        QuestKosiliCtrl.I.Mission2 = "Missions/Mission2";
+        Engine.RegisterScene(2, Level.Build);
+        SceneManager.LoadScene(2);
+        Engine.Step(Engine.FrameTime);
+        var ui = QuestKosiliCtrl.I.MissionUI;
+        var player = Level.Player;
         Engine.Run(5.5f);
-        // The player answers Zed's call; the mission starts when the talk ends.
-        CellarPhCtrlN.AnswerToCall();
+        // The player answers Zed's call on the phone screen; the mission starts when the talk ends.
+        var phone = UnityEngine.Object.FindObjectOfType<CellarPhoneUI>();
+        Assert.Equal("Zed", phone.CallerNameText.text);
+        Press(phone.Buttons, 0);
         Engine.Run(6f);
         Assert.True(QuestKosiliCtrl.I.haveMission);
         var info = StaticMissionData.MainTreeMissions.Table[1].Core;
         Assert.Equal(MissionState.Start, info.State);
 
-        // The first scene ends and the hallway fight begins; its one gunman falls.
+        // The first scene ends and the hallway fight begins at the cover facing the gunman: a tap
+        // on him takes him as the target, and the attack button fires till he falls.
         Engine.Run(10f);
         var gunman = UnityEngine.Object.FindObjectOfType<HWenemy>();
         Assert.True(gunman.gameObject.activeInHierarchy);
-        gunman.selfHealther.TakeDamage(150, false, player.GO);
+        Assert.Equal(UnityEngine.Object.FindObjectOfType<HWquest>().StartPoint.transform.position, player.TF.position);
+        Vector2 at = FreeLookCam.I.cam.WorldToScreenPoint(gunman.transform.position + Vector3.up);
+        Input.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
+        Engine.Step(Engine.FrameTime);
+        Input.SetTouches(new Touch { position = at, phase = TouchPhase.Ended });
+        Engine.Step(Engine.FrameTime);
+        Input.SetTouches();
+        Assert.Same(gunman.transform, CrshPlayer.Instance.TARGET);
+        Press(UIGamePanel.I.AttackButton.Button, 0, 3f);
+        Assert.True(gunman.IsDead());
         // The closing scene plays its talk, then the mission ends.
         Engine.Run(12f);
         Assert.Equal(MissionState.Complite, info.State);

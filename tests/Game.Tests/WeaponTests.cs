@@ -145,6 +145,18 @@ public class WeaponTests : GameTest
         Assert.Equal(yaw, s.Player.transform.eulerAngles.y, 3);
     }
 
+    [Fact]
+    public void OnFootWithNoScopeASwipeLeavesThePlayersHeadingAlone()
+    {
+        var s = new WeaponScene(WeaponsKinds.SniperRifle);
+        s.Sniper();
+        s.Start();
+        s.Player.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+
+        Swipe(new Vector2(640f, 360f), new Vector2(656f, 360f));
+        Assert.Equal(90f, s.Player.transform.eulerAngles.y, 3);
+    }
+
     static void Swipe(Vector2 from, Vector2 to)
     {
         Input.SetTouches(new Touch { position = from, phase = TouchPhase.Began });
