@@ -130,9 +130,9 @@ public sealed class SniperRifleControl: MonoBehaviour
         ChWeapCtrlN.Instance.SniperRifleOn += OpenRifleMode;
         ChWeapCtrlN.Instance.SniperRifleOff += CloseRifleMode;
         UserInterfaceCallback.ClickAim += OnClickModeButton;
-        // state starts at Off, so it is set from On for Off to take effect.
-        this.state = SniperControlState.On;
+        // state starts at Off, so the setter does nothing; the component is switched off here.
         this.State = SniperControlState.Off;
+        this.enabled = false;
     }
 
     void Update()

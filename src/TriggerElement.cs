@@ -30,6 +30,13 @@ public abstract class TriggerElement : MonoBehaviour
         ExitFromTrigger();
     }
 
+    // A zone switched off gets no OnTriggerExit, so it starts empty again for its next use.
+    private void OnDisable()
+    {
+        state = TriggerZoneState.Exit;
+        triggerObject = null;
+    }
+
     protected void OnTriggerEnter(Collider other)
     {
         if (Conditions == null)

@@ -195,6 +195,8 @@ public sealed class CoreGameTests : GameTest
         Set(spawner, "spawnpoints", new[] { new Vector3(8f, 0f, 0f) });
         Set(spawner, "prefabPickups", new[] { PickupPrefab(PickupType.Health) });
         Set(spawner, "basePickups", 1);
+        Set(spawner, "spawnInterval", 5);
+        var packages = Obj("Packages").AddComponent<PackagesControl>();
         var bonuses = BonusesScene();
         StaticData.PD.CurrentHealth = 40;
         Load();
@@ -209,6 +211,17 @@ public sealed class CoreGameTests : GameTest
         Assert.Equal(100, lvl.Player.LifeControl.HP);
         Assert.False(pickup.gameObject.activeSelf);
         Assert.Equal(0, spawner.currentPickups);
+
+        // The spawner puts the same pickup down again; walked into, it is taken again.
+        lvl.Player.transform.position = Vector3.zero;
+        Engine.Run(5f);
+        Assert.True(pickup.gameObject.activeSelf);
+        lvl.Player.transform.position = new Vector3(8f, 0f, 0f);
+        Engine.Run(0.2f);
+        int firstAid = 0;
+        packages.GetData((int)TypePackage.FirstAid, ref firstAid);
+        Assert.Equal(1, firstAid);
+        Assert.False(pickup.gameObject.activeSelf);
 
         var panels = bonuses.BonusesPanel.QuickBonusesContainers;
         Assert.Equal(new[] { "Money", "Health", "Armor" }, Array.ConvertAll(panels, p => p.NameText.text));

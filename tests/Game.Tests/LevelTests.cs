@@ -28,6 +28,11 @@ public class LevelTests : GameTest
         var walkerAt = walkers.Select(w => w.transform.position).ToArray();
         var copAt = cops.Select(c => c.transform.position).ToArray();
 
+        // A finger sliding right on the on-foot look area turns the camera right.
+        TutorialTests.Drag(panel.LookTouchPad.TouchAreas[0], 64f);
+        Engine.Run(3f);
+        Assert.InRange(FreeLookCam.I.transform.eulerAngles.y, 5f, 90f);
+
         // The joystick walks the player.
         var start = new Vector2(200f, 200f);
         panel.MoveJoystick.OnPointerDown(new PointerEventData(null) { pointerId = 1, position = start });

@@ -234,7 +234,7 @@ public class TutorialTests : GameTest
     }
 
     /// <summary>A finger goes down on the area, slides dx pixels over a few frames and lifts.</summary>
-    static void Drag(TouchArea area, float dx)
+    internal static void Drag(TouchArea area, float dx)
     {
         var start = new Vector2(Screen.width / 2f, 300f);
         area.OnPointerDown(new PointerEventData(null) { pointerId = 1, position = start });
