@@ -198,7 +198,8 @@ public static class Level
     /// The UI that the level's controllers show, under the Canvas: the death dialog and the pause
     /// message, hidden until shown; the hint text, empty until a hint; the house-entrance panel
     /// with its text and buttons; the bonuses panel among the pause panel's elements, its cards
-    /// and Cancel, opened by the + row of the game panel; the minimap's icons and player arrow.
+    /// and Cancel, opened by the + row of the game panel; the minimap's icons and player arrow;
+    /// the subtitles, the mission results, the side mission's card, the shop window and the fade.
     /// </summary>
     static void SceneUI(UIGamePanel panel)
     {
@@ -240,6 +241,46 @@ public static class Level
         var icons = Get<GameMaps.MpObjCtrl>();
         icons.minimapIconsRoot = Add<RectTransform>(Child(panel.MiniMap, "Icons"));
         icons.playerMinimapArrow = Add<RectTransform>(Child(panel.MiniMap, "PlayerArrow"));
+
+        var dialogs = Get<DialogViewer>();
+        dialogs.MiniDialog = Add<UIPanelMiniDialog>(Child(canvas, "MiniDialog"));
+        dialogs.MacroDialog = Add<UIPanelMacroDialog>(Child(canvas, "MacroDialog"));
+        foreach (Component subtitles in new Component[] { dialogs.MiniDialog, dialogs.MacroDialog })
+        {
+            subtitles.gameObject.SetActive(false);
+            Parts(subtitles);
+        }
+        var results = Add<CtrlQuestUIn>(Child(canvas, "MissionUI"));
+        Parts(results);
+        Get<QuestKosiliCtrl>().MissionUI = results;
+
+        // The side mission's card on the game panel: two reward lines (coins, ammo) and its skip button.
+        var tasks = Add<TasksPanelUI>(Child(panel.gameObject, "Tasks"));
+        tasks.Panel = Add<MissionTaskPanel>(Child(tasks.gameObject, "Card"));
+        tasks.Panel.RewardText = new[] { Add<Text>(Child(tasks.Panel.gameObject, "Coins")), Add<Text>(Child(tasks.Panel.gameObject, "Ammo")) };
+        Button(tasks.Panel.gameObject, "Skip", tasks.Panel.Skip);
+        Parts(tasks.Panel);
+
+        // The shop window, hidden until the shop shows it: a tab for each car category.
+        var shop = Add<SetUIShopNhouse>(Child(canvas, "ShopUI"));
+        shop.Container = Add<ContainerUI>(Child(shop.gameObject, "Container"));
+        shop.Container.gameObject.SetActive(false);
+        shop.Container.BackButton = Button(shop.Container.gameObject, "BackButton").gameObject;
+        Parts(shop.Container);
+        shop.Categories = new SetUIShopContN[System.Enum.GetValues(typeof(CategoryCar)).Length];
+        for (int i = 0; i < shop.Categories.Length; i++)
+        {
+            shop.Categories[i] = Add<SetUIShopContN>(Child(shop.gameObject, "Category" + i));
+            shop.Categories[i].Button = Button(shop.Categories[i].gameObject, "Button").GetComponent<Image>();
+            Parts(shop.Categories[i]);
+        }
+        Parts(shop);
+        Get<ControllerShopCars>().UI = shop;
+
+        // The fade, black, over the rest.
+        var fade = Add<Image>(Child(canvas, "BlackScreen"));
+        fade.color = Color.black;
+        Get<BlackColScr>().Image = fade;
     }
 
     /// <summary>

@@ -23,6 +23,9 @@ public class TasksPanelUI : MonoBehaviour
         OSMMissionControl.MissionComplete += OnComplete;
         OSMMissionControl.MissionFail += Close;
         OSMMissionControl.MissionCancel += Close;
+        // The card comes back with its panel (after a pause or a cutscene) while its mission runs.
+        if (mission != null && mission == OSMMissionControl.Current)
+            Show(null);
     }
 
     void OnDisable()
@@ -31,7 +34,9 @@ public class TasksPanelUI : MonoBehaviour
         OSMMissionControl.MissionComplete -= OnComplete;
         OSMMissionControl.MissionFail -= Close;
         OSMMissionControl.MissionCancel -= Close;
-        Close();
+        if (mission != null)
+            mission.Change -= Refresh;
+        Panel.Hide();
     }
 
     public void ClickSkipButton()

@@ -10,9 +10,12 @@ public class MissionTests : GameTest
     [Fact]
     public void SideMissionFromGiverPaysRewardWhenKillsReachTarget()
     {
-        var player = MakePlayer();
-        var ui = MakeMissionScene();
-        var card = MakeCard();
+        Engine.RegisterScene(2, Level.Build);
+        SceneManager.LoadScene(2);
+        Engine.Step(Engine.FrameTime);
+        var player = Level.Player;
+        var ui = QuestKosiliCtrl.I.MissionUI;
+        var card = Object.FindObjectOfType<TasksPanelUI>().Panel;
         var giver = MakeGiver(new Vector3(10, 0, 0), TypeOSMMission.KillingPeople, 2, 500);
         var a = MakePerson(new Vector3(30, 0, 0));
         var b = MakePerson(new Vector3(32, 0, 0));
@@ -26,13 +29,18 @@ public class MissionTests : GameTest
 
         a.TakeDamage(200, false, player.GO);
         Engine.Run(2f);
+        Assert.True(card.gameObject.activeInHierarchy && card.GetComponentInParent<Canvas>() != null);
         Assert.Equal("50%", card.PercentProgress.text);
         Assert.Equal("00:58", card.Timer.text);
+        // A pause hides the game panel; back in the game, the card is there again.
+        Press(UIGamePanel.I.ButtonMiniMap, 0);
+        UIGamePanel.I.InfoGame.GetComponentsInChildren<Button>().First(x => x.name == "Resume").onClick.Invoke();
+        Assert.True(card.gameObject.activeInHierarchy);
         b.TakeDamage(200, false, player.GO);
         Engine.Run(0.5f);
 
         Assert.Equal(money + 500, PlCtrl.I.ControlMoney.Money);
-        Assert.True(ui.Completed.gameObject.activeSelf);
+        Assert.True(ui.Completed.gameObject.activeInHierarchy && ui.Completed.GetComponentInParent<Canvas>() != null);
         Assert.Equal("500", ui.Completed.RewardCoinsText.text);
         Assert.False(QuestKosiliCtrl.I.haveMission);
         Assert.Equal(OSMQuestGiverState.Ready, giver.Info.State);

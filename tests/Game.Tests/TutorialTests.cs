@@ -94,7 +94,12 @@ public class TutorialTests : GameTest
         var phone = UnityEngine.Object.FindObjectOfType<CellarPhoneUI>();
         Assert.Equal("Zed", phone.CallerNameText.text);
         Press(phone.Buttons, 0);
-        Engine.Run(6f);
+        // Zed's words show in the subtitles on the canvas.
+        Engine.Run(1f);
+        var subtitles = DialogViewer.I.MiniDialog;
+        Assert.True(subtitles.gameObject.activeInHierarchy && subtitles.GetComponentInParent<Canvas>() != null);
+        Assert.StartsWith("Zed: ", subtitles.Text.text);
+        Engine.Run(5f);
         Assert.True(QuestKosiliCtrl.I.haveMission);
         var info = StaticMissionData.MainTreeMissions.Table[1].Core;
         Assert.Equal(MissionState.Start, info.State);
@@ -118,7 +123,7 @@ public class TutorialTests : GameTest
         Engine.Run(12f);
         Assert.Equal(MissionState.Complite, info.State);
         Assert.False(QuestKosiliCtrl.I.haveMission);
-        Assert.True(ui.Completed.gameObject.activeSelf);
+        Assert.True(ui.Completed.gameObject.activeInHierarchy && ui.Completed.GetComponentInParent<Canvas>() != null);
         Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION2"));
         Assert.Contains("CHECKPOINTS:{ Mission_2 - Complete } ", AnalyticsService.Events);
         Assert.True(Vector3.Distance(player.TF.position, new Vector3(30, 0, 30)) < 0.5f, player.TF.position.ToString());
