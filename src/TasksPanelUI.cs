@@ -25,7 +25,7 @@ public class TasksPanelUI : MonoBehaviour
         OSMMissionControl.MissionCancel += Close;
         // The card comes back with its panel (after a pause or a cutscene) while its mission runs.
         if (mission != null && mission == OSMMissionControl.Current)
-            Show(null);
+            Show(mission.Info);
     }
 
     void OnDisable()

@@ -132,4 +132,18 @@ public abstract class GameTest : IDisposable
         if (hold > 0f) Engine.Run(hold);
         trigger.OnPointerUp(new PointerEventData(EventSystem.current));
     }
+
+    /// <summary>The host's level (scene 2), loaded and through its first frame.</summary>
+    internal static void LoadLevel()
+    {
+        Engine.RegisterScene(2, Level.Build);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(2);
+        Engine.Step(Engine.FrameTime);
+    }
+
+    /// <summary>A view on screen: active, under a Canvas.</summary>
+    internal static bool OnCanvas(Component view)
+    {
+        return view.gameObject.activeInHierarchy && view.GetComponentInParent<Canvas>() != null;
+    }
 }

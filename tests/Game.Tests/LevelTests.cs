@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -15,9 +14,7 @@ public class LevelTests : GameTest
     public void LevelIsPlayedThroughItsOwnUI()
     {
         StaticData.PD.CountAmmoWeapons[(int)WeaponsKinds.HeavyPistol] = 14;
-        Engine.RegisterScene(2, Level.Build);
-        SceneManager.LoadScene(2);
-        Engine.Step(Engine.FrameTime);
+        LoadLevel();
         Engine.Run(3f);
         var player = Level.Player;
         var panel = UIGamePanel.I;

@@ -10,9 +10,7 @@ public class MissionTests : GameTest
     [Fact]
     public void SideMissionFromGiverPaysRewardWhenKillsReachTarget()
     {
-        Engine.RegisterScene(2, Level.Build);
-        SceneManager.LoadScene(2);
-        Engine.Step(Engine.FrameTime);
+        LoadLevel();
         var player = Level.Player;
         var ui = QuestKosiliCtrl.I.MissionUI;
         var card = Object.FindObjectOfType<TasksPanelUI>().Panel;
@@ -29,7 +27,7 @@ public class MissionTests : GameTest
 
         a.TakeDamage(200, false, player.GO);
         Engine.Run(2f);
-        Assert.True(card.gameObject.activeInHierarchy && card.GetComponentInParent<Canvas>() != null);
+        Assert.True(OnCanvas(card));
         Assert.Equal("50%", card.PercentProgress.text);
         Assert.Equal("00:58", card.Timer.text);
         // A pause hides the game panel; back in the game, the card is there again.
@@ -40,7 +38,7 @@ public class MissionTests : GameTest
         Engine.Run(0.5f);
 
         Assert.Equal(money + 500, PlCtrl.I.ControlMoney.Money);
-        Assert.True(ui.Completed.gameObject.activeInHierarchy && ui.Completed.GetComponentInParent<Canvas>() != null);
+        Assert.True(OnCanvas(ui.Completed));
         Assert.Equal("500", ui.Completed.RewardCoinsText.text);
         Assert.False(QuestKosiliCtrl.I.haveMission);
         Assert.Equal(OSMQuestGiverState.Ready, giver.Info.State);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
@@ -84,9 +83,7 @@ public class TutorialTests : GameTest
     [Fact]
     public void StoryMissionRunsItsScenesAndFightToTheEndAndIsRecordedComplete()
     {
-        Engine.RegisterScene(2, Level.Build);
-        SceneManager.LoadScene(2);
-        Engine.Step(Engine.FrameTime);
+        LoadLevel();
         var ui = QuestKosiliCtrl.I.MissionUI;
         var player = Level.Player;
         Engine.Run(5.5f);
@@ -97,7 +94,7 @@ public class TutorialTests : GameTest
         // Zed's words show in the subtitles on the canvas.
         Engine.Run(1f);
         var subtitles = DialogViewer.I.MiniDialog;
-        Assert.True(subtitles.gameObject.activeInHierarchy && subtitles.GetComponentInParent<Canvas>() != null);
+        Assert.True(OnCanvas(subtitles));
         Assert.StartsWith("Zed: ", subtitles.Text.text);
         Engine.Run(5f);
         Assert.True(QuestKosiliCtrl.I.haveMission);
@@ -123,7 +120,7 @@ public class TutorialTests : GameTest
         Engine.Run(12f);
         Assert.Equal(MissionState.Complite, info.State);
         Assert.False(QuestKosiliCtrl.I.haveMission);
-        Assert.True(ui.Completed.gameObject.activeInHierarchy && ui.Completed.GetComponentInParent<Canvas>() != null);
+        Assert.True(OnCanvas(ui.Completed));
         Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION2"));
         Assert.Contains("CHECKPOINTS:{ Mission_2 - Complete } ", AnalyticsService.Events);
         Assert.True(Vector3.Distance(player.TF.position, new Vector3(30, 0, 30)) < 0.5f, player.TF.position.ToString());
