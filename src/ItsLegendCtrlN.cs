@@ -80,7 +80,10 @@ public class ItsLegendCtrlN : MonoBehaviour
     {
         // This resets to closed with no animation every time the object is enabled.
         currentRect.anchoredPosition = vecPos[curPanSt = 0];
-        wrpBTN.image.sprite = LegendButtonSprites[curPanSt];
+        if (wrpBTN != null)
+        {
+            wrpBTN.image.sprite = LegendButtonSprites[curPanSt];
+        }
         nowMoving = false;
     }
 }
