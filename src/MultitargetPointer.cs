@@ -92,6 +92,11 @@ public class MultitargetPointer : MonoBehaviour
 		}
 		for(int i = 0; i < targets.Count; i++)
 		{
+			// A target destroyed but not yet dropped by LateUpdate is skipped; it is dropped there.
+			if(targets[ i ] == null)
+			{
+				continue;
+			}
 			tempRens = targets[ i ].GetComponentsInChildren<Renderer>();
 			tempY = new float[ tempRens.Length ];
 			for(int j = 0; j < tempRens.Length; j++)

@@ -331,6 +331,18 @@ public class MapAndCoverTests : GameTest
         shown = Array.FindAll(pointer.GetComponentsInChildren<Transform>(true), a => a != pointer.transform && a.gameObject.activeSelf);
         Assert.Single(shown);
         Assert.Equal(1f, shown[0].position.x, 3);
+
+        var next = Target("Next", 2);
+        var last = Target("Last", 2);
+        pointer.AddTargets(new[] { next, last });
+        Engine.Step(0.1f);
+        UnityEngine.Object.Destroy(far.gameObject);
+        UnityEngine.Object.Destroy(next.gameObject);
+        Engine.Step(0.1f);
+        Engine.Step(0.1f);
+        shown = Array.FindAll(pointer.GetComponentsInChildren<Transform>(true), a => a != pointer.transform && a.gameObject.activeSelf);
+        Assert.Single(shown);
+        Assert.Equal(2f, shown[0].position.x, 3);
         Assert.Empty(Errors);
     }
 
