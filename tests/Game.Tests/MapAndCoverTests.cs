@@ -268,6 +268,16 @@ public class MapAndCoverTests : GameTest
     }
 
     [Fact]
+    public void LegendWithoutItsButtonStartsClosedAndHidden()
+    {
+        var legend = Make<ItsLegendCtrlN>("Legend", l => l.currentRect = new GameObject("LegendPanel").AddComponent<RectTransform>());
+
+        Assert.False(legend.currentRect.gameObject.activeSelf);
+        Assert.Equal(new Vector2(131f, -80f), legend.currentRect.anchoredPosition);
+        NoExceptions();
+    }
+
+    [Fact]
     public void CheckpointArrowPoolReusesReturnedArrowsAndHidesThemWithThePool()
     {
         var arrow = new GameObject("CheckPointArrow");
