@@ -35,13 +35,13 @@ public class QuestPanN : MonoBehaviour
     void OnEnable()
     {
         if (isQuestBegin) 
-            StartCoroutine(RunTask());
+            StartCoroutine("RunTask");
     }
 
     private void OnDisable()
     {
         if (isQuestBegin)
-            StopCoroutine(RunTask());
+            StopCoroutine("RunTask");
     }
 
     public void SetMissionPanel(float time, float val)
@@ -60,7 +60,9 @@ public class QuestPanN : MonoBehaviour
         QuestPanel.SetActive(true);
 
         isQuestBegin = true;
-        StartCoroutine(RunTask());
+        // Started and stopped by name, so a new setup or disabling the panel ends the running countdown.
+        StopCoroutine("RunTask");
+        StartCoroutine("RunTask");
     }
 
     IEnumerator RunTask()

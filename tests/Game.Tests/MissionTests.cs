@@ -164,6 +164,28 @@ public class MissionTests : GameTest
     }
 
     [Fact]
+    public void QuestPanelCountsDownOnceAfterAPauseOrANewSetup()
+    {
+        var quest = Make<QuestPanN>("Quest", q =>
+        {
+            q.QuestPanel = new GameObject("QuestPanel");
+            q.MissionProgressSlider = Child(q.gameObject, "Progress").AddComponent<Slider>();
+            q.MissionTimeSlider = Child(q.gameObject, "Time").AddComponent<Slider>();
+            q.MissionProgressText = Child(q.gameObject, "ProgressText").AddComponent<Text>();
+            q.MissionTimeText = Child(q.gameObject, "TimeText").AddComponent<Text>();
+        });
+        Engine.Step(0.05f);
+        quest.enabled = false;
+        quest.enabled = true;
+        Engine.Run(5f);
+        Assert.InRange(quest.MissionTimeSlider.value, 0.7f, 0.8f);
+
+        quest.SetMissionPanel(20f, 20f);
+        Engine.Run(5f);
+        Assert.InRange(quest.MissionTimeSlider.value, 0.7f, 0.8f);
+    }
+
+    [Fact]
     public void GiverRefusesWhileAnotherMissionRuns()
     {
         MakePlayer();
