@@ -47,8 +47,7 @@ public class ImgViewScr : MonoBehaviour {
 	//отображение картинки nameImage в месте place на время time
 	//time < 0 - отображение до вызова DestroyImage
 	public void ShowImage (string nameImage, float time, ImageViewerPlace place = ImageViewerPlace.BeforeGamePanel){
-		// Only this overload refuses to replace an image that is already showing; the other
-		// overloads create a new one, and the reference to the old object is lost.
+		// An image that is already showing is kept; the new one is not shown.
 		if (isElem){
 			return;
 		}
@@ -70,12 +69,14 @@ public class ImgViewScr : MonoBehaviour {
 	//отображение картинки nameImage в месте place с определенными координатами pos
 	//time < 0 - отображение до вызова DestroyImage
 	public void ShowImage (string nameImage, Vector2 pos, float time, ImageViewerPlace place = ImageViewerPlace.BeforeGamePanel){
-		// This overload does not set tmpTimer, so the countdown starts from whatever value is left
-		// over.
+		if (isElem){
+			return;
+		}
 		if (time < 0){
 			enabled = false;
 		}else{
 			enabled = true;
+			tmpTimer = time;
 		}
 		CreateImage(nameImage, ref pos, place);
 		if (OnBeginImageShow != null){
@@ -87,10 +88,14 @@ public class ImgViewScr : MonoBehaviour {
 	//отображение картинки nameImage в месте place с определенными координатами pos и определенным масштабом
 	//time < 0 - отображение до вызова DestroyImage
 	public void ShowImage (string nameImage, Vector2 pos, float time, Vector3 localScale, ImageViewerPlace place = ImageViewerPlace.BeforeGamePanel){
+		if (isElem){
+			return;
+		}
 		if (time < 0){
 			enabled = false;
 		}else{
 			enabled = true;
+			tmpTimer = time;
 		}
 		CreateImage(nameImage, ref pos, ref localScale, place);
 		if (OnBeginImageShow != null){
@@ -102,13 +107,14 @@ public class ImgViewScr : MonoBehaviour {
 	//отображение картинки img в месте place с определенными координатами pos и определенным масштабом
 	//time < 0 - отображение до вызова DestroyImage
 	public void ShowImage (RectTransform img, Vector2 pos, float time, Vector3 localScale, ImageViewerPlace place = ImageViewerPlace.BeforeGamePanel){
-		if (img == null){
+		if (img == null || isElem){
 			return;
 		}
 		if (time < 0){
 			enabled = false;
 		}else{
 			enabled = true;
+			tmpTimer = time;
 		}
 		CreateImage(img, ref pos, ref localScale, place);
 		if (OnBeginImageShow != null){
@@ -181,6 +187,7 @@ public class ImgViewScr : MonoBehaviour {
 		img.SetParent(Places[(int)place]);
 		img.localScale = localScale;
 		img.localPosition = new Vector3(pos.x, pos.y, 0);	
+		image = img;
 		isElem = true;
 	}
 

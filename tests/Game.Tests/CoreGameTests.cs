@@ -604,6 +604,23 @@ public sealed class CoreGameTests : GameTest
     }
 
     [Fact]
+    public void PlacedImageStaysItsTimeAndAnotherWaitsUntilItIsGone()
+    {
+        var place = new GameObject("Place").AddComponent<RectTransform>();
+        var viewer = Make<ImgViewScr>("Images", v => v.Places = new[] { place });
+        var first = new GameObject("First").AddComponent<RectTransform>();
+        Engine.Step(0.1f);
+
+        viewer.ShowImage(first, new Vector2(10, 20), 1f, Vector3.one);
+        viewer.ShowImage(new GameObject("Second").AddComponent<RectTransform>(), Vector2.zero, -1f, Vector3.one);
+        Engine.Run(0.5f);
+        Assert.Same(first.gameObject, viewer.GetImage);
+        Engine.Run(1f);
+        Assert.False(viewer.IsShowing);
+        Assert.Equal(0, place.childCount);
+    }
+
+    [Fact]
     public void ConsoleTakesAMessageLongerThanItsBuffer()
     {
         var console = new GameObject("Console").AddComponent<test_console2>();
