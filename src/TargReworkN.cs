@@ -19,6 +19,7 @@ public class TargReworkN : MonoBehaviour {
 
     public ColAnimN[] ImageAnimation = new ColAnimN[4];
     private CapsuleCollider col;
+    private GameObject measured;
 
     //***************************************
     // Use this for initialization
@@ -55,12 +56,18 @@ public class TargReworkN : MonoBehaviour {
             //=========== Position =============
             rect.position = combatCam.WorldToScreenPoint(target.transform.position);
 
+            // A new target is measured afresh; the cached collider and size belong to the old one.
+            if (target != measured) {
+                measured = target;
+                col = null;
+                offset_h = offset_w = 0f;
+            }
 
             //========== Offsets ============
             if (offset_h == 0f || offset_w == 0f) {
                 
                 if (!col) {
-                    // The collider is cached and is not looked up again when the target changes.
+                    // The collider is cached until the target changes.
                     col = target.GetComponentInParent<CapsuleCollider>();
                 }
 

@@ -20,6 +20,7 @@ public class TargeterController : MonoBehaviour {
 	private float offset_h;
 
 	private CapsuleCollider capsule;
+	private GameObject measured;
 
 	void Awake (){
 		rect = GetComponent<RectTransform>();
@@ -53,12 +54,18 @@ public class TargeterController : MonoBehaviour {
 		
 		if (target != null){
 			rect.position = combatCam.WorldToScreenPoint(target.transform.position);
+			// A new target is measured afresh; the cached capsule and size belong to the old one.
+			if (target != measured){
+				measured = target;
+				capsule = null;
+				offset_h = 0;
+				offset_w = 0;
+			}
 			// A zero offset means the size is not known yet; the search repeats each frame until a
 			// capsule is found.
 			if (offset_h == 0 || offset_w == 0){
 				if (capsule == null){
-					// The capsule is cached and never cleared, so a new target keeps the old
-					// target's capsule size.
+					// The capsule is cached until the target changes.
 					capsule = target.GetComponentInParent<CapsuleCollider>();
 				}
 				if (capsule != null){

@@ -171,6 +171,42 @@ public class MapAndCoverTests : GameTest
         Assert.Equal(0f, player.screenBlood.color.a);
     }
 
+    [Fact]
+    public void TargetMarkersFrameEachNewTargetByItsOwnBody()
+    {
+        var cam = At("Cam", new Vector3(0, 1, -10)).gameObject.AddComponent<Camera>();
+        GameObject Body(string name, float radius)
+        {
+            var capsule = new GameObject(name).AddComponent<CapsuleCollider>();
+            capsule.radius = radius;
+            capsule.height = 2f;
+            return capsule.gameObject;
+        }
+        GameObject thin = Body("Thin", 0.5f), wide = Body("Wide", 1f);
+        var markers = new MonoBehaviour[]
+        {
+            Make<TargeterController>("Old", m => m.gameObject.AddComponent<RectTransform>()),
+            Make<TargReworkN>("New", m => m.gameObject.AddComponent<RectTransform>())
+        };
+        foreach (var marker in markers)
+        {
+            var corners = new RectTransform[4];
+            for (int i = 0; i < 4; i++) corners[i] = Child(marker.gameObject, "Corner" + i).AddComponent<RectTransform>();
+            Set(marker, "ImageMarkers", corners);
+            Set(marker, "combatCam", cam);
+            float Width(GameObject target)
+            {
+                Set(marker, "target", target);
+                Engine.Step(0.05f);
+                return Mathf.Abs(corners[1].position.x - corners[0].position.x);
+            }
+            float thinWidth = Width(thin);
+            Width(null);
+            Assert.Equal(2 * thinWidth, Width(wide), 1);
+            Assert.Equal(thinWidth, Width(thin), 1);
+        }
+    }
+
     // ---------- 30 map and minimap ----------
 
     Transform MakeMapScene()
