@@ -229,6 +229,7 @@ public class SprtAnimPlayN : MonoBehaviour
         YI_SpeedBetweenAnim = new WaitForSeconds(Random.Range(MinSpeedBetweenAnim, MaxSpeedBetweenAnim));
         YI_SpeedPlayAnim = new WaitForSeconds(Random.Range(MinSpeedPlayAnim, MaxSpeedPlayAnim));
       }
+      Target.color = BeginColor;
       yield return YI_SpeedBetweenAnim;
       Target.color = EndColor;
       yield return YI_SpeedPlayAnim;

@@ -304,6 +304,23 @@ public class MapAndCoverTests : GameTest
     }
 
     [Fact]
+    public void FlashingSpriteGoesBackToItsColourAfterEachFlash()
+    {
+        var flash = Make<SprtAnimPlayN>("Flash", a =>
+        {
+            a.TA = SprtAnimPlayN.TypeAnimation.FlashColor;
+            a.Target = a.gameObject.AddComponent<SpriteRenderer>();
+            a.BeginColor = Color.green;
+            a.EndColor = Color.red;
+            a.SpeedBetweenAnim = a.SpeedPlayAnim = 0.5f;
+        });
+        Engine.Run(0.75f);
+        Assert.Equal(Color.red, flash.Target.color);
+        Engine.Run(0.5f);
+        Assert.Equal(Color.green, flash.Target.color);
+    }
+
+    [Fact]
     public void LegendWithoutItsButtonStartsClosedAndHidden()
     {
         var legend = Make<ItsLegendCtrlN>("Legend", l => l.currentRect = new GameObject("LegendPanel").AddComponent<RectTransform>());
