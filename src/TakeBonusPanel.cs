@@ -38,9 +38,8 @@ public class TakeBonusPanel : IPanelElementUI
     public void ShowPanel(string bonusText, Sprite bonusSprite, UnityAction callback = null)
     {
         PanelText.text = bonusText;
-        // The sprite is applied only when both the image and a sprite exist; otherwise the image
-        // keeps whatever state it had before.
-        if (BonusImage && bonusSprite)
+        // The image shows the sprite when one is given and is hidden otherwise.
+        if (BonusImage)
         {
             if (bonusSprite)
             {
