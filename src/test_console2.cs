@@ -38,8 +38,8 @@ public class test_console2:MonoBehaviour
 
     void OnEnable()
     {
-        // The threaded log event can fire off the main thread, so HandleLog may run while OnGUI
-        // reads strb.
+        // The threaded log event can fire off the main thread, so HandleLog and OnGUI take strb's
+        // lock.
         Application.logMessageReceivedThreaded += HandleLog;
     }   
     
@@ -55,24 +55,27 @@ public class test_console2:MonoBehaviour
         
         if(show_output || show_stack)
         {
-            if(show_output)
+            lock(strb)
             {
-                // Trimming removes only as many leading characters as the new text holds (at most
-                // all of them), so the buffer stays near 15000 characters but can still pass it
-                // slightly because of line breaks, or by a text longer than that.
-                if(strb.Length + logString.Length >= 15000)
+                if(show_output)
                 {
-                    strb.Remove(0,Mathf.Min(strb.Length, logString.Length));
+                    // Trimming removes only as many leading characters as the new text holds (at most
+                    // all of them), so the buffer stays near 15000 characters but can still pass it
+                    // slightly because of line breaks, or by a text longer than that.
+                    if(strb.Length + logString.Length >= 15000)
+                    {
+                        strb.Remove(0,Mathf.Min(strb.Length, logString.Length));
+                    }
+                    strb.AppendLine(logString);
                 }
-                strb.AppendLine(logString);
-            }          
-            // The stack trace is appended whenever either flag is set, so it still shows when
-            // show_output is on and show_stack is off.
-            if(strb.Length + stackTrace.Length >= 15000)
-            {
-                strb.Remove(0,Mathf.Min(strb.Length, stackTrace.Length));
+                // The stack trace is appended whenever either flag is set, so it still shows when
+                // show_output is on and show_stack is off.
+                if(strb.Length + stackTrace.Length >= 15000)
+                {
+                    strb.Remove(0,Mathf.Min(strb.Length, stackTrace.Length));
+                }
+                strb.AppendLine(stackTrace);
             }
-            strb.AppendLine(stackTrace);
         }   
     }
 
@@ -80,11 +83,16 @@ public class test_console2:MonoBehaviour
     {                  
         if(show)
         {
-            GUI.Label(new Rect(pos_rect.x,pos_rect.y - 20,200,50), "[errors "+error_count+"] " + "length: " + strb.Length);
+            string text;
+            lock(strb)
+            {
+                text = strb.ToString();
+            }
+            GUI.Label(new Rect(pos_rect.x,pos_rect.y - 20,200,50), "[errors "+error_count+"] " + "length: " + text.Length);
             scroll_pos = GUI.BeginScrollView(pos_rect,scroll_pos,view_rect);
             // The text area is drawn at the full view height of 60000, so long logs can scroll
             // without the view being resized.
-            GUI.TextArea(new Rect(0,0f,view_rect.width-50,view_rect.height),strb.ToString());
+            GUI.TextArea(new Rect(0,0f,view_rect.width-50,view_rect.height),text);
             GUI.EndScrollView();
         }
     }
