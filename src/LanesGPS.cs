@@ -61,9 +61,9 @@ public class TSLaneConnector
     [XmlElement("a45")]
     public float totalDistance;
     /// <summary>
-    /// The enum is stored as an int in the XML.
+    /// The enum is stored by its name in the XML.
     /// </summary>
-    [XmlElement("a47" ,typeof(int))]
+    [XmlElement("a47")]
     public TSLaneInfo.VehicleType vehicleType = TSLaneInfo.VehicleType.Pedestrians;
     //вес рандомный для навигации ии, задается пользователем, что бы приоритеты чуть менять был тип не септ.ток
     [XmlElement("a46")]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Xml.Serialization;
 using UnityEngine;
 
 /// <summary>
@@ -33,5 +34,5 @@ public class TSPoints
     [HideInInspector] public List<TSConnectorOtherPoints> nearPoints = new List<TSConnectorOtherPoints>();
 
     [NonSerialized] public int reservationID;
-    [NonSerialized] public TScarsAITraff carwhoReserved;
+    [NonSerialized, XmlIgnore] public TScarsAITraff carwhoReserved;
 }

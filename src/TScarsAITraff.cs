@@ -319,7 +319,7 @@ public class TScarsAITraff : MonoBehaviour
             temp.z -= currenPoint.point.z;
             // distance holds the squared distance, matching sqrMaxLockaheadDistance.
             var brakeSpeed = new TSBrakeSpeeds { point = currenPoint, distance = (temp.x * temp.x + temp.y * temp.y + temp.z * temp.z) };
-            if (brakeSpeed.distance < sqrMaxLockaheadDistance && nextSpeed > carSpeed)
+            if (brakeSpeed.distance < sqrMaxLockaheadDistance && nextSpeed < carSpeed)
                 returningValue++;
             brakeSpeeds.Add(brakeSpeed);
         }
@@ -1350,6 +1350,7 @@ public class TScarsAITraff : MonoBehaviour
         float sideLength = (Rigid.velocity.sqrMagnitude * 0.051f);
         sideLength = sideLength < 3 ? 3 : sideLength;
         newInputSteer = 0f;
+        raycasting = false;
 
         var currentAngles = carController.reverseGear ? angles2 : angles;
         var s1 = sideLength;
@@ -1439,9 +1440,10 @@ public class TScarsAITraff : MonoBehaviour
 
     void Activenavigator()
     {
-        if (navigator == null)
+        bool created = navigator == null;
+        if (created)
             createNavigator();
-        else if (!navigatorObject.activeSelf) // If disabled enable it
+        if (created || !navigatorObject.activeSelf) // If new or disabled enable it
         {
             navigatorObject.SetActive(true);
             if (NavigateToWaypoints)

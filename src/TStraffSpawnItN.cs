@@ -272,6 +272,7 @@ public class TStraffSpawnItN : MonoBehaviour
             for (int j = 1; j < block.CountPoints - 3; ++j)
             {
                 var stPos = block.points[j];
+                int stIndex = j;
 
                 var isReserved = (stPos.reservationID != 0);
 
@@ -289,7 +290,7 @@ public class TStraffSpawnItN : MonoBehaviour
 
                 if (sqrDist > sqrLowDist && sqrDist < sqrHighDist) // расстояние до первой точки
                 {
-                    possiblePoints.Add(new PointsIndex() { lane2 = block, point2 = stPos, lane = i, point = j });
+                    possiblePoints.Add(new PointsIndex() { lane2 = block, point2 = stPos, lane = i, point = stIndex });
                     ++countPossiblePoints;
                 }
             }

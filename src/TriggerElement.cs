@@ -68,8 +68,8 @@ public abstract class TriggerElement : MonoBehaviour
             return;
         }
 
-        // Any object passing Conditions can end the Enter state, not only the one that entered.
-        if (state != TriggerZoneState.Enter || !Conditions(go))
+        // Only the object that entered ends the Enter state.
+        if (state != TriggerZoneState.Enter || go != triggerObject)
             return;
 
         state = TriggerZoneState.Exit;

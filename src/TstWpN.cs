@@ -47,16 +47,16 @@ public class TstWpN : MonoBehaviour
 
 
 	/// <summary>
-	/// Returns the sideways part of the unit direction from Prev to the car, in car-local space; it
-	/// is 0 when the car sits on Prev, which avoids dividing by zero.
+	/// Returns the sideways part of the unit direction from the car to Cur, in car-local space; it
+	/// is 0 when the car sits on Cur, which avoids dividing by zero.
 	/// </summary>
 	private float GetTargetPoint3()
 	{
-		Transform local = Prev;
+		Transform local = Cur;
 		Vector3 pos;
-		pos.x = transform.position.x - local.position.x;
-		pos.y = transform.position.y - local.position.y;
-		pos.z = transform.position.z - local.position.z;
+		pos.x = local.position.x - transform.position.x;
+		pos.y = local.position.y - transform.position.y;
+		pos.z = local.position.z - transform.position.z;
 		float dist = Mathf.Sqrt(pos.x * pos.x + pos.y * pos.y + pos.z * pos.z);
 		if ((dist == 0.0f) || (dist < 0.001f))
 		{

@@ -72,6 +72,7 @@ namespace TrafficLightSpace
             newlight.lightTime = time;
             l.Add(newlight);
             info.lights = l.ToArray();
+            info.CountLights = info.lights.Length;
         }
         public static List<TrafficLightInfo> list = null;
     }

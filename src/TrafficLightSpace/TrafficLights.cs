@@ -80,12 +80,11 @@ namespace TrafficLightSpace
                             for (int j = 0; j < tli.CountPointsNormalLight; j++)
                             {
                                 TSPointReference p = tli.pointsNormalLight[j];
-                                // A lane point, one where isConnector is -1, keeps the light's ID
-                                // even on green. Only connector points are released by setting
-                                // their ID to 0.
+                                // Green releases every point by setting its ID to 0; a connector
+                                // point (isConnector not -1) also frees its connector.
                                 if (p.isConnector==-1)
                                 {
-                                    p.point2.reservationID = tli.trafficLightID;
+                                    p.point2.reservationID = 0;
                                 }
                                 else
                                 {

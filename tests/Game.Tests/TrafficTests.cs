@@ -20,9 +20,10 @@ public class TrafficTests : GameTest
 
     /// <summary>
     /// A road north along x = 0: lane 0 up to the crossing at z = 0, a connector over it, lane 1
-    /// beyond; a light holds the connector's first point, red for redTime then green.
+    /// beyond; a light holds the connector's first point (or lane 0's last), red for redTime then
+    /// green.
     /// </summary>
-    static TSmngrN BuildRoad(float redTime)
+    static TSmngrN BuildRoad(float redTime, bool lanePoint = false)
     {
         var go = new GameObject("TrafficSystem");
         go.SetActive(false);
@@ -46,7 +47,9 @@ public class TrafficTests : GameTest
         light.manager = manager;
         light.lights.Add(new TSLight { lightType = TrafficLightType.Red, lightTime = redTime });
         light.lights.Add(new TSLight { lightType = TrafficLightType.Green, lightTime = 60f });
-        light.pointsNormalLight.Add(new TSPointReference { lane = 0, connector = 0, point = 0, isConnector = 0 });
+        light.pointsNormalLight.Add(lanePoint
+            ? new TSPointReference { lane = 0, connector = -1, point = manager.lanes[0].points.Length - 1, isConnector = -1 }
+            : new TSPointReference { lane = 0, connector = 0, point = 0, isConnector = 0 });
         go.SetActive(true);
         lightGo.SetActive(true);
         return manager;
@@ -96,11 +99,13 @@ public class TrafficTests : GameTest
         return spawner;
     }
 
-    [Fact]
-    public void ATrafficCarDrivesItsLaneStopsAtTheRedLightAndGoesOnAtGreen()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ATrafficCarDrivesItsLaneStopsAtTheRedLightAndGoesOnAtGreen(bool lanePoint)
     {
         CarPrefabs();
-        var spawner = Spawner(BuildRoad(14f), 1);
+        var spawner = Spawner(BuildRoad(14f, lanePoint), 1);
         Run(0.2f);
         var car = spawner.AllCars.Single();
         Assert.True(car.GO.activeSelf);
@@ -130,6 +135,76 @@ public class TrafficTests : GameTest
         Assert.InRange(cars[1].TF.position.z, -12f, 0f);
         Assert.InRange(cars[1].TF.position.z - cars[0].TF.position.z, 4.5f, 14f);
         Assert.All(cars, c => Assert.True(c.Controller.speed < 0.5f));
+    }
+
+    /// <summary>
+    /// A speed limit on the road just under the lane's own (14) holds back no car that drives
+    /// slower: it crosses at green as soon as on a road without one.
+    /// </summary>
+    [Theory]
+    [InlineData(float.MaxValue)]
+    [InlineData(13.9f)]
+    public void ASpeedLimitAboveTheCarsSpeedDoesNotBrakeIt(float limit)
+    {
+        CarPrefabs();
+        var manager = BuildRoad(0.5f);
+        foreach (var point in manager.lanes.SelectMany(l => l.points)) point.maxSpeedLimit = limit;
+        var spawner = Spawner(manager, 1);
+        Run(4.7f);
+        Assert.True(spawner.AllCars.Single().TF.position.z > 8.5f);
+    }
+
+    [Fact]
+    public void ATrafficCarSwitchedToChaseLeavesItsLaneAndFreesItsPoints()
+    {
+        CarPrefabs();
+        var manager = BuildRoad(60f);
+        var spawner = Spawner(manager, 1);
+        Run(2f);
+        var car = spawner.AllCars.Single();
+        int id = car.Navigation.myID;
+        Assert.Contains(manager.lanes[0].points, p => p.reservationID == id);
+
+        car.AI.SetMode(TScarsAITraff.AIMode.Chaser);
+        Assert.False(car.Navigation.enabled);
+        Assert.DoesNotContain(manager.lanes[0].points, p => p.reservationID == id);
+    }
+
+    [Fact]
+    public void ALightPhaseAddedAfterLoadingIsPlayedInItsTurn()
+    {
+        BuildRoad(1f);
+        var light = Object.FindObjectOfType<TSTrafficLight>();
+        light.AddLight(TrafficLightType.Yellow, 5f);
+        var info = light.info;
+        Run(62f);
+        Assert.Equal(TrafficLightType.Yellow, info.CurLightType);
+    }
+
+    [Fact]
+    public void TheTestDriverSteersACarThatDriftedOffItsWaypointsBackTowardThem()
+    {
+        var points = Enumerable.Range(0, 3).Select(i => At("Point" + i, new Vector3(0f, 0f, 20f * i))).ToArray();
+        var go = new GameObject("Car");
+        go.SetActive(false);
+        go.transform.position = new Vector3(3f, 0f, 8f);
+        go.AddComponent<Rigidbody>();
+        var car = go.AddComponent<CarCtrlStyleTGA>();
+        go.AddComponent<TstWpN>().Points = points;
+        go.SetActive(true);
+        Run(0.1f);
+        Assert.True(car.steerInput < 0f, "steers " + car.steerInput);
+    }
+
+    [Fact]
+    public void ALaneConnectorIsWrittenAsXmlAndReadBack()
+    {
+        var xml = new System.Xml.Serialization.XmlSerializer(typeof(TSLaneConnector));
+        var text = new System.IO.StringWriter();
+        xml.Serialize(text, new TSLaneConnector { nextLane = 1, vehicleType = TSLaneInfo.VehicleType.Light });
+        var back = (TSLaneConnector)xml.Deserialize(new System.IO.StringReader(text.ToString()));
+        Assert.Equal(1, back.nextLane);
+        Assert.Equal(TSLaneInfo.VehicleType.Light, back.vehicleType);
     }
 
     /// <summary>
@@ -357,6 +432,37 @@ public class TrafficTests : GameTest
         }
         Assert.Equal(1, finished);
         Assert.True(course.IsFinish());
+    }
+
+    /// <summary>
+    /// The player drives into a checkpoint, steps out of the car and walks off and back: the car
+    /// is still in, so the checkpoint is not passed again.
+    /// </summary>
+    [Fact]
+    public void ACheckpointIsLeftOnlyWhenWhatEnteredItLeaves()
+    {
+        player = PlayerScene.Build(0f, out _, out _);
+        var course = BuildCourse();
+        var car = new GameObject("Car");
+        car.transform.position = new Vector3(0f, 0f, 10f);
+        CarBody(car);
+        Run(0.2f);
+        int passed = 0;
+        course.MainCheckPoint.Enter += () => passed++;
+        course.ActivateMainCheckPoint();
+        var point = course.GetCurrentCheckpoint().position;
+
+        PlScrN.CurrentObjectPlayerControl = car.transform;
+        car.transform.position = point;
+        player.TF.position = point + new Vector3(0f, 0f, -10f);
+        Run(0.2f);
+        player.TF.position = point;
+        Run(0.2f);
+        player.TF.position = point + new Vector3(0f, 0f, -10f);
+        Run(0.2f);
+        player.TF.position = point;
+        Run(0.2f);
+        Assert.Equal(1, passed);
     }
 
     /// <summary>
