@@ -20,6 +20,8 @@ public class AutoBoxCollider : MonoBehaviour
         BoxCollider[] boxColliderAll = mainGO.GetComponents<BoxCollider>();//все box root
         for (int i = 0; i < meshs.Length; i++)
         {
+            // mainGO keeps its own colliders: they are the ones copied.
+            if (meshs[i].gameObject == mainGO) continue;
             var delCol = meshs[i].GetComponents<BoxCollider>();
             for (int j = 0; j < delCol.Length; j++)
             {

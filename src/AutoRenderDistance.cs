@@ -119,15 +119,14 @@ public class AutoRenderDistance : MonoBehaviour
             }
 
 
-            // A pair with the same name is found from both sides, so both indexes get added, and
-            // both entries can be removed. With three matches an index can be added twice, so
-            // RemoveAt would hit the wrong entry or go out of range.
+            // Each name keeps its entry with the highest index: every lower entry with the same
+            // name is added once, and the indexes are removed from the highest down.
             List<int> par = new List<int>();
             for (int i = dataSave.Count - 1; i >= 0; i--)
             {
                 for (int j = dataSave.Count - 1; j >= 0; j--)
                 {
-                    if (j != i)
+                    if (j < i && !par.Contains(j))
                     {
                         if (dataSave[j].nameMesh == dataSave[i].nameMesh)
                         {
@@ -137,6 +136,7 @@ public class AutoRenderDistance : MonoBehaviour
                     }
                 }
             }
+            par.Sort();
             for (int i = par.Count - 1; i >= 0; i--)
             {
                 dataSave.RemoveAt(par[i]);
@@ -242,7 +242,8 @@ public class AutoRenderDistance : MonoBehaviour
             Data dt = new Data() { mesh = item, list = new RenderDATA[dict[item].Count] };
             datas.Add(dt);
 
-            // Without loaded JSON only unset distances (0) are raised to 100; set ones stay.
+            // Without loaded JSON a component added here takes the first object's distance, unset
+            // distances (0) are raised to 100, and set ones stay.
             if (wtj == null || wtj.dataSave == null)
             {
                 for (int i = 0; i < dict[item].Count; i++)
@@ -255,6 +256,7 @@ public class AutoRenderDistance : MonoBehaviour
                     if (dt.list[i].Rod == null)
                     {
                         dt.list[i].Rod = dt.list[i].go.AddComponent<RenderOnDistance>();
+                        dt.list[i].Rod.Dist = dt.list[0].Rod.Dist;
                     }
                     if (dt.list[i].Rod.Dist == 0)
                     {

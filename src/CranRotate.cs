@@ -34,7 +34,7 @@ public class CranRotate : MonoBehaviour
             s += string.Format("v {0} {1} {2}\n", vert[i].x, vert[i].y, vert[i].z);
 
         for (int i = 0; i < fl_.Length; i++)
-            s += string.Format("f {0}/{0}/{0} {1}/{1}/{1} {2}/{2}/{2}\n", fl_[i].x, fl_[i].y, fl_[i].z);
+            s += string.Format("f {0} {1} {2}\n", fl_[i].x, fl_[i].y, fl_[i].z);
 
         // Relative path, so the file lands in the process working directory and is overwritten
         // each run.

@@ -67,9 +67,9 @@ public class PickingCrane : MonoBehaviour
 		}
 		else
 		{
-			// Each pair of tests is true for any value, so the whole condition is always true and
-			// isResetting is never cleared here.
-			if(currAngle - startAngle < 0.01f || currAngle - startAngle > -0.01f || currPos - upPos < 0.01f || currPos - upPos > -0.01f)
+			// Goes on while the arm is off its start angle or the magnet below upPos; once both are
+			// back, isResetting is cleared and control returns.
+			if(currAngle - startAngle > 0.01f || currAngle - startAngle < -0.01f || currPos - upPos > 0.01f || currPos - upPos < -0.01f)
 			{
 				// GetArrowDeviation is in 0..360; values from 180 to 359.5 are treated as one side
 				// and 0.5 to 180 as the other, and anything within half a degree of the start
@@ -87,6 +87,7 @@ public class PickingCrane : MonoBehaviour
 				else
 				{
 				shoulder.localRotation = Quaternion.Euler(0, startAngle, 0);
+				Move(Mathf.Max(2f, currPos - upPos), 0f);
 				}
 			}
 			else

@@ -53,9 +53,9 @@ namespace OptimizeOnDistance
         {            
             int v = objs.Length;
             int max = v / 20 * 20;
-            // Recomputes the split when the current length no longer fits the stored leftover
+            // Recomputes the split when the current length no longer gives the stored leftover
             // count. Otherwise the unrolled loop could read past index 0.
-            if (v < max + remainsObjs)
+            if (remainsObjs != v - max - 1)
             {
                 Calc();
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using GameMaps;
 using OptimizeOnDistance;
 using UnityEngine;
@@ -394,7 +395,37 @@ public class MapAndCoverTests : GameTest
         Assert.Null(magnet.GetComponent<FixedJoint>());
         Assert.Equal(0f, box.transform.position.y, 2);
         Assert.Equal(1, picked);
+
+        // Reset swings the arm back and raises the magnet, then the keys move it again.
+        void Hold(KeyCode key) { Input.SetKey(key, true); Engine.Run(0.5f); Input.SetKey(key, false); }
+        c.Reset();
+        Engine.Run(3f);
+        Assert.Equal(0f, c.GetArrowDeviation(), 1);
+        Hold(KeyCode.DownArrow);
+        c.Reset();
+        Engine.Run(1f);
+        Assert.Equal(5f, c.GetMagnetHeight(), 3);
+        Hold(KeyCode.RightArrow);
+        Assert.Equal(60f, c.GetArrowDeviation(), 0);
         Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void TheBoxMeshFileReferencesOnlyWhatItWrites()
+    {
+        Make<CranRotate>("Crane");
+        Engine.Step(0.05f);
+        var lines = System.IO.File.ReadAllLines("AAA_MYBOX.obj");
+        System.IO.File.Delete("AAA_MYBOX.obj");
+        int[] counts = { lines.Count(l => l.StartsWith("v ")), lines.Count(l => l.StartsWith("vt ")), lines.Count(l => l.StartsWith("vn ")) };
+        var faces = lines.Where(l => l.StartsWith("f ")).ToArray();
+        Assert.Equal(12, faces.Length);
+        foreach (var corner in faces.SelectMany(f => f.Trim().Split(' ').Skip(1)))
+        {
+            var refs = corner.Split('/');
+            for (int k = 0; k < refs.Length; k++)
+                if (refs[k] != "") Assert.InRange(int.Parse(refs[k]), 1, counts[k]);
+        }
     }
 
     // ---------- 37 editor tools ----------
@@ -406,16 +437,18 @@ public class MapAndCoverTests : GameTest
         return f;
     }
 
-    [Fact]
-    public void BoxCollidersAreCopiedFromTheModelPieceToEveryPieceWithItsMesh()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void BoxCollidersAreCopiedFromTheModelPieceToEveryPieceWithItsMesh(bool modelInCity)
     {
         var wall = new Mesh { name = "Wall" };
         var lamp = new Mesh { name = "Lamp" };
-        var model = Piece("Model", wall, null);
+        var city = new GameObject("City").transform;
+        var model = Piece("Model", wall, modelInCity ? city : null);
         var box = model.gameObject.AddComponent<BoxCollider>();
         box.center = new Vector3(0, 1, 0);
         box.size = new Vector3(4, 2, 0.5f);
-        var city = new GameObject("City").transform;
         var a = Piece("WallA", wall, city);
         var b = Piece("WallB", wall, city);
         var other = Piece("Lamp", lamp, city);
@@ -431,6 +464,7 @@ public class MapAndCoverTests : GameTest
             Assert.Equal(box.size, copy.size);
         }
         Assert.Empty(other.GetComponents<BoxCollider>());
+        Assert.Same(box, Assert.Single(model.GetComponents<BoxCollider>()));
     }
 
     [Fact]
@@ -488,12 +522,28 @@ public class MapAndCoverTests : GameTest
 
         Assert.Equal(2, tool.datas.Count);
         Assert.Equal(250f, h1.GetComponent<RenderOnDistance>().Dist);
-        Assert.Equal(100f, h2.GetComponent<RenderOnDistance>().Dist);
+        Assert.Equal(250f, h2.GetComponent<RenderOnDistance>().Dist);
         Assert.Equal(100f, b1.GetComponent<RenderOnDistance>().Dist);
         h2.GetComponent<RenderOnDistance>().Dist = 300f;
         tool.AcceptChange(h2.gameObject);
         Assert.Equal(300f, h1.GetComponent<RenderOnDistance>().Dist);
         Assert.Equal(100f, b1.GetComponent<RenderOnDistance>().Dist);
+    }
+
+    [Fact]
+    public void SavedRenderDistancesKeepOneEntryPerMeshName()
+    {
+        var datas = new List<AutoRenderDistance.Data>();
+        foreach (var name in new[] { "Tree", "Tree", "Tree", "Rock" })
+        {
+            var rod = Make<RenderOnDistance>(name, r => { r.gameObject.AddComponent<MeshRenderer>(); r.Dist = 150f; r.DontRegister = true; });
+            datas.Add(new AutoRenderDistance.Data { mesh = new Mesh { name = name }, list = new[] { new AutoRenderDistance.RenderDATA { Rod = rod } } });
+        }
+        var save = new AutoRenderDistance.WrapperToJson();
+
+        save.GetDataSave(datas);
+
+        Assert.Equal(new[] { "Rock", "Tree" }, save.dataSave.Select(d => d.nameMesh).OrderBy(n => n));
     }
 
     // ---------- 40 render distance ----------
