@@ -31,7 +31,7 @@ public class PoolElement<T> where T : class {
 		T _createdElement;
 		for (int i1 = 0; i1 < countCreate; i1++) {
 			if (factory.CreateElement (out _createdElement)) {
-				elements [i1] = _createdElement;
+				elements [CountElements] = _createdElement;
 				CountElements++;
 			}
 		}

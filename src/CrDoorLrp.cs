@@ -108,6 +108,10 @@ public class CrDoorLrp : MonoBehaviour
         doorObj.rotation = enRot;
         doorObj.localScale = enSca;
         state = (open) ? State.Open : State.Close;
+        if(open && OnOpenEnd != null)
+            OnOpenEnd();
+        if(!open && OnCloseEnd != null)
+            OnCloseEnd();
     }
 
     float InverseLerp( Vector3 a, Vector3 b, Vector3 value)

@@ -19,6 +19,10 @@ public class InteractiveCarsStore : MonoBehaviour
 		// is not handled.
 		arrayCLD = new Collider[5];
 
+		// The zones' rotations are filled in only after their constructors built Qua.
+		for(int i = 0; i < InteractiveZones.Length; i++)
+			InteractiveZones[ i ].Qua = Quaternion.Euler( InteractiveZones[ i ].Rotation );
+
 		CreateTriggerZones();
 	}
 

@@ -27,7 +27,7 @@ public class InteractiveCreateZone
     public InteractiveCreateZone()
     {
         // Qua is built in the constructor from Rotation, before Unity fills in any serialized
-        // values. It is not serialized itself.
+        // values, so InteractiveCarsStore builds it again in Awake. It is not serialized itself.
         Qua = Quaternion.Euler(this.Rotation);
     }
 }

@@ -27,9 +27,10 @@ public class Signaling : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only the first two lights are rotated, so there must be at least two of them.
+	/// Only the first two lights are rotated; with one light only it turns.
 	/// </summary>
 	void Update (){
+		if (countLights == 0) return;
 		lights[0].transform.Rotate(0, Speed * Time.deltaTime, 0, Space.World);
 		temp = lights[0].transform.localRotation.eulerAngles;
 		// Each light is switched off while its local y rotation is past LimitAngleY; eulerAngles.y
@@ -39,6 +40,7 @@ public class Signaling : MonoBehaviour {
 		}else if (temp.y <= LimitAngleY){
 			lights[0].enabled = true;			
 		}
+		if (countLights < 2) return;
 		lights[1].transform.Rotate(0, Speed * Time.deltaTime, 0, Space.World);
 		temp = lights[1].transform.localRotation.eulerAngles;
 		if (temp.y > LimitAngleY){

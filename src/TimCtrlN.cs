@@ -141,7 +141,6 @@ public class TimCtrlN : MonoBehaviour
             tempNode = ListOfTimers[i];
             if ((tempNode.UnscaleTime ? curTime : cTime) >= tempNode.CounterTimer)
             {
-                if (tempNode.ID == maxID) maxID--;
                 // The node is removed before its callback runs, so the callback may add or stop
                 // timers; added ones sit at the end and are not reached this frame.
                 ListOfTimers.RemoveAt(i);

@@ -164,6 +164,19 @@ public class MissionTests : GameTest
     }
 
     [Fact]
+    public void AFiredTimersNumberStopsNoNewerTimer()
+    {
+        new GameObject("Timers").AddComponent<TimCtrlN>();
+        int first = TimCtrlN.Instance.AddTimer(0.5f, () => { });
+        Engine.Run(1f);
+        bool fired = false;
+        TimCtrlN.Instance.AddTimer(2f, () => fired = true);
+        first = TimCtrlN.Instance.StopTimer(first);
+        Engine.Run(2.5f);
+        Assert.True(fired);
+    }
+
+    [Fact]
     public void GiverRefusesWhileAnotherMissionRuns()
     {
         MakePlayer();

@@ -245,6 +245,7 @@ public class ShopTests : GameTest
         StaticData.PD.Money = 5000;
         var s = new ShopScene(carControl: true);
         ControllerShopCars shop = s.CarShop(new Vector3(30f, 0f, 0f));
+        shop.InteractiveCarsStore.InteractiveZones[0].Rotation = new Vector3(0f, 90f, 0f);
         s.Start();
         GameObject man = new GameObject("Pedestrian");
         man.transform.position = new Vector3(30f, 0f, 0f);
@@ -254,7 +255,31 @@ public class ShopTests : GameTest
         GameObject car = shop.InteractiveCarsStore.CreateCarInZone(1, CarsKinds.Sedan);
 
         Assert.Equal(new Vector3(30f, 0f, 0f), car.transform.position);
+        Assert.Equal(90f, car.transform.rotation.eulerAngles.y, 1);
         Assert.Equal(3f, about.transform.position.y, 3);
+    }
+
+    [Fact]
+    public void ADoorTellsWhenItHasOpenedAndWhenItHasClosed()
+    {
+        var leaf = At("Leaf", Vector3.zero);
+        var door = Make<CrDoorLrp>("Door", d =>
+        {
+            Set(d, "doorObj", leaf);
+            Set(d, "doorClosed", At("Closed", Vector3.zero));
+            Set(d, "doorOpened", At("Opened", new Vector3(2f, 0f, 0f)));
+            d.doorTime = 1f;
+        });
+        var ends = new List<string>();
+        door.OnOpenEnd += () => ends.Add("opened");
+        door.OnCloseEnd += () => ends.Add("closed");
+
+        door.OpenDoor();
+        Engine.Run(1.5f);
+        Assert.Equal(new Vector3(2f, 0f, 0f), leaf.position);
+        door.CloseDoor();
+        Engine.Run(1.5f);
+        Assert.Equal(new[] { "opened", "closed" }, ends);
     }
 
     static ShopWeaponCategory Pistols(params ShopWeapon[] guns)
