@@ -42,11 +42,12 @@ public class CheckPointArrow : MonoBehaviour
         for (int i = 0; i < targets.Count; i++)
         {
             node = targets[i];
-            // Removing inside a forward loop without stepping i back skips the next node.
+            // Every node of the target is removed; i-- keeps the next node from being skipped.
             if (node.Target == target)
             {
                 pullArrow.Return(node.Obj);
                 targets.Remove(node);
+                i--;
             }
         }
     }

@@ -359,6 +359,20 @@ public class TrafficTests : GameTest
         Assert.True(course.IsFinish());
     }
 
+    [Fact]
+    public void ATargetPointedAtTwiceLosesBothArrowsWhenRemoved()
+    {
+        BuildCourse();
+        Run(0.2f);
+        var target = new GameObject("Target").transform;
+        CheckPointArrow.Instance.AddTarget(target);
+        CheckPointArrow.Instance.AddTarget(target);
+        Assert.Equal(2, Object.FindObjectsOfType<RectTransform>().Count(r => r.name.StartsWith("CheckPointArrow")));
+
+        CheckPointArrow.Instance.Remove(target);
+        Assert.DoesNotContain(Object.FindObjectsOfType<RectTransform>(), r => r.name.StartsWith("CheckPointArrow"));
+    }
+
     /// <summary>
     /// An escort car with KeepDistScr and the player's car: the escort slows to 60 while the
     /// player falls behind, drops the cap once he is near, and gives up once when he is too far.
