@@ -151,13 +151,15 @@ public class CellarPhCtrlN: MonoBehaviour
         {
             if (currentCaller.EndTalkingEvent != null)
                 currentCaller.EndTalkingEvent();
-            // Removing by index keeps the order of the rest of the queue; currentCaller still
-            // refers to the removed caller until RestartQueue or RejectAction replaces it.
+            // Removing by index keeps the order of the rest of the queue; the next caller, if
+            // any, becomes current and rings after a fresh wait.
             int a = CallersList.IndexOf(currentCaller);
             if (a != -1)
             {
                 CallersList.RemoveAt(a);
             }
+            currentCaller = null;
+            RestartQueue();
         }
     }
 

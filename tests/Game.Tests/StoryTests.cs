@@ -69,6 +69,39 @@ public class StoryTests : GameTest
         NoExceptions();
     }
 
+    /// <summary>Boss, Max and Tony queued; Boss is answered. A death then passes Max's turn on.</summary>
+    [Theory]
+    [InlineData(false, "Max")]
+    [InlineData(true, "Tony")]
+    public void AfterAnAnsweredCallTheNextQueuedCallerRings(bool dies, string next)
+    {
+        PlayerPrefs.SetString("COMPLETE_MISSION2", "1");
+        MissionTests.MakePlayer();
+        MissionTests.MakeMissionScene();
+        MakeDialogViewer();
+        var phone = MakePhoneUI();
+        Voice("Missions/MissionSounds/ENG/M_2/ENG_M2_D2_S1", 3.2f);
+        Engine.Step(0.02f);
+        foreach (var name in new[] { "Boss", "Max", "Tony" })
+            CellarPhCtrlN.I.AddCallerToList(new Caller(name) { ID = 1, Part = 1 });
+        Engine.Run(5.5f);
+        Press(phone.Buttons, 0);
+        Engine.Run(3.6f);
+        Assert.False(CellarPhCtrlN.I.InAction);
+
+        if (dies)
+        {
+            GlobalEventInGame.PlayerIsDeath();
+            GlobalEventInGame.PlayerRespawn();
+        }
+        Engine.Run(29f);
+        Assert.False(phone.MobilePhonePanel.activeSelf);
+        Engine.Run(1.5f);
+        Assert.True(phone.MobilePhonePanel.activeSelf);
+        Assert.Equal(next, phone.CallerNameText.text);
+        NoExceptions();
+    }
+
     [Fact]
     public void CutsceneTakesControlRunsItsStepsAndGivesControlBack()
     {
