@@ -13,16 +13,19 @@ public class DollarsN : MonoBehaviour {
 	public Text moneyLabelText;
 	
 	private int _money;
+	private int _cash;
 	public int Cash {
 		get 
 		{
-			return _money;
+			// The last value assigned, not the one the count has reached.
+			return _cash;
 		}
 	
 		set 
 		{
 			// A new target replaces the running animation, and _money keeps whatever value it had
 			// reached.
+			_cash = value;
 			StopAllCoroutines();
 			
 				// An equal value goes to DecreaseCash, which snaps to it at once.

@@ -468,6 +468,23 @@ public sealed class CoreGameTests : GameTest
     }
 
     [Fact]
+    public void MoneyCounterAddsToTheAmountSetNotToTheOneShownSoFar()
+    {
+        var dollars = Obj("Dollars").AddComponent<DollarsN>();
+        dollars.moneyLabelText = dollars.gameObject.AddComponent<Text>();
+        Load();
+        Engine.Step(0.05f);
+
+        dollars.Cash = 5000;
+        Engine.Step(0.05f);
+        dollars.Cash += 100;
+        Engine.Run(3f);
+
+        Assert.Equal(5100, StaticData.PD.Money);
+        Assert.Equal("5100", dollars.moneyLabelText.text);
+    }
+
+    [Fact]
     public void DroppedMoneyIsLeftByOthersAndBurnsOut()
     {
         Level();
