@@ -48,6 +48,9 @@ public sealed class MoneyUILabel : FreeMonoBehaviourTemplate {
     {
         StopAllCoroutines();
         isEnd = true;
+        // Active subscribes again on the next enable.
+        if (PlCtrl.I != null)
+            PlCtrl.I.ControlMoney.Change -= ChangeValue;
     }
 
     void Active()

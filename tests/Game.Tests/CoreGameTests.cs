@@ -465,6 +465,13 @@ public sealed class CoreGameTests : GameTest
         Engine.Run(1f);
 
         Assert.Equal("2530", label.moneyLabelText.text);
+        // A change while hidden waits for the label to show again.
+        lvl.Hud.gameObject.SetActive(false);
+        lvl.Ctrl.ControlMoney.Money += 100;
+        Assert.Equal("2530", label.moneyLabelText.text);
+        lvl.Hud.gameObject.SetActive(true);
+        Engine.Run(0.5f);
+        Assert.Equal("2630", label.moneyLabelText.text);
     }
 
     [Fact]
