@@ -81,6 +81,12 @@ public class UIGamePanel : MonoBehaviour
         this.CEB.Active(false);
     }
 
+    void OnDestroy()
+    {
+        GlobalEventInGame.PlayerIsDeath -= OnDeathPlayer;
+        GlobalEventInGame.PlayerRespawn -= OnRespawnPlayer;
+    }
+
     void OnEnable()
     {
         if (this.Activity != null)
