@@ -27,6 +27,7 @@ public class Controller<T>:IController{
   void OnChange()
   {
     cur = 0;
+    Current = default(T);
     if (categoryID != -1)
     {
       Items = ItemsList[categoryID];
