@@ -4,8 +4,8 @@
  * Answering plays the caller's dialog and drops the caller once DialogViewer reports the dialog
  * shown, while rejecting moves the caller to the back of the queue and restarts the wait. The
  * static RejectCall and AnswerToCall reach this instance through events bound in Awake, and
- * inAction holds off rings while a dialog runs. Death cancels the pending call, and respawn or
- * re-enabling restarts the wait.
+ * inAction holds off rings while a dialog runs. Death cancels the pending or running call, and
+ * respawn or re-enabling restarts the wait.
  */
 using System;
 using System.Collections;
@@ -114,6 +114,12 @@ public class CellarPhCtrlN: MonoBehaviour
     }
     void PlayerDeath()
     {
+        // Death hides a running dialog without reporting it shown, so the call counts as rejected.
+        if (inAction)
+        {
+            inAction = false;
+            DialogViewer.I.OnDialogWasShown -= EndTalking;
+        }
         RejectAction();
         if (BetweenCallsCoroutine != null) StopCoroutine(BetweenCallsCoroutine);
     }

@@ -69,11 +69,15 @@ public class StoryTests : GameTest
         NoExceptions();
     }
 
-    /// <summary>Boss, Max and Tony queued; Boss is answered. A death then passes Max's turn on.</summary>
+    /// <summary>
+    /// Boss, Max and Tony queued; Boss is answered and talks for a while (his dialog takes 3.2 s).
+    /// A death passes the current caller's turn on: Max's after the call, Boss's during it.
+    /// </summary>
     [Theory]
-    [InlineData(false, "Max")]
-    [InlineData(true, "Tony")]
-    public void AfterAnAnsweredCallTheNextQueuedCallerRings(bool dies, string next)
+    [InlineData(3.6f, false, "Max")]
+    [InlineData(3.6f, true, "Tony")]
+    [InlineData(1f, true, "Max")]
+    public void AfterAnAnsweredCallTheNextQueuedCallerRings(float talk, bool dies, string next)
     {
         PlayerPrefs.SetString("COMPLETE_MISSION2", "1");
         MissionTests.MakePlayer();
@@ -86,11 +90,12 @@ public class StoryTests : GameTest
             CellarPhCtrlN.I.AddCallerToList(new Caller(name) { ID = 1, Part = 1 });
         Engine.Run(5.5f);
         Press(phone.Buttons, 0);
-        Engine.Run(3.6f);
-        Assert.False(CellarPhCtrlN.I.InAction);
+        Engine.Run(talk);
 
         if (dies)
         {
+            // As the game panel does on death, the dialog is hidden.
+            DialogViewer.I.Hide();
             GlobalEventInGame.PlayerIsDeath();
             GlobalEventInGame.PlayerRespawn();
         }
