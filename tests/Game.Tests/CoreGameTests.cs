@@ -465,6 +465,30 @@ public sealed class CoreGameTests : GameTest
         Engine.Run(1f);
 
         Assert.Equal("2530", label.moneyLabelText.text);
+        // A change while hidden waits for the label to show again.
+        lvl.Hud.gameObject.SetActive(false);
+        lvl.Ctrl.ControlMoney.Money += 100;
+        Assert.Equal("2530", label.moneyLabelText.text);
+        lvl.Hud.gameObject.SetActive(true);
+        Engine.Run(0.5f);
+        Assert.Equal("2630", label.moneyLabelText.text);
+    }
+
+    [Fact]
+    public void MoneyCounterAddsToTheAmountSetNotToTheOneShownSoFar()
+    {
+        var dollars = Obj("Dollars").AddComponent<DollarsN>();
+        dollars.moneyLabelText = dollars.gameObject.AddComponent<Text>();
+        Load();
+        Engine.Step(0.05f);
+
+        dollars.Cash = 5000;
+        Engine.Step(0.05f);
+        dollars.Cash += 100;
+        Engine.Run(3f);
+
+        Assert.Equal(5100, StaticData.PD.Money);
+        Assert.Equal("5100", dollars.moneyLabelText.text);
     }
 
     [Fact]

@@ -69,6 +69,44 @@ public class StoryTests : GameTest
         NoExceptions();
     }
 
+    /// <summary>
+    /// Boss, Max and Tony queued; Boss is answered and talks for a while (his dialog takes 3.2 s).
+    /// A death passes the current caller's turn on: Max's after the call, Boss's during it.
+    /// </summary>
+    [Theory]
+    [InlineData(3.6f, false, "Max")]
+    [InlineData(3.6f, true, "Tony")]
+    [InlineData(1f, true, "Max")]
+    public void AfterAnAnsweredCallTheNextQueuedCallerRings(float talk, bool dies, string next)
+    {
+        PlayerPrefs.SetString("COMPLETE_MISSION2", "1");
+        MissionTests.MakePlayer();
+        MissionTests.MakeMissionScene();
+        MakeDialogViewer();
+        var phone = MakePhoneUI();
+        Voice("Missions/MissionSounds/ENG/M_2/ENG_M2_D2_S1", 3.2f);
+        Engine.Step(0.02f);
+        foreach (var name in new[] { "Boss", "Max", "Tony" })
+            CellarPhCtrlN.I.AddCallerToList(new Caller(name) { ID = 1, Part = 1 });
+        Engine.Run(5.5f);
+        Press(phone.Buttons, 0);
+        Engine.Run(talk);
+
+        if (dies)
+        {
+            // As the game panel does on death, the dialog is hidden.
+            DialogViewer.I.Hide();
+            GlobalEventInGame.PlayerIsDeath();
+            GlobalEventInGame.PlayerRespawn();
+        }
+        Engine.Run(29f);
+        Assert.False(phone.MobilePhonePanel.activeSelf);
+        Engine.Run(1.5f);
+        Assert.True(phone.MobilePhonePanel.activeSelf);
+        Assert.Equal(next, phone.CallerNameText.text);
+        NoExceptions();
+    }
+
     [Fact]
     public void CutsceneTakesControlRunsItsStepsAndGivesControlBack()
     {

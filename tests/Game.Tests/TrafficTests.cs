@@ -434,6 +434,20 @@ public class TrafficTests : GameTest
         Assert.True(course.IsFinish());
     }
 
+    [Fact]
+    public void ATargetPointedAtTwiceLosesBothArrowsWhenRemoved()
+    {
+        BuildCourse();
+        Run(0.2f);
+        var target = new GameObject("Target").transform;
+        CheckPointArrow.Instance.AddTarget(target);
+        CheckPointArrow.Instance.AddTarget(target);
+        Assert.Equal(2, Object.FindObjectsOfType<RectTransform>().Count(r => r.name.StartsWith("CheckPointArrow")));
+
+        CheckPointArrow.Instance.Remove(target);
+        Assert.DoesNotContain(Object.FindObjectsOfType<RectTransform>(), r => r.name.StartsWith("CheckPointArrow"));
+    }
+
     /// <summary>
     /// The player drives into a checkpoint, steps out of the car and walks off and back: the car
     /// is still in, so the checkpoint is not passed again.
