@@ -398,7 +398,8 @@ public class CopContrlN : MonoBehaviour
 
 	/// <summary>
 	/// Works like the CheckStars spawn path, but it does not search for walkers, does not check for
-	/// a car parent and does not move pooled cops. It returns the policemanObject field.
+	/// a car parent and does not move pooled cops. It returns the cop's object, or null when the pool
+	/// is empty and there is no spawn point.
 	/// </summary>
 	public GameObject MakePoliceman()
 	{
@@ -408,7 +409,10 @@ public class CopContrlN : MonoBehaviour
 		{
 			policeComponent = pull[0];
 			pull.RemoveAt(0);
+			policemanObject = policeComponent.selfGO;
 		}
+		else if(posForCops == null)
+			return null;
 		else
 		{
 			policemanObject = Instantiate(PolicePrefabs[Random.Range(0, 100) % PolicePrefabs.Length], posForCops.position, Quaternion.identity) as GameObject;

@@ -80,6 +80,7 @@ public class CopNPC : WlkrMainCtrl
 	private RaycastHit hit;
 	private float sqrVisibilityRadius;
 	private bool rotated;
+	private IEnumerator searching;
 	
 	public bool createForPursuit;	
 	public GameObject PoliceIcon;
@@ -191,8 +192,8 @@ public class CopNPC : WlkrMainCtrl
 	}
 
 	/// <summary>
-	/// Removes the cop from the controller and shuts it down; the isDisabled guard keeps repeated
-	/// calls from starting a second DisableCop coroutine.
+	/// Removes the cop from the controller and shuts it down; the isDisabled guard keeps a repeated
+	/// call from stopping the running DisableCop coroutine or starting a second one.
 	/// </summary>
 	public void StopChecking() {
         controller.DeletePolice(this);
@@ -203,9 +204,10 @@ public class CopNPC : WlkrMainCtrl
         rotated = false;
         
         CancelInvoke("DetectEnemy");
-        StopAllCoroutines();
-        if (!isDisabled)
+        if (!isDisabled) {
+            StopAllCoroutines();
             StartCoroutine(DisableCop());
+        }
 	}
 
     /// <summary>
@@ -281,15 +283,14 @@ public class CopNPC : WlkrMainCtrl
         if (rotated) {
             m_Animator.SetBool("Find", false);
             rotated = false;
-            // StopCoroutine by name only stops coroutines started by name; SearchTarget is started
-            // with an IEnumerator, so rotated is what really ends its loop logic.
-            StopCoroutine("SearchTarget");
+            StopCoroutine(searching);
         }
     }
 
     private void StartSearching(float min, float max) {
         if (!rotated) {
-            StartCoroutine(SearchTarget(min, max));
+            searching = SearchTarget(min, max);
+            StartCoroutine(searching);
         }
     }
 
@@ -430,7 +431,7 @@ public class CopNPC : WlkrMainCtrl
 
 							SetAnimatorState(true, 0f, -1);
 
-                            StartCoroutine(ShootingFromPistol());
+                            StartCoroutine("ShootingFromPistol");
                             SetTarget(targetPos);
                         }
 
@@ -618,8 +619,6 @@ public class CopNPC : WlkrMainCtrl
 
 	private void StopShooting() {
         gunAttack = false;
-        // Name-based StopCoroutine does not stop the IEnumerator-started ShootingFromPistol; the
-        // loop ends when behaviorType leaves Attack.
         StopCoroutine("ShootingFromPistol");
         SetAttackType(0);
     }

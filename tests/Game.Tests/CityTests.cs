@@ -150,6 +150,65 @@ public class CityTests : GameTest
     }
 
     [Fact]
+    public void ACopThatClosesToFistsDoesNotGoBackToHisGun()
+    {
+        BuildPlayer();
+        BuildPolice(WalkLanes());
+        new GameObject("BulletHits").AddComponent<BullHitCtrlPool>();
+        GameObject prefab = police.PolicePrefabs[0];
+        prefab.GetComponent<CopNPC>().Gun = Child(prefab, "Gun").AddComponent<PropertiesWeapon>();
+        var cop = ((GameObject)Object.Instantiate(prefab, new Vector3(0f, 0f, 10f), Quaternion.identity)).GetComponent<CopNPC>();
+        cop.controller = police;
+        cop.SetParametersForCop(50, 0.5f, 0.3f, 20f, 5, false, false);
+        police.Stars = 2;
+        RunAt(60f, 3f);
+        Assert.True(cop.Gun.gameObject.activeSelf);
+
+        // The player steps up to him: he puts the gun away and fights with his fists.
+        player.TF.position = cop.transform.position + cop.transform.forward * 0.5f;
+        RunAt(60f, 1.1f);
+        for (int i = 0; i < 360; i++)
+        {
+            Engine.Step(1f / 60f);
+            Assert.False(cop.Gun.gameObject.activeSelf);
+        }
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ACopStoppedTwiceIsStillPutAway()
+    {
+        BuildPlayer();
+        BuildPolice(WalkLanes(new[] { new Vector3(46f, 0f, 0f), new Vector3(46f, 0f, 20f) }));
+        Engine.Step(0.1f);
+        RunAt(60f, 1f);
+        CopNPC cop = police.livedPolicemans[0];
+
+        cop.StopChecking();
+        RunAt(60f, 1f);
+        cop.StopChecking();
+        RunAt(60f, 3f);
+        Assert.False(cop.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void APolicemanIsMadeFromThePoolAndNoneWithoutAPlaceFarEnough()
+    {
+        BuildPlayer();
+        // Every point is nearer than the 45 m a new cop needs.
+        BuildPolice(WalkLanes(new[] { new Vector3(20f, 0f, 0f), new Vector3(20f, 0f, 20f) }));
+        Engine.Step(0.1f);
+        RunAt(60f, 1f);
+        Assert.Null(police.MakePoliceman());
+
+        CopNPC cop = police.livedPolicemans[0];
+        cop.myHealther.TakeDamage(1000);
+        RunAt(60f, 4f);
+        Assert.Same(cop.gameObject, police.MakePoliceman());
+        Assert.True(cop.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TheWantedLevelRunsOutWhileNoCopIsNear()
     {
         BuildPlayer();
