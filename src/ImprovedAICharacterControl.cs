@@ -453,17 +453,19 @@ public sealed class ImprovedAICharacterControl : MonoBehaviour
                 }
                 else
                 {
-                    lastTargPos = targPos;
                     targPos = this.target.position;
-                    // When HackToOptimize is positive, the path is recalculated only after the
-                    // target moves more than that squared distance. When it is zero or less, the
-                    // path is recalculated every frame.
+                    // When HackToOptimize is positive, the path is recalculated only when the agent
+                    // has none or the target has moved more than that squared distance since the
+                    // last recalculation. When it is zero or less, the path is recalculated every
+                    // frame.
                     if (HackToOptimize > 0f)
                     {
-                        if ( (targPos.x-lastTargPos.x) * (targPos.x-lastTargPos.x) + 
+                        if ( !this.Agent.hasPath ||
+                             (targPos.x-lastTargPos.x) * (targPos.x-lastTargPos.x) + 
                              (targPos.y-lastTargPos.y) * (targPos.y-lastTargPos.y) + 
                              (targPos.z-lastTargPos.z) * (targPos.z-lastTargPos.z) > HackToOptimize        )
                         {
+                            lastTargPos = targPos;
                             this.Agent.SetDestination(targPos);
                         }
                     }

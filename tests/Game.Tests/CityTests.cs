@@ -284,6 +284,32 @@ public class CityTests : GameTest
     // ---- 18: pedestrians ----
 
     [Fact]
+    public void AWalkerSetToRecalculateItsPathRarelyStillFollowsASlowTarget()
+    {
+        BuildPlayer();
+        var walker = ((GameObject)Object.Instantiate(CharacterPrefab<WlkrMainCtrl>("Test/Walker"), new Vector3(20f, 0f, 0f), Quaternion.identity)).GetComponent<WlkrMainCtrl>();
+        walker.IgnoreWalking = true;
+        walker.AI.HackToOptimize = 4f;
+        Transform target = At("Target", new Vector3(20f, 0f, 20f));
+        walker.AI.AITypeTarget = ImprovedAICharacterControl.TypeAITarget.Dynamic;
+        walker.AI.SetTarget(target);
+
+        // The target walks aside at 1 m/s, far under the 2 m threshold in each frame.
+        for (int i = 0; i < 300; i++)
+        {
+            target.position += new Vector3(1f / 60f, 0f, 0f);
+            Engine.Step(1f / 60f);
+        }
+        Assert.True(walker.transform.position.x > 20.5f);
+
+        // Reached, the target steps 1.5 m away, under the threshold, and stands.
+        RunAt(60f, 20f);
+        target.position += new Vector3(0f, 0f, 1.5f);
+        RunAt(60f, 3f);
+        Assert.True(Vector3.Distance(walker.transform.position, target.position) < 1f);
+    }
+
+    [Fact]
     public void PedestriansAppearOnTheLanesAroundThePlayerAndWalkThem()
     {
         BuildPlayer();
