@@ -143,10 +143,8 @@ public class PlCtrl : MonoBehaviour
             if (healther == null)
                 return;
             if (Healther != null)
-                SetEvents(false);
+                Active(false);
             Healther = healther;
-            // Active returns early when already active, so with a second source SetEvents(true) is
-            // skipped after the old events were removed.
             Active(true);
 
             Set();
@@ -382,19 +380,19 @@ public class PlCtrl : MonoBehaviour
         }
         public bool ChooseWeapon(WeaponsSubTypes subType)
         {
-            WeaponsSubTypes perv = Weapon.CurrentTypeWeapon;
             if (Weapon.ChooseWeapon(subType))
             {
-                // The attack button drives melee with bare hands and shooting otherwise; handlers
-                // swap only when crossing to or from Hands.
+                // The attack button drives melee with bare hands and shooting otherwise; each
+                // handler is removed before it is added, so it is attached once.
                 if (subType == WeaponsSubTypes.Hands)
                 {
                     UIGamePanel.I.ClickButtonAttack -= Weapon.EbaniyKostilForShoot;
                     UIGamePanel.I.ClickButtonAttack -= Damager.FightOn;
                     UIGamePanel.I.ClickButtonAttack += Damager.FightOn;
                 }
-                else if (perv == WeaponsSubTypes.Hands)
+                else
                 {
+                    UIGamePanel.I.ClickButtonAttack -= Weapon.EbaniyKostilForShoot;
                     UIGamePanel.I.ClickButtonAttack += Weapon.EbaniyKostilForShoot;
                     UIGamePanel.I.ClickButtonAttack -= Damager.FightOn;
                 }

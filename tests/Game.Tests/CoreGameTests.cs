@@ -430,6 +430,23 @@ public sealed class CoreGameTests : GameTest
     }
 
     [Fact]
+    public void ANewHealthSourceIsFollowedAndSaved()
+    {
+        var lvl = Level();
+        Load();
+        Engine.Run(0.5f);
+        var body = new GameObject("NewBody").AddComponent<HealScr>();
+        int told = 0;
+        lvl.Ctrl.ControlHealth.ChangeHealth += (hp, max) => told = hp;
+
+        lvl.Ctrl.ControlHealth.SetPlayerHealth(body);
+        body.TakeDamage(30);
+
+        Assert.Equal(70, told);
+        Assert.Equal(70, StaticData.PD.CurrentHealth);
+    }
+
+    [Fact]
     public void ContinueAfterDeathRespawnsWithoutTheRestartCharge()
     {
         var lvl = Level();

@@ -126,6 +126,20 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
+    public void APistolInHandWhenTheLevelStartsShootsWithTheAttackButton()
+    {
+        StaticData.PD.CountAmmoWeapons[(int)WeaponsKinds.DefaultPistol] = 12;
+        var s = new WeaponScene(WeaponsKinds.DefaultPistol);
+        HealScr enemy = s.Enemy(new Vector3(0f, 0f, 10f));
+        Set(s.Weapon, "currentTypeWeapon", WeaponsSubTypes.PISTOLS);
+        s.Start();
+
+        WeaponScene.Press(s.AttackButton, 0, true);
+        Engine.Run(0.1f);
+        Assert.Equal(100 - 20, enemy.HP);
+    }
+
+    [Fact]
     public void WhileAimingASwipeInTheLookAreaTurnsThePlayerAndTouchesOnTheButtonRowDoNot()
     {
         var s = new WeaponScene(WeaponsKinds.SniperRifle);
