@@ -137,9 +137,8 @@ public sealed class SniperRifleControl: MonoBehaviour
 
     void Update()
     {
-        // The first touch inside the look region drives rotation. When touches exist but none is
-        // inside the region, the drag ends. When there are no touches at all, the flag and
-        // positions stay as they were.
+        // The first touch inside the look region drives rotation. When no touch is inside the
+        // region, or there are no touches at all, the drag ends and positions stay as they were.
         int count = Input.touchCount;
         if (count > 0)
         {
@@ -166,6 +165,8 @@ public sealed class SniperRifleControl: MonoBehaviour
             if (!isSuccess)
                 this.isRotate = false;
         }
+        else
+            this.isRotate = false;
 
         // Example: a 0.1-inch swipe at Zoom 1 gives 18 degrees. At Zoom 3 it gives 6 degrees.
         motionPoint.x = ((K * (pointerDelta.x - m_PreviousPos.x)) / (scaleRatio.x * Zoom));

@@ -154,6 +154,10 @@ public class WeaponTests : GameTest
         float yaw = s.Player.transform.eulerAngles.y;
         Assert.InRange(yaw, 1f, 18f);
 
+        // The finger put down again elsewhere in the look area and held still.
+        Swipe(new Vector2(400f, 500f), new Vector2(400f, 500f));
+        Assert.Equal(yaw, s.Player.transform.eulerAngles.y, 3);
+
         // The bottom 15% of the screen holds buttons.
         Swipe(new Vector2(640f, 50f), new Vector2(800f, 50f));
         Assert.Equal(yaw, s.Player.transform.eulerAngles.y, 3);
