@@ -126,6 +126,20 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
+    public void APistolInHandWhenTheLevelStartsShootsWithTheAttackButton()
+    {
+        StaticData.PD.CountAmmoWeapons[(int)WeaponsKinds.DefaultPistol] = 12;
+        var s = new WeaponScene(WeaponsKinds.DefaultPistol);
+        HealScr enemy = s.Enemy(new Vector3(0f, 0f, 10f));
+        Set(s.Weapon, "currentTypeWeapon", WeaponsSubTypes.PISTOLS);
+        s.Start();
+
+        WeaponScene.Press(s.AttackButton, 0, true);
+        Engine.Run(0.1f);
+        Assert.Equal(100 - 20, enemy.HP);
+    }
+
+    [Fact]
     public void WhileAimingASwipeInTheLookAreaTurnsThePlayerAndTouchesOnTheButtonRowDoNot()
     {
         var s = new WeaponScene(WeaponsKinds.SniperRifle);
@@ -139,6 +153,10 @@ public class WeaponTests : GameTest
         Swipe(new Vector2(640f, 360f), new Vector2(656f, 360f));
         float yaw = s.Player.transform.eulerAngles.y;
         Assert.InRange(yaw, 1f, 18f);
+
+        // The finger put down again elsewhere in the look area and held still.
+        Swipe(new Vector2(400f, 500f), new Vector2(400f, 500f));
+        Assert.Equal(yaw, s.Player.transform.eulerAngles.y, 3);
 
         // The bottom 15% of the screen holds buttons.
         Swipe(new Vector2(640f, 50f), new Vector2(800f, 50f));
