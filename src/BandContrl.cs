@@ -280,15 +280,16 @@ public class BandContrl : MonoBehaviour {
                         else {
                             var flag = false;
                             for (int f = 0; f < bandit.Friends.Count; f++) {
-                                // Reads Friends[0] while removing index f; on the first pass f is
-                                // 0, so each inactive or null first friend is dropped and the next
-                                // one is tested.
-                                var singlefriend = bandit.Friends[0];
+                                // A hidden friend stays in the band; only a destroyed one is
+                                // dropped, and the index steps back so the next is not skipped.
+                                var singlefriend = bandit.Friends[f];
                                 if (singlefriend != null && singlefriend.gameObject.activeInHierarchy) {
                                     flag = true;
                                     break;
                                 }
-                                bandit.Friends.RemoveAt(f);
+                                if (singlefriend == null) {
+                                    bandit.Friends.RemoveAt(f--);
+                                }
                             }
                             bandit.gameObject.SetActive(flag);
                         }
@@ -314,12 +315,14 @@ public class BandContrl : MonoBehaviour {
                     else {
                         var flag = false;
                         for (int f = 0; f < bandit.Friends.Count; f++) {
-                            var singlefriend = bandit.Friends[0];
+                            var singlefriend = bandit.Friends[f];
                             if (singlefriend != null && singlefriend.gameObject.activeInHierarchy) {
                                 flag = true;
                                 break;
                             }
-                            bandit.Friends.RemoveAt(f);
+                            if (singlefriend == null) {
+                                bandit.Friends.RemoveAt(f--);
+                            }
                         }
                         bandit.gameObject.SetActive(flag);
                     }

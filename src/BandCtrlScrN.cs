@@ -49,6 +49,7 @@ public class BandCtrlScrN : WlkrMainCtrl {
     [HideInInspector] public                           int  aggression;
     
     private                                      bool                   gunAttack;
+    private                                      Coroutine              shooting;
     private                                      int                    meleeAttackDamage = 1;
     [HideInInspector] public                     bool                   isWalker;
     private                                      int                    damage = 1;
@@ -372,7 +373,7 @@ public class BandCtrlScrN : WlkrMainCtrl {
                             // gunAttack guards against starting a second Shooting coroutine while
                             // one is still running.
                             if (!gunAttack) {
-                                StartCoroutine(Shooting());
+                                shooting = StartCoroutine(Shooting());
                             }
                         }
                     }
@@ -479,7 +480,9 @@ public class BandCtrlScrN : WlkrMainCtrl {
 
     private void StopShooting() {
         gunAttack     = false;
-        StopCoroutine(Shooting());
+        if (shooting != null) {
+            StopCoroutine(shooting);
+        }
 
         Gun.gameObject.SetActive(false);
                
@@ -738,7 +741,7 @@ public class BandCtrlScrN : WlkrMainCtrl {
                                 ) {
                             friend.SendMessageForBand(meleeAttack ? 1.85f : 1.25f);
                         }
-                        else {
+                        else if (!friend.attacked) {
                             friend.attacked = false;
                             friend.RetreatAfterShooting();
                         }
@@ -773,10 +776,10 @@ public class BandCtrlScrN : WlkrMainCtrl {
 
         yield return new WaitForSeconds(t);
         StopTalking();
-        if (!attacked) {
-            // attacked was set above unless the bandit is fleeing, so this only runs when it was
-            // running away at the start of the delay.
-            AttackBand(targetPos);
+        if (attacked) {
+            // attacked was set above unless the bandit is fleeing, and is cleared if it gave up
+            // during the delay; the band's only enemy is the player.
+            AttackBand(playerTransform);
         }
     }
 

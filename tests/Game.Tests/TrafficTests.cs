@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using TrafficLightSpace;
 using UnityEngine;
@@ -275,10 +276,70 @@ public class TrafficTests : GameTest
         Run(4f);
         Assert.All(ghetto, b => Assert.True(b.gameObject.activeSelf));
         Assert.Contains(ghetto, b => b.FightMode);
+        // A member joining the fight sends none of the others already in it running.
+        Assert.DoesNotContain(ghetto, b => b.behaviorType == BanditState.Runaway);
 
         Run(10f);
         Assert.True(player.LifeControl.HP < player.LifeControl.Health, "the gang left the player alone");
         Assert.Contains(ghetto, b => Vector3.Distance(b.transform.position, player.TF.position) < 2f);
+    }
+
+    [Fact]
+    public void HiddenMembersOfAGangAtTheEdgeOfSightStayFriends()
+    {
+        BuildGangs(new Vector3(300f, 0f, 0f));
+        // Two visibility checks with every member hidden at 100 m.
+        Run(6f);
+
+        var members = gangs.livedBandits.Where(b => !b.isWalker).ToArray();
+        Assert.All(members, b => Assert.Equal(members.Count(m => m.bandPoint == b.bandPoint) - 1, b.Friends.Count));
+    }
+
+    [Fact]
+    public void AGhettoMemberTooFarToSeeThePlayerJoinsWhenHisFriendsFight()
+    {
+        BuildGangs(new Vector3(300f, 0f, 0f));
+        Run(3f);
+        var ghetto = Gang(true);
+        var far = ghetto.Last(b => !b.HaveGun);
+        far.transform.position = far.Center + new Vector3(0f, 0f, 10f);
+        player.TF.position = far.Center + new Vector3(0f, 0f, -12f);
+        Assert.True(Vector3.Distance(far.transform.position, player.TF.position) > far.visibilityRadius);
+
+        Run(10f);
+        Assert.True(far.FightMode);
+        Assert.True(Vector3.Distance(far.transform.position, player.TF.position) < 10f);
+    }
+
+    [Fact]
+    public void AGunmanWhoRunsAfterThePlayerAndShootsAgainKeepsOneVolley()
+    {
+        BuildGangs(new Vector3(300f, 0f, 0f));
+        Run(3f);
+        var ghetto = Gang(true);
+        var gunman = ghetto.First(b => b.HaveGun);
+        // The gun model points back, as in the level.
+        gunman.Gun.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+        player.LifeControl.isInvulnerable = true;
+        var shots = new List<float>();
+        ShootCtrlSctN.Instance.Shoots += s => { if (s == gunman.gameObject) shots.Add(Time.time); };
+        var near = gunman.Center + new Vector3(0f, 0f, -12f);
+        player.TF.position = near;
+        Run(8f);
+
+        // The player steps back out of shooting range and in again, four times.
+        for (int i = 0; i < 4; i++)
+        {
+            player.TF.position = gunman.transform.position + (near - gunman.transform.position).normalized * gunman.visibilityRadius * 0.95f;
+            Run(1.2f);
+            player.TF.position = near;
+            Run(1.2f);
+        }
+        Run(20f);
+
+        // One volley waits at least 1.6 s between shots.
+        Assert.True(shots.Count > 5);
+        Assert.All(shots.Skip(1).Zip(shots, (b, a) => b - a), gap => Assert.True(gap > 1.5f, "shots " + gap + " s apart"));
     }
 
     // ---- 31: checkpoint courses and escort cars ----
