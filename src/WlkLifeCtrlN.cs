@@ -174,4 +174,13 @@ public class WlkLifeCtrlN : MonoBehaviour {
 
 		SetManualRespawnActions(UIDeathPlayer);
 	}
+
+	private void OnDestroy ()
+	{
+		GlobalEventInGame.PlayerIsDeath -= OnDeathPlayer;
+		GlobalEventInGame.PlayerRespawn -= OnRespawnPlayer;
+
+		if (PlCtrl.I != null)
+			PlCtrl.I.ControlHealth.OnTakeDamage -= OnTakeDamage;
+	}
 }

@@ -449,6 +449,23 @@ public sealed class CoreGameTests : GameTest
     }
 
     [Fact]
+    public void ARemovedLifeControllerNoLongerAnswersThePlayersDamageOrDeath()
+    {
+        var lvl = Level();
+        var life = LifeScene(lvl);
+        life.Damage.SetActive(false);
+        Load();
+        Engine.Run(0.5f);
+        UnityEngine.Object.Destroy(WlkLifeCtrlN.I);
+        Engine.Step(Engine.FrameTime);
+
+        lvl.Player.LifeControl.TakeDamage(10);
+        Assert.False(life.Damage.activeSelf);
+        lvl.Player.LifeControl.TakeDamage(200);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
     public void MoneyLabelHiddenWhileCountingShowsTheBalanceWhenShownAgain()
     {
         var lvl = Level();
