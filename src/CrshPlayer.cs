@@ -124,7 +124,7 @@ public class CrshPlayer : MonoBehaviour
 					var _euler = playerTrans.rotation.eulerAngles;
 					_euler.y = tartRot.eulerAngles.y;
 					plTargRot = Quaternion.Euler(_euler);
-					var _distRot = _euler.y - plTargRot.eulerAngles.y;
+					var _distRot = Mathf.DeltaAngle(playerTrans.rotation.eulerAngles.y, plTargRot.eulerAngles.y);
 					// Within 2.5 degrees the rotation snaps to the target heading; beyond that it
 					// lerps at mn_smoothN per second.
 					playerTrans.rotation = _distRot > 2.5f || _distRot < -2.5f? Quaternion.Lerp(playerTrans.rotation, plTargRot, mn_smoothN*TmngrScr.TimeDeltaTime) : plTargRot;

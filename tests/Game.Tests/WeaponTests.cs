@@ -157,6 +157,33 @@ public class WeaponTests : GameTest
         Assert.Equal(90f, s.Player.transform.eulerAngles.y, 3);
     }
 
+    [Fact]
+    public void ATappedTargetFarOffThePlayersHeadingTurnsHimTowardItSmoothly()
+    {
+        var s = new WeaponScene(WeaponsKinds.DefaultPistol);
+        s.Sniper();
+        HealScr enemy = s.Enemy(new Vector3(0f, 0f, 6f));
+        enemy.tag = "AI";
+        // The camera over the player's head, as in the level, so that the enemy's feet are in
+        // the tap area.
+        Transform pivot = s.Rig.transform.GetChild(0);
+        pivot.localPosition = new Vector3(0f, 1.5f, 0f);
+        pivot.GetChild(0).localPosition = new Vector3(0f, 0f, -4f);
+        s.Start();
+        PlCtrl.I.ControlWeapon.ChooseWeapon(WeaponsSubTypes.PISTOLS);
+        s.Player.transform.rotation = Quaternion.Euler(0f, 300f, 0f);
+
+        Vector2 at = FreeLookCam.I.cam.WorldToScreenPoint(enemy.transform.position + Vector3.up * 0.2f);
+        Input.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
+        Engine.Step(Engine.FrameTime);
+        Input.SetTouches(new Touch { position = at, phase = TouchPhase.Ended });
+        Engine.Step(Engine.FrameTime);
+        Input.SetTouches();
+
+        // 60 degrees off: the first frame turns him part of the way.
+        Assert.InRange(s.Player.transform.eulerAngles.y, 305f, 355f);
+    }
+
     static void Swipe(Vector2 from, Vector2 to)
     {
         Input.SetTouches(new Touch { position = from, phase = TouchPhase.Began });
