@@ -49,6 +49,8 @@ public class VisualGetInCar : MonoBehaviour {
 	VechInfN curVeh;
 	VechInfN targetVeh;
 	bool isTargetVeh;
+	// The vehicle whose death breaks the seat attempt: targetVeh as it was when the walk began.
+	VechInfN seatVeh;
 
 	bool CharInVeh;
 
@@ -278,7 +280,8 @@ public class VisualGetInCar : MonoBehaviour {
 
 		characterInfo.LifeControl.OnDeath += OnDeathAny;
 
-		targetVeh.LifeControlVehicle.OnDeath += OnDeathAny;
+		seatVeh = targetVeh;
+		seatVeh.LifeControlVehicle.OnDeath += OnDeathAny;
 	}
 
 	void DeactiveSeatVehicle() {
@@ -291,7 +294,7 @@ public class VisualGetInCar : MonoBehaviour {
 		
 		characterInfo.LifeControl.OnDeath -= OnDeathAny;
 
-		if (targetVeh != null) targetVeh.LifeControlVehicle.OnDeath -= OnDeathAny;
+		if (seatVeh != null) seatVeh.LifeControlVehicle.OnDeath -= OnDeathAny;
 
 		if (characterInfo.AI.isActiveAndEnabled) characterInfo.AI.Stop();
 	}

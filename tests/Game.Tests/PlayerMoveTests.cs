@@ -140,6 +140,34 @@ public class PlayerMoveTests : GameTest
     }
 
     [Fact]
+    public void ACarLeftForAnotherOnTheWayToItsDoorNoLongerBreaksALaterWalkWhenItBlowsUp()
+    {
+        BuildPlayer(0f);
+        var first = BuildCar();
+        var bought = BuildCar();
+        bought.TF.position = new Vector3(-40f, 0f, 0f);
+        Engine.RegisterPrefab("Game/VisualEffects/Explosion", new GameObject("CarExplosion"));
+        Engine.Run(0.5f);
+
+        // On the way to the first car's door he is put straight into another (the car shop does).
+        UserInterfaceCallback.OnClickButtonCar();
+        Engine.Step(Engine.FrameTime);
+        Assert.True(PlCtrl.I.CarControl.ForceSeatInVehicle(bought));
+        Engine.Run(0.5f);
+        UserInterfaceCallback.OnClickButtonCar();
+        Engine.Run(0.5f);
+
+        // He walks to the bought car; the first one blows up meanwhile.
+        UserInterfaceCallback.OnClickButtonCar();
+        Engine.Step(Engine.FrameTime);
+        first.LifeControl.SetDamage(1000f);
+        Engine.Run(2f);
+
+        Assert.True(player.GetCarControl.CharInVehicle);
+        Assert.Same(bought, player.GetCarControl.GetCurrentVehicle());
+    }
+
+    [Fact]
     public void ACarOutOfReachIsNotBoardedAndTheJoystickKeepsControl()
     {
         BuildPlayer(0f);
