@@ -120,7 +120,7 @@ public class BildTutor : MonoBehaviour, ITutorialScheme {
         isTutorialCompleted = true;
 
         if (HomeDoor)
-            HomeDoor.Enter -= StartTutorial;
+            HomeDoor.Enter -= AddEvents;
         // Re-enables every button that was locked.
         LockButtons(null, true);
     }

@@ -282,9 +282,10 @@ public class CoverSysReworkedN : MonoBehaviour
 		if (!inCombat)
 		{
 			// Leaving combat mid-flight aborts it and drops the handler, since OnFlyEnd may then
-			// not fire.
+			// not fire; the flight counts as over, so the next battle takes swipes.
 			FlyingCamera.OnFlyEnd -= EndCameraFlight;
 			FlyingCamera.AbortFlight();
+			cameraFlying = false;
 		}
 	}
 

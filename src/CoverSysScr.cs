@@ -300,9 +300,8 @@ public class CoverSysScr : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// currentCoverPoint is read before currentCoverIndex becomes 0, so it is the point at
-	/// defaultStartingPointIndex that Start stored. Disabling the collider makes the encounter
-	/// start only once.
+	/// currentCoverPoint and currentCoverIndex are the point at defaultStartingPointIndex that
+	/// Start stored. Disabling the collider makes the encounter start only once.
 	/// </summary>
 	private void OnTriggerEnter(Collider other) {
 		if (other.gameObject.CompareTag("Player")) {
@@ -310,7 +309,7 @@ public class CoverSysScr : MonoBehaviour {
             this.combatStarted = true;
             PlCtrl.I.SetAIControl();
             playerCharacterControl.SetTarget(this.combatLines[this.currentLineIndex].linePoints[this.defaultStartingPointIndex].gameObject.transform);
-            this.currentCoverIndex = 0;
+            this.currentCoverIndex = this.defaultStartingPointIndex;
 			base.GetComponent<BoxCollider>().enabled = false;
 		}
 	}
@@ -529,6 +528,9 @@ public class CoverSysScr : MonoBehaviour {
 	/// </summary>
 	private void EnableButtonTrigger() {
 		DisableButtonTrigger();
+		if (!ShootButtonEventTrigger) {
+			return;
+		}
 
 		EventTrigger.Entry entryDown = new EventTrigger.Entry {
 			eventID = EventTriggerType.PointerDown
@@ -550,7 +552,9 @@ public class CoverSysScr : MonoBehaviour {
 	}
 
 	private void DisableButtonTrigger() {
-		ShootButtonEventTrigger.triggers.Clear();
+		if (ShootButtonEventTrigger) {
+			ShootButtonEventTrigger.triggers.Clear();
+		}
 	}
 	/// <summary>
 	/// Starts true, so input is ignored until the first ReachedPoint after combat starts.

@@ -91,6 +91,9 @@ public class CamMovement {
         }
         if (end==null) {
             cam.Relocate(start);
+            if (act!=null) {
+                act();
+            }
         }
         else if (time>0f){
             cam.Relocate(start);

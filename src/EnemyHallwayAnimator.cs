@@ -81,7 +81,7 @@ public class EnemyHallwayAnimator : MonoBehaviour
     {
         // isInitialized is checked because the trigger can only be set on an Animator that has a
         // controller bound and running.
-        if (anim.isInitialized)
+        if (anim && anim.isInitialized)
         {
             anim.SetTrigger(AnimatorHashes.t_FallGround);
             anim.SetBool(AnimatorHashes.b_Crouch, false);
@@ -92,6 +92,6 @@ public class EnemyHallwayAnimator : MonoBehaviour
     {
         // The mode is 1 for left cover, 2 for right cover, and 0 otherwise; GunFireReworkN uses
         // the same numbering for muzzle positions.
-        return anim && anim.GetBool(AnimatorHashes.b_CoverL) ? 1 : anim.GetBool(AnimatorHashes.b_CoverR) ? 2 : 0;
+        return !anim ? 0 : anim.GetBool(AnimatorHashes.b_CoverL) ? 1 : anim.GetBool(AnimatorHashes.b_CoverR) ? 2 : 0;
     }
 }

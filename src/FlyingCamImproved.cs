@@ -154,14 +154,14 @@ public class FlyingCamImproved : MonoBehaviour
     public void FlyFromTo(Transform to, float speed)
     {
         // The current speed is saved as the default before the override, so the flight's end
-        // restores it.
-        _defaultSpeed = _flySpeed;
+        // restores it; during a flight the call is dropped and the default stays.
+        if (!_isAnimate) _defaultSpeed = _flySpeed;
         _flySpeed = speed;
         FlyFromTo (to);
     }
     public void FlyFromToDist (Transform to, float speed, float dist)
     {
-        _defaultSpeed = _flySpeed;
+        if (!_isAnimate) _defaultSpeed = _flySpeed;
         _flySpeed = speed;
         FlyFromToDist (to, dist);
     }
@@ -181,13 +181,13 @@ public class FlyingCamImproved : MonoBehaviour
     }
     public void FlyFromTo(Transform to, float speed, Action onComplete)
     {
-        _defaultSpeed = _flySpeed;
+        if (!_isAnimate) _defaultSpeed = _flySpeed;
         _flySpeed = speed;
         FlyFromTo(to, onComplete);
     }
     public void FlyFromToDist (Transform to, float speed, float dist, Action onComplete)
     {
-        _defaultSpeed = _flySpeed;
+        if (!_isAnimate) _defaultSpeed = _flySpeed;
         _flySpeed = speed;
         FlyFromToDist (to, dist, onComplete);
     }
@@ -206,25 +206,25 @@ public class FlyingCamImproved : MonoBehaviour
     }
     public void FlyFromTo(Vector3 toPos, Quaternion toRot, float speed, Action onComplete)
     {
-        _defaultSpeed = _flySpeed;
+        if (!_isAnimate) _defaultSpeed = _flySpeed;
         _flySpeed = speed;
         FlyFromTo(toPos, toRot, onComplete);
     }
     public void FlyFromToDist (Vector3 toPos, Quaternion toRot, float speed, float dist, Action onComplete)
     {
-        _defaultSpeed = _flySpeed;
+        if (!_isAnimate) _defaultSpeed = _flySpeed;
         _flySpeed = speed;
         FlyFromToDist (toPos, toRot, dist, onComplete);
     }
     public void FlyFromTo(Vector3 toPos, Quaternion toRot, float speed)
     {
-        _defaultSpeed = _flySpeed;
+        if (!_isAnimate) _defaultSpeed = _flySpeed;
         _flySpeed = speed;
         FlyFromTo(toPos, toRot);
     }
     public void FlyFromToDist (Vector3 toPos, Quaternion toRot, float speed, float dist)
     {
-        _defaultSpeed = _flySpeed;
+        if (!_isAnimate) _defaultSpeed = _flySpeed;
         _flySpeed = speed;
         FlyFromToDist (toPos, toRot, dist);
     }

@@ -148,6 +148,7 @@ public class HWMainCharCtrl : CheatKostilForAnimatorLoop
     {
         // The character stands up to fire and returns to crouch afterwards only if the stored
         // cover is LOW.
+        isShooting = isShoot;
         if (isShoot)
             playerTPCharControl.IsCrouch = false;
         else

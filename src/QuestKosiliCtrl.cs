@@ -72,8 +72,13 @@ public class QuestKosiliCtrl : MonoBehaviour
 
     private void CheckState()
     {
-        PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
-		PlCtrl.I.ControlWeapon.AddWeaponAllAmmo(100);
+        // Mission 1 is not played on this level: it is marked complete, and its 100 rounds given,
+        // the first time only.
+        if (!PlayerPrefs.HasKey("COMPLETE_MISSION1"))
+        {
+            PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
+            PlCtrl.I.ControlWeapon.AddWeaponAllAmmo(100);
+        }
 
         if (PlayerPrefs.HasKey("COMPLETE_MISSION1"))
         {

@@ -100,8 +100,8 @@ public class TutorialCoverSystem : MonoBehaviour
     private void Start()
     {
         tpad.gameObject.SetActive(false);
-        // Only the first line's enemies are subscribed, so deaths on later lines never call
-        // CheckLineCompletion.
+        // Only the first line's enemies are subscribed here; OnLineComplete subscribes each next
+        // line's enemies as that line begins.
         playerCharacterControl.WasReachedTarget += ReachedPoint;
         foreach (var a in combatLines[currentLineIndex].lineEnemies)
         {
@@ -375,6 +375,10 @@ public class TutorialCoverSystem : MonoBehaviour
         {
             currentCoverIndex = 0;
             currentCoverPoint = combatLines[currentLineIndex].linePoints[0];
+            foreach (var a in combatLines[currentLineIndex].lineEnemies)
+            {
+                a.OnDeath += CheckLineCompletion;
+            }
             running = true;
             playerControl.SetNormalState();
             playerCharacterControl.SetTarget(combatLines[currentLineIndex].linePoints[currentCoverIndex].gameObject.transform);

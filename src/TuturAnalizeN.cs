@@ -210,13 +210,12 @@ public class TuturAnalizeN : MonoBehaviour
     void Event_TimeToCompleteLevel()
     {
         float time = TestTimeThisMission.GetdDeltaTime();
-        // Exactly 100 seconds matches no branch and logs nothing; 150 goes to the 100-150 bucket,
-        // 300 to 200-300.
+        // Exactly 100 and 150 seconds go to the 100-150 bucket, 300 to 200-300.
         if (time < 100)
         {
             ShowAdWithAnalytics("Событие на сцене tutorial: сцена пройдена меньше, чем за 100 секунд(читер)", false, false, true);
         }
-        else if (time > 100 && time <= 150)
+        else if (time >= 100 && time <= 150)
         {
             ShowAdWithAnalytics("Событие на сцене tutorial: сцена пройдена за 100-150 секунд", false, false, true);
         }

@@ -135,6 +135,7 @@ namespace OSM
                  curVeh.LifeControlVehicle.OnDeath -= CarDestroyed;
             CheckPointArrow.Instance.Clear();
             CheckpointsCars.I.MainCheckPoint.Enter -= AddTime;
+            CheckpointsCars.I.Finish -= CompleteMission;
             PlCtrl.I.CarControl.InVeh -= EnterVeh;
             PlCtrl.I.CarControl.OutVeh -= ExitVeh;
             // Ejects the player so they are not inside the car destroyed below.

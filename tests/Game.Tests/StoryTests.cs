@@ -103,6 +103,34 @@ public class StoryTests : GameTest
     }
 
     [Fact]
+    public void AShotWithOnlyItsEndCutsThereAndCallsBack()
+    {
+        MakeCutsceneRig();
+        var shot = new CamMovement { end = At("Cam", new Vector3(0, 3, -5)) };
+        bool done = false;
+
+        shot.DoMovement(() => done = true);
+        Assert.True(done);
+        Assert.Equal(new Vector3(0, 3, -5), FlyingCamImproved.I.transform.position);
+    }
+
+    [Fact]
+    public void AFlightAskedForDuringAFasterOneLeavesTheDefaultSpeed()
+    {
+        MakeCutsceneRig();
+        var cam = FlyingCamImproved.I;
+        Set(cam, "_curve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+        cam.enabled = true;
+
+        cam.FlyFromTo(At("Far", new Vector3(0, 0, 10)), 2f);
+        Engine.Run(0.1f);
+        cam.FlyFromTo(At("Back", Vector3.zero), 4f);
+        Engine.Run(1.5f);
+        Assert.Equal(1f, cam.FlySpeed);
+        NoExceptions();
+    }
+
+    [Fact]
     public void HallwayShootoutClearsLineAfterLineThenCompletes()
     {
         var player = MissionTests.MakePlayer();
