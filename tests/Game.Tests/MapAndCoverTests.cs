@@ -44,7 +44,7 @@ public class MapAndCoverTests : GameTest
         return control;
     }
 
-    static HWenemy MakeEnemy(string name, Vector3 position)
+    static HWenemy MakeEnemy(string name, Vector3 position, bool animator = true)
     {
         var cover = Make<CoverPoint>(name + "Cover", c => c.type = CoverType.TALL_R);
         cover.transform.position = position;
@@ -52,7 +52,7 @@ public class MapAndCoverTests : GameTest
         var go = new GameObject(name) { layer = 10 };
         go.SetActive(false);
         go.transform.position = position;
-        go.AddComponent<Animator>();
+        if (animator) go.AddComponent<Animator>();
         go.AddComponent<EnemyHallwayAnimator>();
         go.AddComponent<HealScr>();
         var body = go.AddComponent<CapsuleCollider>();
@@ -103,6 +103,20 @@ public class MapAndCoverTests : GameTest
         Assert.False(far.gameObject.activeSelf);
         Assert.Equal(player.gun.clipSize - 14, player.gun.currentAmmo);
         Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void AGunmanWithoutAnAnimatorShootsAndDies()
+    {
+        MakeCoverPlayer();
+        var enemy = MakeEnemy("Enemy", new Vector3(5, 0, 1.5f), false);
+        Engine.Step(0.05f);
+
+        enemy.SetActive();
+        enemy.FireCycle();
+        enemy.GetComponent<HealScr>().TakeDamage(200, false, Vector3.zero);
+        Assert.True(enemy.IsDead());
+        NoExceptions();
     }
 
     [Fact]

@@ -238,16 +238,18 @@ public class MissionTests : GameTest
         car.TF.position = points[2].position;
         Engine.Run(0.3f);
         Assert.Equal(OSMMissionState.Start, giver.Info.Mission.State);
-        for (int i = 1; i < 3; i++)
-        {
-            car.TF.position = points[i].position + new Vector3(0, 0, -10);
-            Engine.Run(0.3f);
-            car.TF.position = points[i].position;
-            Engine.Run(0.3f);
-        }
+        DriveThrough(car, points);
         Assert.Equal(OSMMissionState.Complete, giver.Info.Mission.State);
         Assert.Equal(money + 250, PlCtrl.I.ControlMoney.Money);
         Assert.True(car == null);
+
+        // A run given up, then a race from another giver won, leave the given-up run as it ended.
+        StartAndBoard(player, giver);
+        OSMMissionControl.CancelMission();
+        var other = MakeGiver(new Vector3(-10, 0, 40), TypeOSMMission.CheckPoints, 0, 0);
+        DriveThrough(StartAndBoard(player, other), points);
+        Assert.Equal(OSMMissionState.Complete, other.Info.Mission.State);
+        Assert.Equal(OSMMissionState.Cancel, giver.Info.Mission.State);
 
         // The next run is lost with its car.
         car = StartAndBoard(player, giver);
@@ -256,6 +258,18 @@ public class MissionTests : GameTest
         Assert.Equal(OSMMissionState.Fail, giver.Info.Mission.State);
         Assert.Equal(money + 250, PlCtrl.I.ControlMoney.Money);
         NoExceptions();
+    }
+
+    /// <summary>The car driven up to each checkpoint after the first, in order.</summary>
+    static void DriveThrough(AboutCar car, Transform[] points)
+    {
+        for (int i = 1; i < points.Length; i++)
+        {
+            car.TF.position = points[i].position + new Vector3(0, 0, -10);
+            Engine.Run(0.3f);
+            car.TF.position = points[i].position;
+            Engine.Run(0.3f);
+        }
     }
 
     /// <summary>The player walks into the giver, then up to the mission's marked car, and gets in
