@@ -131,6 +131,19 @@ public class TutorialTests : GameTest
     }
 
     [Fact]
+    public void TheLevelGivesItsStartingAmmoOnceAndNotOnEachLoad()
+    {
+        LoadLevel();
+        Engine.Run(1f);
+        var ammo = (int[])StaticData.PD.CountAmmoWeapons.Clone();
+
+        UnityEngine.SceneManagement.SceneManager.LoadScene(2);
+        Engine.Run(1f);
+        Assert.Equal(ammo, StaticData.PD.CountAmmoWeapons);
+        NoExceptions();
+    }
+
+    [Fact]
     public void TheHallwayFightGivesTheCityBackWhenItIsWon()
     {
         var player = MissionTests.MakePlayer();
