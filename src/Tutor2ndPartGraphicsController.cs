@@ -67,10 +67,11 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour {
 		} else if(CS2.GetCurrentLine() == 0 && CS2.GetCoverIndex() == 1 && enemyDudes[0]) {
 			if(!CS2.IsEnemySelected()) {
 				// imageUp latches the tap step so the input mode and highlight are set once per
-				// step, not every frame, until a selection or a step change clears it.
+				// step, not every frame, until a selection or a step change clears it; the tap hint
+				// is shown every frame of the step.
+				tap = true;
 				if(!imageUp) {
 					imageUp = true;
-					tap = true;
 					CS2.SetOnlyTapMode();
 					CS2.SetSelectOnlyHighlightedMode();
 					CS2.HighLightLineEnemy(0);
@@ -82,9 +83,9 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour {
 			}
 		} else if(CS2.GetCurrentLine() == 0 && CS2.GetCoverIndex() == 1 && !enemyDudes[0]&& enemyDudes[1]) {
 			if(!CS2.IsEnemySelected()) {
+				tap = true;
 				if(!imageUp) {
 					imageUp = true;
-					tap = true;
 					CS2.SetOnlyTapMode();
 					CS2.SetSelectOnlyHighlightedMode();
 					CS2.HighLightLineEnemy(1);
@@ -100,9 +101,9 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour {
 			CS2.SetOnlySwipeLeftMode();
 		} else if(CS2.GetCurrentLine() == 0 && CS2.GetCoverIndex() == 2 && enemyDudes[2]) {
 			if(!CS2.IsEnemySelected()) {
+				tap = true;
 				if(!imageUp) {
 					imageUp = true;
-					tap = true;
 					CS2.SetOnlyTapMode();
 					CS2.SetSelectOnlyHighlightedMode();
 					CS2.HighLightLineEnemy(2);
@@ -114,9 +115,9 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour {
 			}
 		} else if(CS2.GetCurrentLine() == 1 && CS2.GetCoverIndex() == 2 && enemyDudes[3]) {
 			if(!CS2.IsEnemySelected()) {
+				tap = true;
 				if(!imageUp) {
 					imageUp = true;
-					tap = true;
 					CS2.SetOnlyTapMode();
 					CS2.SetSelectOnlyHighlightedMode();
 				}
@@ -133,9 +134,9 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour {
 			CS2.SetOnlySwipeRightMode();
 		} else if(CS2.GetCurrentLine() == 1 && CS2.GetCoverIndex() == 1) {
 			if(!CS2.IsEnemySelected()) {
+				tap = true;
 				if(!imageUp) {
 					imageUp = true;
-					tap = true;
 					CS2.SetOnlyTapMode();
 					CS2.SetSelectOnlyHighlightedMode();
 				}

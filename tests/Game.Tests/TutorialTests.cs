@@ -198,6 +198,38 @@ public class TutorialTests : GameTest
         NoExceptions();
     }
 
+    [Fact]
+    public void TheParkingFightWithoutAShootButtonStartsAtItsGivenCover()
+    {
+        var player = MakeTutorialPlayer(out _, out _);
+        var fight = MakeParkingFight(player, 1);
+        Engine.Run(0.3f);
+
+        Assert.True(fight.IsInCombat());
+        Assert.Equal(1, fight.GetCoverIndex());
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TheParkingTapHintStaysUpTillAnEnemyIsChosen()
+    {
+        var player = MakeTutorialPlayer(out _, out _);
+        var fight = MakeParkingFight(player, 1);
+        var hints = Make<Tutor2ndPartGraphicsController>("Hints", h =>
+        {
+            foreach (var f in new[] { "textForMovement", "textForShooting", "tapText", "shootText", "moveText", "moveLeftImg", "moveRightImg", "shootLeftImg", "shootRightImg", "shootUpImg" })
+                Set(h, f, new GameObject(f));
+            h.CS2 = fight;
+            h.scripted = true;
+        });
+        hints.enabled = true;
+        Engine.Run(0.5f);
+
+        Assert.True(fight.combatLines[0].lineEnemies[0].highlighted);
+        Assert.True(hints.tapText.activeSelf);
+        NoExceptions();
+    }
+
     // ---- scene parts ----
 
     /// <summary>A controller of the city, awake but idle: its object is off, so it runs no frames.</summary>
@@ -246,6 +278,41 @@ public class TutorialTests : GameTest
         pad.SetActive(true);
         rig.SetActive(true);
         return player;
+    }
+
+    /// <summary>The tutorial's parking fight, 5 m ahead of the player, who then walks into it: one
+    /// line of three covers far ahead, an enemy at each, and no shoot button; the player starts at
+    /// cover start.</summary>
+    static CoverSysScr MakeParkingFight(CharAbout player, int start)
+    {
+        player.GO.AddComponent<CoverCombatMainCharController>();
+        MakeArrow();
+        new GameObject("TutorialMission").AddComponent<TutorialMissionController>().enabled = false;
+        var go = new GameObject("ParkingFight");
+        go.SetActive(false);
+        go.transform.position = player.TF.position + new Vector3(0, 0, 5);
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        var fight = go.AddComponent<CoverSysScr>();
+        fight.player = player.GO;
+        fight.TPCam = new GameObject("CombatCam").AddComponent<Camera>();
+        fight.tpad = new GameObject("CoverPad").AddComponent<CoverControlTouchPad>();
+        fight.joystick = new GameObject("Joystick");
+        fight.lookTpad = new GameObject("LookPad");
+        fight.targeter = Idle<TargeterController>("Targeter");
+        fight.defaultStartingPointIndex = start;
+        var line = new CoverSysScr.CoverLine { linePoints = new CoverPoint[3], lineEnemies = new EnStrangerScr[3] };
+        for (int i = 0; i < 3; i++)
+        {
+            line.linePoints[i] = At("Cover" + i, new Vector3(i * 2f, 0, 100)).gameObject.AddComponent<CoverPoint>();
+            var enemy = new GameObject("Enemy" + i);
+            enemy.SetActive(false);
+            line.lineEnemies[i] = enemy.AddComponent<EnStrangerScr>();
+        }
+        fight.combatLines = new[] { line };
+        go.SetActive(true);
+        Engine.Step(Engine.FrameTime);
+        player.TF.position = go.transform.position;
+        return fight;
     }
 
     /// <summary>A finger goes down on the area, slides dx pixels over a few frames and lifts.</summary>
