@@ -230,6 +230,53 @@ public class TutorialTests : GameTest
         NoExceptions();
     }
 
+    [Fact]
+    public void TheTutorialFightEndsWhenItsSecondLineFalls()
+    {
+        var player = MakeTutorialPlayer(out _, out _);
+        player.GO.AddComponent<Animator>();
+        player.GO.AddComponent<CoverCombatMainCharController>();
+        MakeArrow();
+        new GameObject("TutorialMission").AddComponent<TutorialMissionController>().enabled = false;
+        new GameObject("Images").AddComponent<ImgViewScr>();
+        StoryTests.MakeBloodPool();
+        var handler = Make<TutHandlerScr>("Tutor");
+        var cops = new[] { Cop("Cop1", new Vector3(0, 0, 20)), Cop("Cop2", new Vector3(0, 0, 30)) };
+        var shoot = new GameObject("Shoot");
+        shoot.SetActive(false);
+        shoot.AddComponent<EventTrigger>();
+        shoot.AddComponent<AnimationsInCanvas>();
+        var fight = Make<TutorialCoverSystem>("TutorialFight", f =>
+        {
+            f.player = player.GO;
+            f.handler = handler;
+            f.tpad = new GameObject("CoverPad").AddComponent<CoverControlTouchPad>();
+            f.targeter = Idle<TargeterController>("Targeter");
+            f.MoveToLeftShelvingTutor = new GameObject("SwipeLeft");
+            f.ShootButton = shoot;
+            f.ButtonFireText = new GameObject("FireText").AddComponent<Text>();
+            f.combatLines = new TutorialCoverSystem.CoverLine[2];
+            for (int i = 0; i < 2; i++)
+                f.combatLines[i] = new TutorialCoverSystem.CoverLine { linePoints = new[] { cops[i].coverPos.GetComponent<CoverPoint>() }, lineEnemies = new[] { cops[i] } };
+        });
+        int ended = 0;
+        fight.OnCombatEnd += () => ended++;
+        foreach (var cop in cops)
+        {
+            cop.coverSystem = fight;
+            cop.gameObject.SetActive(true);
+        }
+        Engine.Step(Engine.FrameTime);
+
+        foreach (var cop in cops)
+        {
+            cop.GetComponent<HealScr>().TakeDamage(200);
+            Engine.Step(Engine.FrameTime);
+        }
+        Assert.Equal(1, ended);
+        NoExceptions();
+    }
+
     // ---- scene parts ----
 
     /// <summary>A controller of the city, awake but idle: its object is off, so it runs no frames.</summary>
@@ -313,6 +360,23 @@ public class TutorialTests : GameTest
         Engine.Step(Engine.FrameTime);
         player.TF.position = go.transform.position;
         return fight;
+    }
+
+    /// <summary>A tutorial gunman at his cover, with his gun and marker, off until his fight is set.</summary>
+    static TutorialEnemyDude Cop(string name, Vector3 at)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.position = at;
+        go.AddComponent<HealScr>();
+        go.AddComponent<Animator>();
+        var gun = Child(go, "Gun");
+        gun.AddComponent<AudioSource>();
+        gun.AddComponent<GunfireScrN>();
+        var cop = go.AddComponent<TutorialEnemyDude>();
+        cop.coverPos = At(name + "Cover", at).gameObject.AddComponent<CoverPoint>().transform;
+        cop.selfTargetMarker = new GameObject(name + "Marker");
+        return cop;
     }
 
     /// <summary>A finger goes down on the area, slides dx pixels over a few frames and lifts.</summary>
