@@ -72,8 +72,8 @@ public class QuestKosiliCtrl : MonoBehaviour
 
     private void CheckState()
     {
-        // Mission 1 is not played on this level: it is marked complete, and its 100 rounds given,
-        // the first time only.
+        // Mission 1 is not played on this level: the first check marks it complete and gives each
+        // weapon 100 rounds; later checks give nothing.
         if (!PlayerPrefs.HasKey("COMPLETE_MISSION1"))
         {
             PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
