@@ -170,6 +170,51 @@ public class TutorialTests : GameTest
     }
 
     [Fact]
+    public void AHallwayFightWonWhileTheCameraFliesLetsItsNextFightTakeSwipes()
+    {
+        var player = MissionTests.MakePlayer();
+        GiveRifle(player);
+        StoryTests.MakeBloodPool();
+        StoryTests.MakeCutsceneRig();
+        Set(FlyingCamImproved.I, "_curve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+        Idle<CopContrlN>("Police");
+        Idle<BandContrl>("Bandits");
+        player.GO.AddComponent<TargetCrosshair>();
+        player.GO.AddComponent<CrshPlayer>();
+        UIGamePanel.I.AttackButton = Buttons(new GameObject("Attack"), 1).gameObject.AddComponent<ButtonAttack>();
+        // The swipe pad's area, wired as the scene does.
+        var area = new GameObject("SwipeArea").AddComponent<TouchArea>();
+        TouchPad.I.enabled = false;
+        TouchPad.I.TouchAreas = new[] { area };
+        TouchPad.I.enabled = true;
+        Level.Mission2();
+        var part = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Missions/MissionPrefabs/Mission2/Mission2Part1"));
+        var fight = part.GetComponentInChildren<TestHallwayController>(true);
+        fight.transform.SetParent(null);
+        fight.gameObject.SetActive(true);
+        var quest = fight.Missions[0];
+        // A free cover right of the start one, with a point that the camera flies to.
+        var right = Make<CoverPoint>("RightCover", c => c.CameraPointTransform = At("RightCam", new Vector3(3, 2, -4)));
+        right.transform.position = quest.StartPoint.transform.position + new Vector3(3, 0, 0);
+        quest.StartPoint.RightNode = right;
+        Engine.Run(0.2f);
+
+        // The fight is won while the camera flies to the right cover; then it is fought again.
+        fight.StartMission();
+        Engine.Run(1f);
+        SwipeRight(area);
+        Assert.Same(right, quest.CurrentCoverPoint);
+        UnityEngine.Object.FindObjectOfType<HWenemy>().selfHealther.TakeDamage(150, false, player.GO);
+        quest.MissionState = HallwayMissionState.AVAILABLE;
+        fight.StartMission();
+        Engine.Run(1f);
+        Assert.Same(quest.StartPoint, quest.CurrentCoverPoint);
+        SwipeRight(area);
+        Assert.Same(right, quest.CurrentCoverPoint);
+        NoExceptions();
+    }
+
+    [Fact]
     public void TheParkingFightsEndStartsTheFinalCutscene()
     {
         var player = MakeTutorialPlayer(out _, out _);
@@ -377,6 +422,13 @@ public class TutorialTests : GameTest
         cop.coverPos = At(name + "Cover", at).gameObject.AddComponent<CoverPoint>().transform;
         cop.selfTargetMarker = new GameObject(name + "Marker");
         return cop;
+    }
+
+    /// <summary>A quick swipe of a finger to the right across the area.</summary>
+    static void SwipeRight(TouchArea area)
+    {
+        area.OnPointerDown(new PointerEventData(null) { pointerId = 1, position = new Vector2(100f, 300f) });
+        area.OnPointerUp(new PointerEventData(null) { pointerId = 1, position = new Vector2(400f, 300f) });
     }
 
     /// <summary>A finger goes down on the area, slides dx pixels over a few frames and lifts.</summary>
