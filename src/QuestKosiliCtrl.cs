@@ -72,8 +72,13 @@ public class QuestKosiliCtrl : MonoBehaviour
 
     private void CheckState()
     {
-        PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
-		PlCtrl.I.ControlWeapon.AddWeaponAllAmmo(100);
+        // Mission 1 is not played on this level: the first check marks it complete and gives each
+        // weapon 100 rounds; later checks give nothing.
+        if (!PlayerPrefs.HasKey("COMPLETE_MISSION1"))
+        {
+            PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
+            PlCtrl.I.ControlWeapon.AddWeaponAllAmmo(100);
+        }
 
         if (PlayerPrefs.HasKey("COMPLETE_MISSION1"))
         {

@@ -131,6 +131,19 @@ public class TutorialTests : GameTest
     }
 
     [Fact]
+    public void TheLevelGivesItsStartingAmmoOnceAndNotOnEachLoad()
+    {
+        LoadLevel();
+        Engine.Run(1f);
+        var ammo = (int[])StaticData.PD.CountAmmoWeapons.Clone();
+
+        UnityEngine.SceneManagement.SceneManager.LoadScene(2);
+        Engine.Run(1f);
+        Assert.Equal(ammo, StaticData.PD.CountAmmoWeapons);
+        NoExceptions();
+    }
+
+    [Fact]
     public void TheHallwayFightGivesTheCityBackWhenItIsWon()
     {
         var player = MissionTests.MakePlayer();
@@ -153,6 +166,51 @@ public class TutorialTests : GameTest
         Assert.False(police.enabled || gangs.enabled || traffic.enabled || people.IsSpawningOnDistance);
         UnityEngine.Object.FindObjectOfType<HWenemy>().selfHealther.TakeDamage(150, false, player.GO);
         Assert.True(police.enabled && police.CanAddStars && gangs.enabled && traffic.enabled && people.IsSpawningOnDistance);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void AHallwayFightWonWhileTheCameraFliesLetsItsNextFightTakeSwipes()
+    {
+        var player = MissionTests.MakePlayer();
+        GiveRifle(player);
+        StoryTests.MakeBloodPool();
+        StoryTests.MakeCutsceneRig();
+        Set(FlyingCamImproved.I, "_curve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+        Idle<CopContrlN>("Police");
+        Idle<BandContrl>("Bandits");
+        player.GO.AddComponent<TargetCrosshair>();
+        player.GO.AddComponent<CrshPlayer>();
+        UIGamePanel.I.AttackButton = Buttons(new GameObject("Attack"), 1).gameObject.AddComponent<ButtonAttack>();
+        // The swipe pad's area, wired as the scene does.
+        var area = new GameObject("SwipeArea").AddComponent<TouchArea>();
+        TouchPad.I.enabled = false;
+        TouchPad.I.TouchAreas = new[] { area };
+        TouchPad.I.enabled = true;
+        Level.Mission2();
+        var part = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Missions/MissionPrefabs/Mission2/Mission2Part1"));
+        var fight = part.GetComponentInChildren<TestHallwayController>(true);
+        fight.transform.SetParent(null);
+        fight.gameObject.SetActive(true);
+        var quest = fight.Missions[0];
+        // A free cover right of the start one, with a point that the camera flies to.
+        var right = Make<CoverPoint>("RightCover", c => c.CameraPointTransform = At("RightCam", new Vector3(3, 2, -4)));
+        right.transform.position = quest.StartPoint.transform.position + new Vector3(3, 0, 0);
+        quest.StartPoint.RightNode = right;
+        Engine.Run(0.2f);
+
+        // The fight is won while the camera flies to the right cover; then it is fought again.
+        fight.StartMission();
+        Engine.Run(1f);
+        SwipeRight(area);
+        Assert.Same(right, quest.CurrentCoverPoint);
+        UnityEngine.Object.FindObjectOfType<HWenemy>().selfHealther.TakeDamage(150, false, player.GO);
+        quest.MissionState = HallwayMissionState.AVAILABLE;
+        fight.StartMission();
+        Engine.Run(1f);
+        Assert.Same(quest.StartPoint, quest.CurrentCoverPoint);
+        SwipeRight(area);
+        Assert.Same(right, quest.CurrentCoverPoint);
         NoExceptions();
     }
 
@@ -182,6 +240,85 @@ public class TutorialTests : GameTest
         ((UnityEngine.Events.UnityAction)FieldOf(fight, "OnCombatEnd").GetValue(fight))();
         Assert.True(end.jakeCS.activeSelf);
         Assert.False(player.GO.activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TheParkingFightWithoutAShootButtonStartsAtItsGivenCover()
+    {
+        var player = MakeTutorialPlayer(out _, out _);
+        var fight = MakeParkingFight(player, 1);
+        Engine.Run(0.3f);
+
+        Assert.True(fight.IsInCombat());
+        Assert.Equal(1, fight.GetCoverIndex());
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TheParkingTapHintStaysUpTillAnEnemyIsChosen()
+    {
+        var player = MakeTutorialPlayer(out _, out _);
+        var fight = MakeParkingFight(player, 1);
+        var hints = Make<Tutor2ndPartGraphicsController>("Hints", h =>
+        {
+            foreach (var f in new[] { "textForMovement", "textForShooting", "tapText", "shootText", "moveText", "moveLeftImg", "moveRightImg", "shootLeftImg", "shootRightImg", "shootUpImg" })
+                Set(h, f, new GameObject(f));
+            h.CS2 = fight;
+            h.scripted = true;
+        });
+        hints.enabled = true;
+        Engine.Run(0.5f);
+
+        Assert.True(fight.combatLines[0].lineEnemies[0].highlighted);
+        Assert.True(hints.tapText.activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TheTutorialFightEndsWhenItsSecondLineFalls()
+    {
+        var player = MakeTutorialPlayer(out _, out _);
+        player.GO.AddComponent<Animator>();
+        player.GO.AddComponent<CoverCombatMainCharController>();
+        MakeArrow();
+        new GameObject("TutorialMission").AddComponent<TutorialMissionController>().enabled = false;
+        new GameObject("Images").AddComponent<ImgViewScr>();
+        StoryTests.MakeBloodPool();
+        var handler = Make<TutHandlerScr>("Tutor");
+        var cops = new[] { Cop("Cop1", new Vector3(0, 0, 20)), Cop("Cop2", new Vector3(0, 0, 30)) };
+        var shoot = new GameObject("Shoot");
+        shoot.SetActive(false);
+        shoot.AddComponent<EventTrigger>();
+        shoot.AddComponent<AnimationsInCanvas>();
+        var fight = Make<TutorialCoverSystem>("TutorialFight", f =>
+        {
+            f.player = player.GO;
+            f.handler = handler;
+            f.tpad = new GameObject("CoverPad").AddComponent<CoverControlTouchPad>();
+            f.targeter = Idle<TargeterController>("Targeter");
+            f.MoveToLeftShelvingTutor = new GameObject("SwipeLeft");
+            f.ShootButton = shoot;
+            f.ButtonFireText = new GameObject("FireText").AddComponent<Text>();
+            f.combatLines = new TutorialCoverSystem.CoverLine[2];
+            for (int i = 0; i < 2; i++)
+                f.combatLines[i] = new TutorialCoverSystem.CoverLine { linePoints = new[] { cops[i].coverPos.GetComponent<CoverPoint>() }, lineEnemies = new[] { cops[i] } };
+        });
+        int ended = 0;
+        fight.OnCombatEnd += () => ended++;
+        foreach (var cop in cops)
+        {
+            cop.coverSystem = fight;
+            cop.gameObject.SetActive(true);
+        }
+        Engine.Step(Engine.FrameTime);
+
+        foreach (var cop in cops)
+        {
+            cop.GetComponent<HealScr>().TakeDamage(200);
+            Engine.Step(Engine.FrameTime);
+        }
+        Assert.Equal(1, ended);
         NoExceptions();
     }
 
@@ -233,6 +370,65 @@ public class TutorialTests : GameTest
         pad.SetActive(true);
         rig.SetActive(true);
         return player;
+    }
+
+    /// <summary>The tutorial's parking fight, 5 m ahead of the player, who then walks into it: one
+    /// line of three covers far ahead, an enemy at each, and no shoot button; the player starts at
+    /// cover start.</summary>
+    static CoverSysScr MakeParkingFight(CharAbout player, int start)
+    {
+        player.GO.AddComponent<CoverCombatMainCharController>();
+        MakeArrow();
+        new GameObject("TutorialMission").AddComponent<TutorialMissionController>().enabled = false;
+        var go = new GameObject("ParkingFight");
+        go.SetActive(false);
+        go.transform.position = player.TF.position + new Vector3(0, 0, 5);
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        var fight = go.AddComponent<CoverSysScr>();
+        fight.player = player.GO;
+        fight.TPCam = new GameObject("CombatCam").AddComponent<Camera>();
+        fight.tpad = new GameObject("CoverPad").AddComponent<CoverControlTouchPad>();
+        fight.joystick = new GameObject("Joystick");
+        fight.lookTpad = new GameObject("LookPad");
+        fight.targeter = Idle<TargeterController>("Targeter");
+        fight.defaultStartingPointIndex = start;
+        var line = new CoverSysScr.CoverLine { linePoints = new CoverPoint[3], lineEnemies = new EnStrangerScr[3] };
+        for (int i = 0; i < 3; i++)
+        {
+            line.linePoints[i] = At("Cover" + i, new Vector3(i * 2f, 0, 100)).gameObject.AddComponent<CoverPoint>();
+            var enemy = new GameObject("Enemy" + i);
+            enemy.SetActive(false);
+            line.lineEnemies[i] = enemy.AddComponent<EnStrangerScr>();
+        }
+        fight.combatLines = new[] { line };
+        go.SetActive(true);
+        Engine.Step(Engine.FrameTime);
+        player.TF.position = go.transform.position;
+        return fight;
+    }
+
+    /// <summary>A tutorial gunman at his cover, with his gun and marker, off until his fight is set.</summary>
+    static TutorialEnemyDude Cop(string name, Vector3 at)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.position = at;
+        go.AddComponent<HealScr>();
+        go.AddComponent<Animator>();
+        var gun = Child(go, "Gun");
+        gun.AddComponent<AudioSource>();
+        gun.AddComponent<GunfireScrN>();
+        var cop = go.AddComponent<TutorialEnemyDude>();
+        cop.coverPos = At(name + "Cover", at).gameObject.AddComponent<CoverPoint>().transform;
+        cop.selfTargetMarker = new GameObject(name + "Marker");
+        return cop;
+    }
+
+    /// <summary>A quick swipe of a finger to the right across the area.</summary>
+    static void SwipeRight(TouchArea area)
+    {
+        area.OnPointerDown(new PointerEventData(null) { pointerId = 1, position = new Vector2(100f, 300f) });
+        area.OnPointerUp(new PointerEventData(null) { pointerId = 1, position = new Vector2(400f, 300f) });
     }
 
     /// <summary>A finger goes down on the area, slides dx pixels over a few frames and lifts.</summary>
