@@ -231,8 +231,8 @@ public class CopNPC : WlkrMainCtrl
         targetCoordinates = targetPos.position;
         targetHealther = targetPos.GetComponent<HealScr>();
 
-        AI.SetTarget(targetPos);
         AI.AITypeTarget = ImprovedAICharacterControl.TypeAITarget.Dynamic;
+        AI.SetTarget(targetPos);
         AI.LookAtTarget();
 	}
 

@@ -176,6 +176,25 @@ public class CityTests : GameTest
     }
 
     [Fact]
+    public void ACopSentToAPointAndThenSentAfterThePlayerRunsAtHim()
+    {
+        BuildPlayer();
+        BuildPolice(WalkLanes());
+        var cop = ((GameObject)Object.Instantiate(police.PolicePrefabs[0], new Vector3(0f, 0f, 30f), Quaternion.identity)).GetComponent<CopNPC>();
+        cop.controller = police;
+        cop.SetParametersForCop(50, 0.5f, 0.3f, 20f, 5, false, false);
+        // A shot near him sends him to its point, a fixed one.
+        cop.RunningToTarget(new Vector3(10f, 0f, 30f));
+        RunAt(60f, 1f);
+
+        // Taken again for a pursuit, he is set on the player.
+        cop.SetParametersForCop(50, 0.5f, 0.3f, 20f, 5, false, true);
+        float start = Vector3.Distance(cop.transform.position, player.TF.position);
+        RunAt(60f, 3f);
+        Assert.True(Vector3.Distance(cop.transform.position, player.TF.position) < start - 1f);
+    }
+
+    [Fact]
     public void ACopStoppedTwiceIsStillPutAway()
     {
         BuildPlayer();
