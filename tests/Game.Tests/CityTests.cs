@@ -4,8 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The city around the player: wanted level and police (16), pedestrians (18), explosions and
-/// wrecks (20).
+/// The city around the player: wanted level and police, pedestrians, explosions and wrecks.
 /// </summary>
 public class CityTests : GameTest
 {
@@ -65,7 +64,7 @@ public class CityTests : GameTest
         return go;
     }
 
-    // ---- 16: wanted level and police ----
+    // ---- wanted level and police ----
 
     CopContrlN police;
     Image[] stars;
@@ -247,7 +246,7 @@ public class CityTests : GameTest
         Assert.Equal(1, zeroed);
     }
 
-    // ---- 20: explosions and wrecks ----
+    // ---- explosions and wrecks ----
 
     /// <summary>
     /// A car with its life and details; its body carries the mesh and the colouring of car 1.
@@ -300,7 +299,7 @@ public class CityTests : GameTest
         Assert.True(crateBody.velocity.x > 0f);
     }
 
-    // ---- 18: pedestrians ----
+    // ---- pedestrians ----
 
     [Fact]
     public void AWalkerSetToRecalculateItsPathRarelyStillFollowsASlowTarget()

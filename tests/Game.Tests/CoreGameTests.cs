@@ -9,7 +9,7 @@ using UserDialogMessage;
 using Xunit;
 
 /// <summary>
-/// Jobs of the game's core: pause, saving, restart and menu, health and death, money, bonuses,
+/// The game's core: pause, saving, restart and menu, health and death, money, bonuses,
 /// messages to the player and the log console. Each scene is built as the level's scene holds it:
 /// objects made inactive, wired, then loaded together.
 /// </summary>
@@ -17,7 +17,7 @@ public sealed class CoreGameTests : GameTest
 {
     readonly List<GameObject> unloaded = new List<GameObject>();
 
-    // ---------------------------------------------------------------- jobs
+    // ---------------------------------------------------------------- features
 
     [Fact]
     public void BonusesButtonPausesTheGameAndCancelResumesIt()

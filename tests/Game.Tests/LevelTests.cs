@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 1, start the level: the host's scene 2 loads and runs, and is played through its own UI
+/// Starting the level: the host's scene 2 loads and runs, and is played through its own UI
 /// without a script error.
 /// </summary>
 public class LevelTests : GameTest

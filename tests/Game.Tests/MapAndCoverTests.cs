@@ -8,12 +8,12 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 29 (cover shooting), 30 (map and minimap), 36 (crane), 37 (editor tools) and 40 (render
-/// distance), through the game's own classes.
+/// Cover shooting, the map and minimap, the crane, the editor tools and render distance, through
+/// the game's own classes.
 /// </summary>
 public class MapAndCoverTests : GameTest
 {
-    // ---------- 29 cover shooting ----------
+    // ---------- cover shooting ----------
 
     /// <summary>The player as the level holds it: character parts, a cover controller and its gun.</summary>
     CoverCombatMainCharController MakeCoverPlayer()
@@ -222,7 +222,7 @@ public class MapAndCoverTests : GameTest
         }
     }
 
-    // ---------- 30 map and minimap ----------
+    // ---------- map and minimap ----------
 
     Transform MakeMapScene()
     {
@@ -424,7 +424,7 @@ public class MapAndCoverTests : GameTest
         Assert.Empty(Errors);
     }
 
-    // ---------- 36 crane ----------
+    // ---------- crane ----------
 
     [Fact]
     public void CraneLowersItsMagnetOntoABoxPicksItUpAndDropsItOnSpace()
@@ -517,7 +517,7 @@ public class MapAndCoverTests : GameTest
         }
     }
 
-    // ---------- 37 editor tools ----------
+    // ---------- editor tools ----------
 
     static MeshFilter Piece(string name, Mesh mesh, Transform parent)
     {
@@ -635,7 +635,7 @@ public class MapAndCoverTests : GameTest
         Assert.Equal(new[] { "Rock", "Tree" }, save.dataSave.Select(d => d.nameMesh).OrderBy(n => n));
     }
 
-    // ---------- 40 render distance ----------
+    // ---------- render distance ----------
 
     [Fact]
     public void HouseIsDrawnOnlyWhileThePlayerIsNear()

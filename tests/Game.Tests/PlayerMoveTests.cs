@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 5 and 6: walking with the joystick under the free-look camera, and getting in, driving and
+/// Walking with the joystick under the free-look camera, and getting in, driving and
 /// leaving a car, through PlCtrl, ThirdPersonUserControl, MobileJoystick, FreeLookCam,
 /// VisualGetInCar, CrUsMoveScrN and VechCtrlMediator.
 /// </summary>

@@ -8,8 +8,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 32 (ads and ad rewards), 34 (Russian/English texts), 35 (local notifications), 39 (house
-/// banner) and 41 (analytics), through the game's own classes.
+/// Ads and ad rewards, Russian/English texts, local notifications, the house banner and analytics,
+/// through the game's own classes.
 /// </summary>
 public class ServicesTests : GameTest
 {
@@ -18,7 +18,7 @@ public class ServicesTests : GameTest
         ElterexAnalitics.osmNumMussion = 0;
     }
 
-    // ---------- 32 ads and ad rewards ----------
+    // ---------- ads and ad rewards ----------
 
     [Fact]
     public void AdBonusOfferPaysNothingWhenNoAdCanBeShown()
@@ -105,7 +105,7 @@ public class ServicesTests : GameTest
         Assert.False(bonus.CheckState());
     }
 
-    // ---------- 34 Russian/English texts ----------
+    // ---------- Russian/English texts ----------
 
     [Theory]
     [InlineData(SystemLanguage.Russian, "Да")]
@@ -170,7 +170,7 @@ public class ServicesTests : GameTest
         Assert.True(text.enabled);
     }
 
-    // ---------- 35 local notifications ----------
+    // ---------- local notifications ----------
 
     const string Receiver = "com.aottanks.localnotifications.LocalNotificationReceiver";
 
@@ -199,7 +199,7 @@ public class ServicesTests : GameTest
         Assert.Contains(Receiver + ".ShowNotification([Game, Game, Go to play!], 43200, 0, True)", AndroidJavaObject.Calls);
     }
 
-    // ---------- 39 house banner ----------
+    // ---------- house banner ----------
 
     BannerController MakeBannerScene(string url = "https://example.com/game")
     {
@@ -270,7 +270,7 @@ public class ServicesTests : GameTest
         Assert.Equal(new[] { "ERROR BannerController: Manual banner: Canvas not found" }, AnalyticsService.Events);
     }
 
-    // ---------- 41 analytics ----------
+    // ---------- analytics ----------
 
     void MakeMissionScene()
     {

@@ -5,7 +5,7 @@ using Xunit;
 using static GameTest;
 
 /// <summary>
-/// Jobs 11 to 15: buying weapons, clothes and cars, the home storage and entering shops; and the shop
+/// Buying weapons, clothes and cars, the home storage and entering shops; and the shop
 /// rules they rest on.
 /// </summary>
 public class ShopTests : GameTest

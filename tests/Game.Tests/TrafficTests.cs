@@ -5,8 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// City traffic with lanes and traffic lights (17), gangs (19), checkpoint courses and escort
-/// cars (31).
+/// City traffic with lanes and traffic lights, gangs, checkpoint courses and escort cars.
 /// </summary>
 public class TrafficTests : GameTest
 {
@@ -17,7 +16,7 @@ public class TrafficTests : GameTest
         Assert.True(Errors.Count == 0, string.Join("\n", Errors));
     }
 
-    // ---- 17: traffic ----
+    // ---- traffic ----
 
     /// <summary>
     /// A road north along x = 0: lane 0 up to the crossing at z = 0, a connector over it, lane 1
@@ -246,7 +245,7 @@ public class TrafficTests : GameTest
         Assert.Null(crossing.GetComponent<TsGroupLightMngr>());
     }
 
-    // ---- 19: gangs ----
+    // ---- gangs ----
 
     CharAbout player;
     BandContrl gangs;
@@ -417,7 +416,7 @@ public class TrafficTests : GameTest
         Assert.All(shots.Skip(1).Zip(shots, (b, a) => b - a), gap => Assert.True(gap > 1.5f, "shots " + gap + " s apart"));
     }
 
-    // ---- 31: checkpoint courses and escort cars ----
+    // ---- checkpoint courses and escort cars ----
 
     /// <summary>
     /// The courses' holder: one course of three trigger checkpoints 30 m apart along z, and the

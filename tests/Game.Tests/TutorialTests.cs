@@ -6,8 +6,8 @@ using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
 /// <summary>
-/// Job 24 (the tutorial level: its lessons, route and hand-over to the game level) and job 23
-/// (a story mission run to its end).
+/// The tutorial level (its lessons, route and hand-over to the game level) and a story mission run
+/// to its end.
 /// </summary>
 public class TutorialTests : GameTest
 {

@@ -6,7 +6,7 @@ using Xunit;
 using static GameTest;
 
 /// <summary>
-/// Jobs 7 (choose a weapon and shoot) and 8 (sniper scope and zoom), and the weapon rules they rest on.
+/// Choosing a weapon and shooting, the sniper scope and zoom, and the weapon rules they rest on.
 /// </summary>
 public class WeaponTests : GameTest
 {
