@@ -156,7 +156,7 @@ public class CityTests : GameTest
         new GameObject("BulletHits").AddComponent<BullHitCtrlPool>();
         GameObject prefab = police.PolicePrefabs[0];
         prefab.GetComponent<CopNPC>().Gun = Child(prefab, "Gun").AddComponent<PropertiesWeapon>();
-        var cop = ((GameObject)Object.Instantiate(prefab, new Vector3(0f, 0f, 10f), Quaternion.identity)).GetComponent<CopNPC>();
+        var cop = Object.Instantiate(prefab, new Vector3(0f, 0f, 10f), Quaternion.identity).GetComponent<CopNPC>();
         cop.controller = police;
         cop.SetParametersForCop(50, 0.5f, 0.3f, 20f, 5, false, false);
         police.Stars = 2;
@@ -179,7 +179,7 @@ public class CityTests : GameTest
     {
         BuildPlayer();
         BuildPolice(WalkLanes());
-        var cop = ((GameObject)Object.Instantiate(police.PolicePrefabs[0], new Vector3(0f, 0f, 30f), Quaternion.identity)).GetComponent<CopNPC>();
+        var cop = Object.Instantiate(police.PolicePrefabs[0], new Vector3(0f, 0f, 30f), Quaternion.identity).GetComponent<CopNPC>();
         cop.controller = police;
         cop.SetParametersForCop(50, 0.5f, 0.3f, 20f, 5, false, false);
         // A shot near him sends him to its point, a fixed one.
@@ -278,7 +278,7 @@ public class CityTests : GameTest
         Engine.RegisterPrefab("Game/VisualEffects/Explosion", new GameObject("CarExplosion"));
         new GameObject("Wrecks").AddComponent<DestroyedVechN>();
         var car = BuildCar(new Vector3(20f, 0f, 0f));
-        var walker = ((GameObject)Object.Instantiate(CharacterPrefab<WlkrMainCtrl>("Test/Walker"), new Vector3(26f, 0f, 0f), Quaternion.identity)).GetComponent<HealScr>();
+        var walker = Object.Instantiate(CharacterPrefab<WlkrMainCtrl>("Test/Walker"), new Vector3(26f, 0f, 0f), Quaternion.identity).GetComponent<HealScr>();
         var crate = new GameObject("Crate");
         crate.transform.position = new Vector3(24f, 0f, 0f);
         crate.AddComponent<BoxCollider>();
@@ -305,7 +305,7 @@ public class CityTests : GameTest
     public void AWalkerSetToRecalculateItsPathRarelyStillFollowsASlowTarget()
     {
         BuildPlayer();
-        var walker = ((GameObject)Object.Instantiate(CharacterPrefab<WlkrMainCtrl>("Test/Walker"), new Vector3(20f, 0f, 0f), Quaternion.identity)).GetComponent<WlkrMainCtrl>();
+        var walker = Object.Instantiate(CharacterPrefab<WlkrMainCtrl>("Test/Walker"), new Vector3(20f, 0f, 0f), Quaternion.identity).GetComponent<WlkrMainCtrl>();
         walker.IgnoreWalking = true;
         walker.AI.HackToOptimize = 4f;
         Transform target = At("Target", new Vector3(20f, 0f, 20f));

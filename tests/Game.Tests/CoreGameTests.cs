@@ -412,7 +412,7 @@ public sealed class CoreGameTests : GameTest
     [Fact]
     public void DeadUnitDiesOnceAndDropsItsMoneyOnce()
     {
-        var lvl = Level();
+        Level();
         Engine.RegisterPrefab("Game/DropObjects/Money", MoneyPrefab(50));
         var npc = Obj("Npc");
         npc.AddComponent<CharAbout>();
@@ -600,7 +600,7 @@ public sealed class CoreGameTests : GameTest
     [Fact]
     public void TakenBonusPaysThenWaitsItsTimeBeforeItIsOfferedAgain()
     {
-        var lvl = Level();
+        Level();
         var bonuses = BonusesScene();
         bonuses.MoneyTime = 5;
         Load();

@@ -548,8 +548,8 @@ public class TrafficTests : GameTest
     {
         CarPrefabs();
         var prefab = Resources.Load<GameObject>("Cars/PrefabCars/Sedan");
-        var playerCar = ((GameObject)Object.Instantiate(prefab, new Vector3(-20f, 0f, 0f), Quaternion.identity)).GetComponent<AboutCar>();
-        var escortGo = (GameObject)Object.Instantiate(prefab, new Vector3(20f, 0f, 0f), Quaternion.identity);
+        var playerCar = Object.Instantiate(prefab, new Vector3(-20f, 0f, 0f), Quaternion.identity).GetComponent<AboutCar>();
+        var escortGo = Object.Instantiate(prefab, new Vector3(20f, 0f, 0f), Quaternion.identity);
         var escort = escortGo.GetComponent<AboutCar>();
         var keep = escortGo.AddComponent<KeepDistScr>();
         keep.desiredDistance = 30f;
