@@ -123,9 +123,9 @@ public class CoverCombatMainCharController : CheatKostilForAnimatorLoop
 		}
 		else
 		{
-			Color color2 = screenBlood.color;
-			color2 = new Color(color2.r, color2.g, color2.b, color2.a + 0.1f);
-			screenBlood.color = color2;
+			Color color = screenBlood.color;
+			color = new Color(color.r, color.g, color.b, color.a + 0.1f);
+			screenBlood.color = color;
 		}
 
 		// Each hit schedules another fade chain without cancelling the running one, so several
@@ -146,9 +146,9 @@ public class CoverCombatMainCharController : CheatKostilForAnimatorLoop
 		}
 		else
 		{
-			Color color2 = screenBlood.color;
-			color2 = new Color(color2.r, color2.g, color2.b, 0f);
-			screenBlood.color = color2;
+			Color color = screenBlood.color;
+			color = new Color(color.r, color.g, color.b, 0f);
+			screenBlood.color = color;
 		}
 	}
 }

@@ -288,13 +288,13 @@ public class CoverSysScr : MonoBehaviour {
 	/// The flag is the AND of IsDead over the line, so an empty enemy array counts as complete.
 	/// </summary>
 	private void CheckLineCompletion() {
-		bool flag = true;
+		bool lineCleared = true;
 		this.targeter.target = this.selectedEnemy = null;
         this.tpad.SetDefault();
 		foreach (EnStrangerScr enStrangerScr in this.combatLines[this.currentLineIndex].lineEnemies) {
-			flag = (flag && enStrangerScr.IsDead());
+			lineCleared = (lineCleared && enStrangerScr.IsDead());
 		}
-		if (flag) {
+		if (lineCleared) {
 			this.OnLineComplete();
 		}
 	}
@@ -518,8 +518,8 @@ public class CoverSysScr : MonoBehaviour {
             ShootButton.SetActive(false);
 	}
 
-	private void SetPressed(bool __pressed) {
-		pressed = __pressed;
+	private void SetPressed(bool isPressed) {
+		pressed = isPressed;
 	}
 
 	/// <summary>

@@ -284,9 +284,9 @@ public class HWenemy : MonoBehaviour
         if (State == EnemyHallwayState.ACTIVE)
         {
             // получаю значение высоты оружия
-            int val = anim.ReturnShootingMode();
+            int shootingMode = anim.ReturnShootingMode();
             // стреляю с проверкой на попадание
-            weapon.FireShot(val, true);
+            weapon.FireShot(shootingMode, true);
       
         }
     }

@@ -253,13 +253,13 @@ public class HWquest : MonoBehaviour {
         // Only looks one line ahead. It activates enemies of the next line that stand on a cover
         // point to the left or right of the player, so they can be seen before that line starts.
         if (lineIx < Lines.Length - 1) {
-            foreach (HWenemy enemy1 in Lines[lineIx + 1].EnemiesInLine) {   // Обработка новой линии на условие окружения
+            foreach (HWenemy enemy in Lines[lineIx + 1].EnemiesInLine) {   // Обработка новой линии на условие окружения
 
-                if (!enemy1.IsDead() && enemy1.positionPointTemp != null) {
+                if (!enemy.IsDead() && enemy.positionPointTemp != null) {
 
-                    if (enemy1.positionPointTemp == CurrentCoverPoint.LeftNode || enemy1.positionPointTemp == CurrentCoverPoint.RightNode) {
+                    if (enemy.positionPointTemp == CurrentCoverPoint.LeftNode || enemy.positionPointTemp == CurrentCoverPoint.RightNode) {
 
-                        enemy1.SetActive();     // Если моб на краю соседней точки, активируем его сразу.
+                        enemy.SetActive();     // Если моб на краю соседней точки, активируем его сразу.
                     }
                 }
             }

@@ -103,9 +103,9 @@ public class TutorialCoverSystem : MonoBehaviour
         // Only the first line's enemies are subscribed here; OnLineComplete subscribes each next
         // line's enemies as that line begins.
         playerCharacterControl.WasReachedTarget += ReachedPoint;
-        foreach (var a in combatLines[currentLineIndex].lineEnemies)
+        foreach (var enemy in combatLines[currentLineIndex].lineEnemies)
         {
-            a.OnDeath += CheckLineCompletion;
+            enemy.OnDeath += CheckLineCompletion;
         }
     }
     private void OnEnable()
@@ -169,12 +169,12 @@ public class TutorialCoverSystem : MonoBehaviour
         if (ifSwipe == 0 && !isLeftMove)
         {
             GetEnemyByRaycast(tpad.GetPrevPoint());
-            bool TargeterTmpPanel = (selectedEnemy != null);
-            ButtonFireText.enabled = TargeterTmpPanel;
+            bool enemySelected = (selectedEnemy != null);
+            ButtonFireText.enabled = enemySelected;
             if(OnTestKostili)
                 if (ClickChooseCop != null)
                 {
-                    ClickChooseCop.Invoke(TargeterTmpPanel);
+                    ClickChooseCop.Invoke(enemySelected);
                 }
         }
         else if (ifSwipe == 2 && isLeftMove)
@@ -184,11 +184,11 @@ public class TutorialCoverSystem : MonoBehaviour
             {
                 MoveToLeftShelvingTutor.SetActive(false);
                 isLeftMove = false;
-                foreach (var a in combatLines[currentLineIndex].lineEnemies)
+                foreach (var enemy in combatLines[currentLineIndex].lineEnemies)
                 {
-                    if (!a.IsDead())
+                    if (!enemy.IsDead())
                     {
-                        a.selfTargeter.SetImageAnimation(true);
+                        enemy.selfTargeter.SetImageAnimation(true);
                     }
                 }
             }
@@ -375,9 +375,9 @@ public class TutorialCoverSystem : MonoBehaviour
         {
             currentCoverIndex = 0;
             currentCoverPoint = combatLines[currentLineIndex].linePoints[0];
-            foreach (var a in combatLines[currentLineIndex].lineEnemies)
+            foreach (var enemy in combatLines[currentLineIndex].lineEnemies)
             {
-                a.OnDeath += CheckLineCompletion;
+                enemy.OnDeath += CheckLineCompletion;
             }
             running = true;
             playerControl.SetNormalState();
@@ -398,11 +398,11 @@ public class TutorialCoverSystem : MonoBehaviour
         }
         targeter.target = selectedEnemy = null;
         tpad.SetDefault();
-        foreach (var a in combatLines[currentLineIndex].lineEnemies)
+        foreach (var enemy in combatLines[currentLineIndex].lineEnemies)
         {
             // The line is complete only when every enemy in it is dead; an empty enemy list counts
             // as complete.
-            complete = complete && a.IsDead();
+            complete = complete && enemy.IsDead();
         }
         if (complete)
         {
@@ -543,16 +543,16 @@ public class TutorialCoverSystem : MonoBehaviour
             ShootButton.SetActive(false);
         }
     }
-    void SetPressed(bool __pressed)
+    void SetPressed(bool isPressed)
     {
-        pressed = __pressed;
+        pressed = isPressed;
         if (OnTestKostili)
         {
             if (ClickButtonFire != null)
             {
-                ClickButtonFire.Invoke(__pressed,selectedEnemy!=null);
+                ClickButtonFire.Invoke(isPressed,selectedEnemy!=null);
             }
-            if (__pressed)
+            if (isPressed)
             {
                 // Marks when a press counts as a hold for Update.
                 TimeToPress = Time.time + 1.5f;

@@ -173,10 +173,9 @@ public class TutorialEnemyDude : CheatKostilForAnimatorLoop
         dead = true;
         // Moves the body and all children, inactive ones included, to layer 11.
         gameObject.layer = 11;
-        Transform[] objs = GetComponentsInChildren<Transform>(true);
-        foreach (Transform i in objs)
+        foreach (Transform child in GetComponentsInChildren<Transform>(true))
         {
-            i.gameObject.layer = 11;
+            child.gameObject.layer = 11;
         }
         selfTargetMarker.SetActive(false);
         if (OnDeath != null)
