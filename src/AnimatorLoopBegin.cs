@@ -9,9 +9,9 @@ public class AnimatorLoopBegin : StateMachineBehaviour {
 	public AnimatorLoopBegin () { }
 
 	public override void OnStateExit (Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
-		CheatKostilForAnimatorLoop _one = animator.GetComponent<CheatKostilForAnimatorLoop> ();
-		if (_one != null) {
-			_one.Begin ();
+		CheatKostilForAnimatorLoop loop = animator.GetComponent<CheatKostilForAnimatorLoop> ();
+		if (loop != null) {
+			loop.Begin ();
 		}
 	}
 }

@@ -9,9 +9,9 @@ public class AnimatorLoopEnd : StateMachineBehaviour {
 	public AnimatorLoopEnd () { }
 
 	public override void OnStateExit (Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
-		CheatKostilForAnimatorLoop _one = animator.GetComponent<CheatKostilForAnimatorLoop> ();
-		if (_one != null) {
-			_one.End ();
+		CheatKostilForAnimatorLoop loop = animator.GetComponent<CheatKostilForAnimatorLoop> ();
+		if (loop != null) {
+			loop.End ();
 		}
 	}
 }

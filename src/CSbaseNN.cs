@@ -72,18 +72,18 @@ public class CSbaseNN : MonoBehaviour {
         if (rly) {
             PlCtrl.I.SetAIControl();
             for (int a = 0; a < movements.Length; a++) {
-                CharAbout b = movements[a].runner;
-                if (b.LifeControl!=null) {
-                    b.LifeControl.isInvulnerable = true;
+                CharAbout runner = movements[a].runner;
+                if (runner.LifeControl!=null) {
+                    runner.LifeControl.isInvulnerable = true;
                 }
             }
         }
         else {
             PlCtrl.I.SetUserControl();
             for (int a = 0; a < movements.Length; a++) {
-                CharAbout b = movements[a].runner;
-                if (b.LifeControl!=null) {
-                    b.LifeControl.isInvulnerable = false;
+                CharAbout runner = movements[a].runner;
+                if (runner.LifeControl!=null) {
+                    runner.LifeControl.isInvulnerable = false;
                 }
             }
             // EndCutScene is raised only when leaving cutscene mode.
@@ -137,7 +137,7 @@ public class CSbaseNN : MonoBehaviour {
         Progress();
     }
     #endregion Common actions
-    public virtual void Act(int num) {
+    public virtual void Act(int stepIndex) {
 
     }
 }

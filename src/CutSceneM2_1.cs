@@ -60,8 +60,8 @@ public class CutSceneM2_1 : CSbaseNN {
         });
     }
 
-    public override void Act(int num) {
-        switch (num) {
+    public override void Act(int stepIndex) {
+        switch (stepIndex) {
             case 0:
                 movements[2].runner.Anim.SetFloat("Fear", 0f);
                 movements[2].DoMovement(Progress);

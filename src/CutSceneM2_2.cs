@@ -38,8 +38,8 @@ public class CutSceneM2_2 : CSbaseNN {
         QuestMsgN.PlayDialog(1, 5, Progress);
     }
 
-    public override void Act(int num) {
-        switch (num) {
+    public override void Act(int stepIndex) {
+        switch (stepIndex) {
             case 0:
                 // Tommy is inside; he is shown again in the scene after the shootout.
                 movements[0].runner.gameObject.SetActive(false);

@@ -41,8 +41,8 @@ public class CutSceneM2_3 : CSbaseNN {
         QuestMsgN.PlayDialog(1, 6, Progress);
     }
 
-    public override void Act(int num) {
-        switch (num) {
+    public override void Act(int stepIndex) {
+        switch (stepIndex) {
             case 0:
                 QuestMsgN.PlayDialog(1, 7, Progress);
                 break;
