@@ -38,7 +38,7 @@ public class Quest2part3 : MonoBehaviour
 	{
 		base.gameObject.SetActive(true);
 		this.CutScene1.MainStart(this.ctrlMngr.Global.Tommy, PlScrN.Info, this.ctrlMngr.Global.CarTommy);
-		this.CutScene1.EndCutScene += new Action(this.OnEndCutScene1);
+		this.CutScene1.EndCutScene += this.OnEndCutScene1;
 	}
 
 	public void RestartMission()
@@ -48,22 +48,22 @@ public class Quest2part3 : MonoBehaviour
 	private void OnEndCutScene1()
 	{
 		// Unsubscribe before moving on so a repeated end event cannot start the shootout twice.
-		this.CutScene1.EndCutScene -= new Action(this.OnEndCutScene1);
+		this.CutScene1.EndCutScene -= this.OnEndCutScene1;
 		this.Perestrelka_iopta.StartMission();
 		// Subscribed after StartMission; this handler is never removed, so the second cutscene
 		// starts on every completion event.
-		this.CoverSystem.CurrentMission.MissionCompleteEvent += new UnityAction(this.OnEndPerestrelka_iopta);
+		this.CoverSystem.CurrentMission.MissionCompleteEvent += this.OnEndPerestrelka_iopta;
 	}
 
 	private void OnEndPerestrelka_iopta()
 	{
 		this.CutScene2.MainStart(this.ctrlMngr.Global.Tommy, this.ctrlMngr.Global.Z, PlScrN.Info);
-		this.CutScene2.EndCutScene += new Action(this.OnEndCutScene2);
+		this.CutScene2.EndCutScene += this.OnEndCutScene2;
 	}
 
 	private void OnEndCutScene2()
 	{
-		this.CutScene2.EndCutScene -= new Action(this.OnEndCutScene2);
+		this.CutScene2.EndCutScene -= this.OnEndCutScene2;
 		// Teleport happens after the second cutscene ends so the player is not moved while it
 		// plays.
 		PlScrN.Info.TF.position = this.PlayerEndPos.position;

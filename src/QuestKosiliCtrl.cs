@@ -43,12 +43,12 @@ public class QuestKosiliCtrl : MonoBehaviour
 
     public void ActivateMission2()
     {
-        Caller X = new Caller("Zed");
-        X.ID = 1;
-        X.Part = 0;
-        CellarPhCtrlN.I.AddCallerToList(X);
+        Caller caller = new Caller("Zed");
+        caller.ID = 1;
+        caller.Part = 0;
+        CellarPhCtrlN.I.AddCallerToList(caller);
         // CreateMISSION2 runs when this caller's conversation ends.
-        X.EndTalkingEvent += CreateMISSION2;
+        caller.EndTalkingEvent += CreateMISSION2;
     }
 
     private void OnMissionFail()

@@ -907,10 +907,10 @@ public static DialogViewer.RecordDialog[] GetDialog(int mission, int dialog) {
 	/// schedules.
 	/// </summary>
 	public static void PlayDialog(int m, int d, Action callback = null, bool isMacro = false){
-		DialogViewer.RecordDialog[] a = GetDialog(m,d);
+		DialogViewer.RecordDialog[] records = GetDialog(m,d);
 		// Returning here also skips the callback, so a caller waiting on it is never notified for
 		// a pair without subtitles.
-		if (a == null) {
+		if (records == null) {
 			return;
 		}
 		// Audio and the callback timer are registered before ManualShow is called. If the clip
@@ -920,12 +920,12 @@ public static DialogViewer.RecordDialog[] GetDialog(int mission, int dialog) {
 		// Splits the records into parallel arrays; index i of txts and of fls comes from the same
 		// record, so each text stays paired with its time. For a two-line dialog with times 2.9
 		// and 3.3, txts receives both texts in order and fls receives {2.9, 3.3}.
-		int ln = a.Length;
+		int ln = records.Length;
 		string[] txts = new string[ln];
 		float[] fls = new float[ln];
 		for (int i = 0; i < ln; i++) {
-			txts [i] = a [i].text;
-			fls [i] = a [i].time;
+			txts [i] = records [i].text;
+			fls [i] = records [i].time;
 		}
 		// isMacro is passed here as well, so the subtitle display and the clip timers receive the
 		// same flag.

@@ -63,7 +63,7 @@ public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMainN> {
     }
 
 	void InitPlayerCar () {
-		var tempCar = Instantiate(prefabCar, StartPoint_PlayerCar.position, StartPoint_PlayerCar.rotation) as GameObject;
+		var tempCar = Instantiate(prefabCar, StartPoint_PlayerCar.position, StartPoint_PlayerCar.rotation);
 		PlayerCar = tempCar.GetComponent<AboutCar>();
 
 		qCtrlN.Global.PlayerCar = PlayerCar;
@@ -181,7 +181,7 @@ public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMainN> {
 	}
 
 	void CreateCop (ref AboutCar newCop, Vector3 pos, Quaternion rot, bool wait, float dist) {
-		newCop          = (Instantiate(CopCarPrefab, pos, rot) as GameObject).GetComponent<AboutCar>();
+		newCop          = Instantiate(CopCarPrefab, pos, rot).GetComponent<AboutCar>();
 		newCop.LifeControl.OnDeath += DeadCop;
 		newCop.Navigation.enabled = false;
 		newCop.AI.SetMode(TScarsAITraff.AIMode.FollowPath);

@@ -32,9 +32,9 @@ namespace OSM
 
             curVeh.TF.position = WaypointsCars.I.GetWaypoint().position;
             // A follower icon is scaled 30 times and attached to the car so it marks the target.
-            Transform Mk = GameObject.Instantiate(PrefabsData.Get("Icon")).transform;
-            Mk.localScale = Vector3.one * 30;
-            iconTF = Mk.gameObject.GetComponent<IconFollower>();
+            Transform icon = GameObject.Instantiate(PrefabsData.Get("Icon")).transform;
+            icon.localScale = Vector3.one * 30;
+            iconTF = icon.gameObject.GetComponent<IconFollower>();
             iconTF.InitScr(curVeh.transform);
 
             if (!curVeh.GO.activeSelf)
@@ -135,7 +135,7 @@ namespace OSM
                 OSMTimeController.I.DeactivateTimer();
                 OSMTimeController.I.TimedEvent -= ChangeTime;
             }
-            bool IS_EMPTY = false;
+            bool isOccupied = false;
             Vector3 pos = new Vector3(-327f, 21f, 694);
             // A replacement car with ID 5 is spawned at this spot only if no collider tagged
             // TrafficCar is within 5 units of it.
@@ -144,10 +144,10 @@ namespace OSM
             {
                 if (hit.gameObject.tag == "TrafficCar")
                 {
-                    IS_EMPTY = true;
+                    isOccupied = true;
                 }
             }
-            if (!IS_EMPTY) StaticCarData.CreateCarByIDAtPosition(5, pos, Quaternion.identity);
+            if (!isOccupied) StaticCarData.CreateCarByIDAtPosition(5, pos, Quaternion.identity);
         }
     }
 }
