@@ -32,7 +32,7 @@ public class FreeLookCam : MonoBehaviour, ICameraManageable
     [SerializeField]
     [Range(0f, 180f)]
     private float m_TurnSpeed = 45f;   // How fast the rig will rotate from user input.
-    private global::UnityEngine.Vector3 new_PivotEulers;
+    private Vector3 new_PivotEulers;
     private Vector3 new_ThisEulers;
 
     private Vector3 currentCamPos;
@@ -145,15 +145,15 @@ public class FreeLookCam : MonoBehaviour, ICameraManageable
         Vector2 pPosition = TPad.PublicMotionPoint;
         old_qua = thisTrans.localRotation;
 
-        float d;
+        float carYaw;
         // Lerp factor per frame; with 0.1 smoothing it passes 1 only when deltaTime exceeds 10,
         // and then the target rotation is set directly.
-        var t2 = deltaTime * m_TurnSmoothing;
+        var turnLerp = deltaTime * m_TurnSmoothing;
         switch (CurrentState)
         {
             case CameraState.AUTO:
                 Quaternion car = trans.rotation;
-                thisTrans.localRotation = Smooth ? t2 <= 1 ? Quaternion.Lerp(old_qua, car, t2) : car : car;
+                thisTrans.localRotation = Smooth ? turnLerp <= 1 ? Quaternion.Lerp(old_qua, car, turnLerp) : car : car;
                 new_ThisEulers = car.eulerAngles;
                 break;
             case CameraState.HANDLE:
@@ -168,8 +168,8 @@ public class FreeLookCam : MonoBehaviour, ICameraManageable
                 else if (new_ThisEulers.y < 0)
                     new_ThisEulers.y += 360;
 
-                thisTrans.localRotation = Smooth ? t2 <= 1 ?
-                    Quaternion.Lerp(old_qua, Quaternion.Euler(new_ThisEulers), t2) : Quaternion.Euler(new_ThisEulers) :
+                thisTrans.localRotation = Smooth ? turnLerp <= 1 ?
+                    Quaternion.Lerp(old_qua, Quaternion.Euler(new_ThisEulers), turnLerp) : Quaternion.Euler(new_ThisEulers) :
                     Quaternion.Euler(new_ThisEulers);
                 break;
             case CameraState.AUTO_CAR:
@@ -187,21 +187,21 @@ public class FreeLookCam : MonoBehaviour, ICameraManageable
                 else
                 {
                     Rigidbody rb = trans.GetComponent<Rigidbody>();
-                    d = trans.localEulerAngles.y;
+                    carYaw = trans.localEulerAngles.y;
                     Vector3 dir = PlScrN.CurrentObjectPlayerControl.InverseTransformDirection(rb.velocity);
                     // When the car moves backward faster than 3.333 along its own forward axis,
                     // the camera turns to face the rear so it looks along travel.
-                    new_ThisEulers.y = dir.z < -3.333f ? d + 180 : d;
+                    new_ThisEulers.y = dir.z < -3.333f ? carYaw + 180 : carYaw;
                 }
-                thisTrans.localRotation = Smooth ? t2 <= 1 ?
-                    Quaternion.Lerp(old_qua, Quaternion.Euler(new_ThisEulers), t2) : Quaternion.Euler(new_ThisEulers) :
+                thisTrans.localRotation = Smooth ? turnLerp <= 1 ?
+                    Quaternion.Lerp(old_qua, Quaternion.Euler(new_ThisEulers), turnLerp) : Quaternion.Euler(new_ThisEulers) :
                     Quaternion.Euler(new_ThisEulers);
                 break;
             case CameraState.LOCK:
                 break;
             case CameraState.FixedDirection:
-                thisTrans.localRotation = Smooth ? t2 <= 1 ?
-                    Quaternion.Lerp(old_qua, Quaternion.LookRotation(LookAtDirection), t2) : Quaternion.LookRotation(LookAtDirection) :
+                thisTrans.localRotation = Smooth ? turnLerp <= 1 ?
+                    Quaternion.Lerp(old_qua, Quaternion.LookRotation(LookAtDirection), turnLerp) : Quaternion.LookRotation(LookAtDirection) :
                     Quaternion.LookRotation(LookAtDirection);
                 break;
             case CameraState.FixedDirection_HANDLE:
@@ -216,8 +216,8 @@ public class FreeLookCam : MonoBehaviour, ICameraManageable
                     else if (new_ThisEulers.y < 0)
                         new_ThisEulers.y += 360;
 
-                    thisTrans.localRotation = Smooth ? t2 <= 1 ?
-                        Quaternion.Lerp(old_qua, Quaternion.Euler(new_ThisEulers), t2) : Quaternion.Euler(new_ThisEulers) :
+                    thisTrans.localRotation = Smooth ? turnLerp <= 1 ?
+                        Quaternion.Lerp(old_qua, Quaternion.Euler(new_ThisEulers), turnLerp) : Quaternion.Euler(new_ThisEulers) :
                         Quaternion.Euler(new_ThisEulers);
                 }
                 else
@@ -233,8 +233,8 @@ public class FreeLookCam : MonoBehaviour, ICameraManageable
                     // Storing the eulers makes a later drag continue from the fixed direction
                     // instead of jumping back to an old yaw.
                     new_ThisEulers = qua.eulerAngles;
-                    thisTrans.localRotation = Smooth ? t2 <= 1 ?
-                        Quaternion.Lerp(old_qua, qua, t2) : qua :
+                    thisTrans.localRotation = Smooth ? turnLerp <= 1 ?
+                        Quaternion.Lerp(old_qua, qua, turnLerp) : qua :
                         qua;
                 }
                 break;
