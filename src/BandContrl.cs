@@ -68,8 +68,8 @@ public class BandContrl : MonoBehaviour {
     }
 
     private void GenerateWalkers() {
-        var tempInt = MaxBandits / 3;
-        for (int i = 0; i < tempInt; i++) {
+        var walkerCount = MaxBandits / 3;
+        for (int i = 0; i < walkerCount; i++) {
             var curBandit = Instantiate(BanditPrefabs[UnityEngine.Random.Range(0, BanditPrefabs.Length)]);
             curBandit.name += curBandit.GetInstanceID();
             var       banditCtrl = curBandit.GetComponent<BandCtrlScrN>();
@@ -101,11 +101,11 @@ public class BandContrl : MonoBehaviour {
             // Random.Range with int arguments excludes the upper bound, so the +1 lets a group
             // reach MaxBanditsInGroup; groups always start with at least 2.
             randBanditsNum = UnityEngine.Random.Range(2, MaxBanditsInGroup+1);
-            var javaMethod = livedBandits.Count;
+            var livedCount = livedBandits.Count;
             // When the group would push the total past MaxBandits it is trimmed to the remaining
             // room, and a group that would drop below 2 members is not spawned at all.
-            if (javaMethod + randBanditsNum > MaxBandits) {
-                randBanditsNum = MaxBandits - javaMethod;
+            if (livedCount + randBanditsNum > MaxBandits) {
+                randBanditsNum = MaxBandits - livedCount;
                 if (randBanditsNum < 2) {
                     break;
                 }
@@ -158,8 +158,8 @@ public class BandContrl : MonoBehaviour {
                 }
 
                 GameObject go;
-                for (int num = 0; num < gameObjectList.Count; num++) {
-                    go = gameObjectList[num];
+                for (int j = 0; j < gameObjectList.Count; j++) {
+                    go = gameObjectList[j];
                     if (go != null) {
                         BandCtrlScrN pedsControl = go.GetComponent<BandCtrlScrN>();
                         pedsControl.Controller = this;
@@ -194,8 +194,8 @@ public class BandContrl : MonoBehaviour {
                     .GetComponent<BandCtrlScrN>()
                     .SetTimer(UnityEngine.Random.Range(10f, 20f));
                 
-                for (int num = 0; num < gameObjectList.Count; num++) {
-                    go = gameObjectList[num];
+                for (int j = 0; j < gameObjectList.Count; j++) {
+                    go = gameObjectList[j];
                     if (go != null) {
                         // Members spawned beyond the viewing distance start hidden;
                         // CheckBanditsVisibility turns them on later as the player approaches.
@@ -260,7 +260,7 @@ public class BandContrl : MonoBehaviour {
         freePointsForBandits.Clear();
         
         int bnt = -1;
-        int pullRand = 0;
+        int ghettoRoll = 0;
         int count = livedBandits.Count;
         if (count > 0) {
             for (int i = 0; i < count; i++) {
@@ -278,20 +278,20 @@ public class BandContrl : MonoBehaviour {
                             bandit.gameObject.SetActive(false);
                         }
                         else {
-                            var flag = false;
+                            var anyFriendActive = false;
                             for (int f = 0; f < bandit.Friends.Count; f++) {
                                 // A hidden friend stays in the band; only a destroyed one is
                                 // dropped, and the index steps back so the next is not skipped.
                                 var singlefriend = bandit.Friends[f];
                                 if (singlefriend != null && singlefriend.gameObject.activeInHierarchy) {
-                                    flag = true;
+                                    anyFriendActive = true;
                                     break;
                                 }
                                 if (singlefriend == null) {
                                     bandit.Friends.RemoveAt(f--);
                                 }
                             }
-                            bandit.gameObject.SetActive(flag);
+                            bandit.gameObject.SetActive(anyFriendActive);
                         }
                         // Walkers have no bandPoint, so they must not mark a spawn point as
                         // occupied.
@@ -313,18 +313,18 @@ public class BandContrl : MonoBehaviour {
                         bandit.gameObject.SetActive(false);
                     }
                     else {
-                        var flag = false;
+                        var anyFriendActive = false;
                         for (int f = 0; f < bandit.Friends.Count; f++) {
                             var singlefriend = bandit.Friends[f];
                             if (singlefriend != null && singlefriend.gameObject.activeInHierarchy) {
-                                flag = true;
+                                anyFriendActive = true;
                                 break;
                             }
                             if (singlefriend == null) {
                                 bandit.Friends.RemoveAt(f--);
                             }
                         }
-                        bandit.gameObject.SetActive(flag);
+                        bandit.gameObject.SetActive(anyFriendActive);
                     }
                 }
             }
@@ -341,8 +341,8 @@ public class BandContrl : MonoBehaviour {
             if (sqrDistanceBnd > 2 * sqrMinDistance) continue;
             if (livedBandits.Count >= MaxBandits) continue; 
             // Gives roughly a one-in-five chance of a ghetto group instead of a simple one.
-            pullRand = UnityEngine.Random.Range(0, 1000) % 5;
-            if (pullRand == 0) {
+            ghettoRoll = UnityEngine.Random.Range(0, 1000) % 5;
+            if (ghettoRoll == 0) {
                 GeneratedGhettoBands(1, f);
             }
             else {
