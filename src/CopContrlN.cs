@@ -279,9 +279,9 @@ public class CopContrlN : MonoBehaviour
 		{
 			rating = Mathf.Clamp(rating + r, 0, 1000);
 
-			int tmpRating = CheckRequests(rating);
-			if(CrimeLVL < 5 && tmpRating != -1)
-				Stars = tmpRating;
+			int newLevel = ReachedLevel(rating);
+			if(CrimeLVL < 5 && newLevel != -1)
+				Stars = newLevel;
 			else if(rating != 0)
 			{
 				crimeTime += r * 2;
@@ -292,7 +292,7 @@ public class CopContrlN : MonoBehaviour
 		}
 	}
 
-	private int CheckRequests(int rate)
+	private int ReachedLevel(int rate)
 	{
 		// Scans from the top down, so a big jump returns the highest level reached. For example,
 		// rating 55 at 1 star returns 2. Index 0 is never returned.
@@ -441,10 +441,10 @@ public class CopContrlN : MonoBehaviour
 		{
 			if(cop.behaviorType != PolicemanState.Attack)
 			{
-				Vector3 plPos = cop.selfTrans.position - playerTransform.position;
+				Vector3 offset = cop.selfTrans.position - playerTransform.position;
 				// A cop qualifies only if it is at least about 70.7 units away (5000 squared) and
 				// is not under a CarCtrlStyleTGA parent.
-				if(plPos.sqrMagnitude >= 5000 && !cop.GetComponentInParent<CarCtrlStyleTGA>())
+				if(offset.sqrMagnitude >= 5000 && !cop.GetComponentInParent<CarCtrlStyleTGA>())
 					return cop;
 			}
 		}

@@ -39,7 +39,7 @@ public class CrshPlayer : MonoBehaviour
 	private Transform targTF;
 	private Quaternion tartRot, plTargRot;
 	private Vector2 iniPos;
-	private float mn_smoothN = 10f, DPI = 96f;
+	private float mn_smoothN = 10f, invDpi = 96f;
 	private HealScr targHeal, plHeal;
 	CrLScrN carHeal;
 	private Renderer rendChange;
@@ -57,9 +57,9 @@ public class CrshPlayer : MonoBehaviour
 		Instance = this;
 
 		plHeal = PlScrN.Info.LifeControl;
-		// DPI holds the inverse of the screen dpi, turning pixel distances into inch units for the
+		// invDpi holds the inverse of the screen dpi, turning pixel distances into inch units for the
 		// tap test.
-		DPI = 1f / Screen.dpi;
+		invDpi = 1f / Screen.dpi;
 
 		Crosshair = GetComponent<TargetCrosshair>();
 		playerTrans = transform;
@@ -104,7 +104,7 @@ public class CrshPlayer : MonoBehaviour
 							iniPos.x = _pos.x;
 							iniPos.y = _pos.y;
 						}
-						else if (touch.phase == TouchPhase.Ended && ((_pos.x - iniPos.x)*(_pos.x - iniPos.x) + (_pos.y - iniPos.y)*(_pos.y - iniPos.y))*DPI < 25f)
+						else if (touch.phase == TouchPhase.Ended && ((_pos.x - iniPos.x)*(_pos.x - iniPos.x) + (_pos.y - iniPos.y)*(_pos.y - iniPos.y))*invDpi < 25f)
 						{
 							iniPos = TransEx.V2Zero;
 							CheckTargets(_pos);

@@ -76,7 +76,7 @@ public sealed class SniperRifleControl: MonoBehaviour
     Vector2 motionPoint;
     Vector2 m_PreviousPos;
     Vector2 scaleRatio;
-    Vector2 pointerDelta;
+    Vector2 pointerPos;
 
     Vector3 oldEulers;
     Vector3 newEulers;
@@ -148,14 +148,14 @@ public sealed class SniperRifleControl: MonoBehaviour
                 Vector3 pos = Input.touches[i].position;
                 if (pos.x <= screenRight && pos.x >= screenLeft && pos.y >= screenHeight)
                 {
-                    this.pointerDelta = pos;
+                    this.pointerPos = pos;
 
                     if (!this.isRotate)
                     {
                         this.isRotate = true;
                         // A new drag starts from its own position, so the first frame has zero
                         // delta and the view does not jump.
-                        m_PreviousPos = pointerDelta;
+                        m_PreviousPos = pointerPos;
                     }
                     isSuccess = true;
                     break;
@@ -169,8 +169,8 @@ public sealed class SniperRifleControl: MonoBehaviour
             this.isRotate = false;
 
         // Example: a 0.1-inch swipe at Zoom 1 gives 18 degrees. At Zoom 3 it gives 6 degrees.
-        motionPoint.x = ((K * (pointerDelta.x - m_PreviousPos.x)) / (scaleRatio.x * Zoom));
-        motionPoint.y = ((K * (pointerDelta.y - m_PreviousPos.y)) / (scaleRatio.y * Zoom));
+        motionPoint.x = ((K * (pointerPos.x - m_PreviousPos.x)) / (scaleRatio.x * Zoom));
+        motionPoint.y = ((K * (pointerPos.y - m_PreviousPos.y)) / (scaleRatio.y * Zoom));
 
         // Motion under 1 degree of magnitude is ignored, and the previous position is kept until
         // the motion passes that threshold. Small moves therefore add up instead of being lost.
@@ -178,7 +178,7 @@ public sealed class SniperRifleControl: MonoBehaviour
         {
             float relativeMotionX = Mathf.Abs(motionPoint.x);
             float relativeMotionY = Mathf.Abs(motionPoint.y);
-            m_PreviousPos = pointerDelta;
+            m_PreviousPos = pointerPos;
 
             float newValueX = this.oldEulers.y + motionPoint.x;
             // The lerp factor is the size of the motion times the frame time. Fast swipes close

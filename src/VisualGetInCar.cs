@@ -143,7 +143,7 @@ public class VisualGetInCar : MonoBehaviour {
 		VechInfN veh;
 
 		Vector3 pos = characterInfo.TF.position;
-		Vector3 size = Vector3.zero;
+		Vector3 vehPos = Vector3.zero;
 
 		Collider[] col = Physics.OverlapSphere(pos, DetectRadius);
 		float squareDist = float.MaxValue;
@@ -156,9 +156,9 @@ public class VisualGetInCar : MonoBehaviour {
 			veh = col[i].GetComponent<VechInfN>();
 			if (veh == null || veh.DetailsVehicle.BlockSeat) continue;
 
-			size = veh.TF.position;
+			vehPos = veh.TF.position;
 
-			curDist = (pos.x - size.x) * (pos.x - size.x) + (pos.y - size.y) * (pos.y - size.y) + (pos.z - size.z) * (pos.z - size.z);
+			curDist = (pos.x - vehPos.x) * (pos.x - vehPos.x) + (pos.y - vehPos.y) * (pos.y - vehPos.y) + (pos.z - vehPos.z) * (pos.z - vehPos.z);
 			if (curDist < squareDist) {
 				squareDist = curDist;
 				nearVeh = veh;
@@ -324,12 +324,12 @@ public class VisualGetInCar : MonoBehaviour {
 			}
 			if (detectTime <= 0f) {
 				detectTime = defaultTimeSeat;
-				Vector3 dist = characterInfo.TF.position;
+				Vector3 charPos = characterInfo.TF.position;
 				Vector3 pos = targetVeh.TF.position;
 
 				// Example: 11 units away gives 121, which is above the default of 100, so boarding
 				// breaks.
-				float sqrD = (dist.x - pos.x) * (dist.x - pos.x) + (dist.y - pos.y) * (dist.y - pos.y) + (dist.z - pos.z) * (dist.z - pos.z);
+				float sqrD = (charPos.x - pos.x) * (charPos.x - pos.x) + (charPos.y - pos.y) * (charPos.y - pos.y) + (charPos.z - pos.z) * (charPos.z - pos.z);
 
 				if (SquareDistanceToBrake > 0 && sqrD > SquareDistanceToBrake) {
 					OnBrakeSeat();

@@ -44,24 +44,24 @@ public class WlkrMainCtrl : MonoBehaviour
 		lc = Info.lane;
 		Vector3 point1, point2;
 
-		int num = Info.curPoint;
+		int curPoint = Info.curPoint;
 		if (Info.inverseDirection)
 		{
-			if (num == 0)
+			if (curPoint == 0)
 			{
 				return lc.points[0];
 			}
-			point1 = lc.points[num];
-			point2 = lc.points[num - 1];
+			point1 = lc.points[curPoint];
+			point2 = lc.points[curPoint - 1];
 		}
 		else
 		{
-			if (num == lc.CountPoints - 1)
+			if (curPoint == lc.CountPoints - 1)
 			{
 				return lc.points[lc.CountPoints - 1];
 			}
-			point1 = lc.points[num];
-			point2 = lc.points[num + 1];
+			point1 = lc.points[curPoint];
+			point2 = lc.points[curPoint + 1];
 		}
 
 		float rand = Random.Range(0.0f, 1.0f);
