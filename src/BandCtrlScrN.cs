@@ -26,7 +26,7 @@ public class BandCtrlScrN : WlkrMainCtrl {
     private                                      HealScr                targetHealther;
     private                                      HealScr                myHealther;
     
-    private                                      Vector3                temp;
+    private                                      Vector3                toTarget;
     private                                      GameObject             player;
     private                                      Collider               mainCollider;
     private                                      DmgScr                 damager;
@@ -304,17 +304,17 @@ public class BandCtrlScrN : WlkrMainCtrl {
                 break;
             case BanditState.Moving:
                 if (targetPos != null) {
-                    temp = targetPos.position - selfTrans.position;
+                    toTarget = targetPos.position - selfTrans.position;
                     // A target at or past the visibility radius makes the bandit give up and walk
                     // home.
-                    if (temp.sqrMagnitude >= sqrVisibilityRadius) {
+                    if (toTarget.sqrMagnitude >= sqrVisibilityRadius) {
                         WalkingToHome();
                     }
                     else if (HaveGun) {
                         // Gunmen keep their distance: they run closer only while farther than
                         // about 71% of the visibility radius (the square root of 0.5), then stop
                         // and shoot.
-                        if (temp.sqrMagnitude >= sqrVisibilityRadius * 0.5f) {
+                        if (toTarget.sqrMagnitude >= sqrVisibilityRadius * 0.5f) {
                             Running();
                         }
                         else{
@@ -322,7 +322,7 @@ public class BandCtrlScrN : WlkrMainCtrl {
                             SetAttackType(2);
                         }
                     }
-                    else if (temp.sqrMagnitude >= sqrDistance) {
+                    else if (toTarget.sqrMagnitude >= sqrDistance) {
                         Running();
                     }
                     else {
@@ -352,16 +352,16 @@ public class BandCtrlScrN : WlkrMainCtrl {
                     SetAttackType(0);
                 }
                 else if (targetPos != null) {
-                    temp = targetPos.position - selfTrans.position;
+                    toTarget = targetPos.position - selfTrans.position;
                     
                     if (HaveGun) {
                         // With 0.8 and 0.05 applied to squared radii, a gunman at radius 20 chases
                         // past about 17.9 and backs off inside about 4.5, shooting in between.
-                        if (temp.sqrMagnitude >= sqrVisibilityRadius * 0.8f) {
+                        if (toTarget.sqrMagnitude >= sqrVisibilityRadius * 0.8f) {
                             behaviorType = BanditState.Moving;
                             StopShooting();
                         }
-                        else if (temp.sqrMagnitude <= sqrVisibilityRadius * 0.05f) {
+                        else if (toTarget.sqrMagnitude <= sqrVisibilityRadius * 0.05f) {
                             behaviorType = BanditState.MovingAway;
                             
                             StopShooting();
@@ -380,7 +380,7 @@ public class BandCtrlScrN : WlkrMainCtrl {
                     else {
                         // Melee bandits chase again once the target is about 5% beyond striking
                         // range (1.1 on the squared distance), or whenever the player is in a car.
-                        if (temp.sqrMagnitude >= sqrDistance * 1.1f ||
+                        if (toTarget.sqrMagnitude >= sqrDistance * 1.1f ||
                             CopContrlN.Instance.userInCar) {
                             behaviorType = BanditState.Moving;
                             Running();

@@ -71,7 +71,7 @@ public class CopNPC : WlkrMainCtrl
 	private HealScr targetHealther;
 	[HideInInspector]
 	public HealScr myHealther;
-	private Vector3 temp;
+	private Vector3 toTarget;
 
 	private Collider mainCollider;
 	private Rigidbody body;
@@ -326,9 +326,9 @@ public class CopNPC : WlkrMainCtrl
                 break;
             case PolicemanState.Idle:
                 if (targetPos != null) {
-                    temp = targetPos.position - selfTrans.position;
+                    toTarget = targetPos.position - selfTrans.position;
 
-                    float sqrMagnitude = temp.sqrMagnitude;
+                    float sqrMagnitude = toTarget.sqrMagnitude;
                     // Beyond about 1.73x the radius a patrol cop gives up; pursuit cops never do.
                     if (sqrMagnitude >= 3f * sqrVisibilityRadius && !createForPursuit) {
                         behaviorType = PolicemanState.Patrol;
@@ -357,13 +357,13 @@ public class CopNPC : WlkrMainCtrl
                 break;
             case PolicemanState.Moving:
                 if (targetPos != null && behaviorType != PolicemanState.FallBack) {
-                    temp = targetPos.position - selfTrans.position;
-                    if (temp.sqrMagnitude >= 3f * sqrVisibilityRadius && !createForPursuit) {
+                    toTarget = targetPos.position - selfTrans.position;
+                    if (toTarget.sqrMagnitude >= 3f * sqrVisibilityRadius && !createForPursuit) {
                         PatrolFurther();
                     } else if (HaveGun) {
                         // Keeps closing in until within about 0.71x the radius (the square of 0.5
                         // scaled radius), then stops and opens fire.
-                        if (temp.sqrMagnitude >= sqrVisibilityRadius * 0.5f) {
+                        if (toTarget.sqrMagnitude >= sqrVisibilityRadius * 0.5f) {
                             SetTargetParams(targetPos, Vector3.zero, false);
                         } else {
                             StopMoving();
@@ -378,7 +378,7 @@ public class CopNPC : WlkrMainCtrl
                             }
                         }
                     } else {
-                        if (temp.sqrMagnitude >= sqrDistance) {
+                        if (toTarget.sqrMagnitude >= sqrDistance) {
                             SetTargetParams(targetPos, Vector3.zero, false);
                         } else {
                             StopMoving();
@@ -405,13 +405,13 @@ public class CopNPC : WlkrMainCtrl
                     if (moveType != MovementType.Idle)
                         moveType = MovementType.Idle;
 
-                    temp = targetPos.position - selfTrans.position;
+                    toTarget = targetPos.position - selfTrans.position;
                     // Out of sight, stop shooting and chase; in melee range switch from gun or
                     // none to fists; in between, start one shooting loop guarded by gunAttack.
-                    if (temp.sqrMagnitude >= sqrVisibilityRadius) {
+                    if (toTarget.sqrMagnitude >= sqrVisibilityRadius) {
                         StopShooting();
                         StartRunToTarget();
-                    } else if (temp.sqrMagnitude <= sqrDistance) {
+                    } else if (toTarget.sqrMagnitude <= sqrDistance) {
 					
                         if (attackType == 0 || attackType == 2) {
                             HaveGun = false;
