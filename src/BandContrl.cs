@@ -145,7 +145,7 @@ public class BandContrl : MonoBehaviour {
                         pull.RemoveAt(0);
                     } else {
                         curBandit = Instantiate(BanditPrefabs[curBanditType], basePos + displacement,
-                        Quaternion.identity) as GameObject;
+                        Quaternion.identity);
                     }
                     
                     curBandit.name += curBandit.GetInstanceID();

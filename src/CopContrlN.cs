@@ -218,7 +218,7 @@ public class CopContrlN : MonoBehaviour
 		{
 			if (MTLCtrlN.I.points.Count > 0)
 			{
-				policemanObject = Instantiate(PolicePrefabs[Random.Range(0, PolicePrefabs.Length)], MTLCtrlN.I.points[Random.Range(0, MTLCtrlN.I.points.Count)].position, Quaternion.identity) as GameObject;
+				policemanObject = Instantiate(PolicePrefabs[Random.Range(0, PolicePrefabs.Length)], MTLCtrlN.I.points[Random.Range(0, MTLCtrlN.I.points.Count)].position, Quaternion.identity);
 				policemanObject.name += policemanObject.GetInstanceID();
 				policeComponent = policemanObject.GetComponent<CopNPC>();
 				policeComponent.controller = this;
@@ -368,7 +368,7 @@ public class CopContrlN : MonoBehaviour
 							}
 							else
 							{
-								policemanObject = Instantiate(PolicePrefabs[Random.Range(0, 100) % PolicePrefabs.Length], posForCops.position, Quaternion.identity) as GameObject;
+								policemanObject = Instantiate(PolicePrefabs[Random.Range(0, 100) % PolicePrefabs.Length], posForCops.position, Quaternion.identity);
 								if(policemanObject != null)
 								{
 									policemanObject.name += policemanObject.GetInstanceID();
@@ -415,7 +415,7 @@ public class CopContrlN : MonoBehaviour
 			return null;
 		else
 		{
-			policemanObject = Instantiate(PolicePrefabs[Random.Range(0, 100) % PolicePrefabs.Length], posForCops.position, Quaternion.identity) as GameObject;
+			policemanObject = Instantiate(PolicePrefabs[Random.Range(0, 100) % PolicePrefabs.Length], posForCops.position, Quaternion.identity);
 			if(policemanObject != null)
 			{
 				policemanObject.name += policemanObject.GetInstanceID();

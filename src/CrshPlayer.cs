@@ -244,8 +244,7 @@ public class CrshPlayer : MonoBehaviour
 	{
 		if (targ != null)
 		{
-			var _cb = targ.GetComponent<AboutCar>();
-			bool _car = _cb;
+			bool _car = targ.GetComponent<AboutCar>();
 			targTF = targ;
 			if (_car)
 				carHeal = targTF.GetComponent<CrLScrN>();

@@ -416,13 +416,13 @@ public sealed class ImprovedAICharacterControl : MonoBehaviour
         {
             if (!this.lookTarget)
             {
-                this.LookAtTarget((Transform)null);
+                this.LookAtTarget(null);
                 EditorDebugError.AnyError(this.GetType(), "LookTarget is null");
             }
             else
             {
                 Vector3 tmpLookTargetPos = this.lookTarget.position;
-                Vector3 tmpPos3 = (this.Character as CharAbout).TF.position;
+                Vector3 tmpPos3 = this.Character.TF.position;
                 this.moveControl.Info.Direction.x = tmpLookTargetPos.x - tmpPos3.x;
                 this.moveControl.Info.Direction.z = tmpLookTargetPos.z - tmpPos3.z;
                 this.moveControl.Info.TypeMove = MovementType.Idle;
@@ -528,7 +528,7 @@ public sealed class ImprovedAICharacterControl : MonoBehaviour
             NewNextPos.z -= this.moveControl.Info.CurPos.z;
             if (NewNextPos.x * NewNextPos.x + NewNextPos.y * NewNextPos.y + NewNextPos.z * NewNextPos.z > defaultWarpAI)
             {
-                this.Agent.Warp((this.Character as CharAbout).TF.position);
+                this.Agent.Warp(this.Character.TF.position);
             }
             else
             {
