@@ -84,7 +84,7 @@ public class BannerController : MonoBehaviour
             string Region = (StaticData.RUL ? "RU" : "EN");
 
             // Create banner
-            GO = Instantiate(Resources.Load("Banners/Banner") as GameObject) as GameObject;
+            GO = Instantiate(Resources.Load("Banners/Banner") as GameObject);
             // targeting Prefab canvas = Sprites
             Sprite imageBanner = Resources.Load<Sprite>("Banners/" + Region);
 

@@ -25,7 +25,7 @@ public class HBonScN : MonoBehaviour
     private void FindObjects() {
         if (EnemyHealCtrlN.Instance == null) {
             prefabsOnScene.Clear();
-            GameObject healtCanvas = (GameObject)Instantiate(HealthBarPrefab);
+            GameObject healtCanvas = Instantiate(HealthBarPrefab);
             prefabsOnScene.Add(healtCanvas);
         } else {
             bool recreate = false;
@@ -39,7 +39,7 @@ public class HBonScN : MonoBehaviour
             }
             if (!recreate) {
                 prefabsOnScene.Clear();
-                GameObject healtCanvas = (GameObject)Instantiate(HealthBarPrefab);
+                GameObject healtCanvas = Instantiate(HealthBarPrefab);
                 prefabsOnScene.Add(healtCanvas);
             }
         }

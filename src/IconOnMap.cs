@@ -66,7 +66,7 @@ public class IconOnMap
     public void Init(Sprite sprite)
     {
         // Instantiates the "IconMiniMap" prefab, which must have a RectTransform and an Image.
-        thisGO = (GameObject)GameObject.Instantiate(PrefabsData.Get("IconMiniMap"));
+        thisGO = GameObject.Instantiate(PrefabsData.Get("IconMiniMap"));
         Icon = thisGO.GetComponent<RectTransform>();
         Icon.GetComponent<Image>().sprite = sprite;
     }

@@ -169,7 +169,7 @@ public class ImgViewScr : MonoBehaviour {
 	void CreateImage (string nameImage, ref Vector2 pos, ref Vector3 localScale, ImageViewerPlace place){
 		// The prefab is looked up by name in PrefabsData; if the instance has no RectTransform it
 		// is destroyed and nothing is shown.
-		GameObject img = (GameObject)Instantiate(PrefabsData.Get(nameImage));
+		GameObject img = Instantiate(PrefabsData.Get(nameImage));
 		image = img.GetComponent<RectTransform>();
 		if (image != null){
 			CreateImage(image, ref pos, ref localScale, place);
