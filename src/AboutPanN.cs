@@ -60,7 +60,7 @@ public class AboutPanN : MonoBehaviour
         countN = Screen.width / 6;
 
         // At 1920 wide the slide is 160 * 1.5 = 240 units.
-        initWn = wayY * (Screen.width / 1280.0F);
+        initWn = wayY * (Screen.width / MAX_SCREEN_WIDTH);
 
     }
 
@@ -191,7 +191,7 @@ public class AboutPanN : MonoBehaviour
                 if (length<0) { length = -length; }
                 // Adds 80% of the vertical gap to the parent; wayY 160, gap 100, width 1920 give
                 // (160 + 80) * 1.5 = 360.
-                initWn = (wayY + length * 0.8f) * (Screen.width / 1280.0F);
+                initWn = (wayY + length * 0.8f) * (Screen.width / MAX_SCREEN_WIDTH);
             }
             fdY = initWn;
         }

@@ -14,7 +14,7 @@ public class CtrlQuestUIn : MonoBehaviour
     /// </summary>
     public void Deactive()
     {
-        if (itID != -1)
+        if (itID != TimCtrlN.NULL_ID)
         {
             itID = TimCtrlN.Instance.StopTimer(itID);
         }
