@@ -30,8 +30,8 @@ public class BannerController : MonoBehaviour
     public int frequency = 2;
 
     // private
-    private int rand;
-    bool kostil2;
+    private int showCounter;
+    bool networkBannerWasOn;
     GameObject GO;
     #endregion Variables
 
@@ -72,11 +72,11 @@ public class BannerController : MonoBehaviour
     {
         if (GameMenu.Instance != null && GameMenu.Instance.CanvasRoot != null)
         {
-            if (rand != 0){
+            if (showCounter != 0){
                 // Skipped calls advance the counter too. With frequency 2, call one shows (0 to
                 // 1), call two is skipped (1 to 0) and call three shows. A failed creation leaves
                 // the counter at 0, so the next call tries again.
-                rand = (rand + 1) % frequency;
+                showCounter = (showCounter + 1) % frequency;
                 return false;
             }
 
@@ -94,7 +94,7 @@ public class BannerController : MonoBehaviour
                 RectTransform rt = GO.GetComponent<RectTransform>();
                 if (rt != null)
                 {
-                    rand = (rand + 1) % frequency;
+                    showCounter = (showCounter + 1) % frequency;
                     
                     rt.GetChild(0).GetComponent<Image>().sprite = imageBanner;
                     // Parenting and then zeroing anchors and size stretches the banner over the
@@ -111,7 +111,7 @@ public class BannerController : MonoBehaviour
                     rt.sizeDelta = zero;
 
                     // Saved before hiding so Close can bring the network banner back.
-                    kostil2 = AdCernel.IsBanner;
+                    networkBannerWasOn = AdCernel.IsBanner;
                     AdCernel.IsBanner = false;
                     AdCernel.HideAd();
 
@@ -162,8 +162,8 @@ public class BannerController : MonoBehaviour
             Destroy(GO);
         }
         // The network banner is shown again only if it was on before ShowBanner.
-        AdCernel.IsBanner = kostil2;
-        if (kostil2)
+        AdCernel.IsBanner = networkBannerWasOn;
+        if (networkBannerWasOn)
         {
             AdCernel.ShowBanner();
         }

@@ -40,12 +40,12 @@ public class InitAdCernel : MonoBehaviour
 
     void AccessInternet()
     {
-        NetworkReachability Rech = Application.internetReachability;
+        NetworkReachability reachability = Application.internetReachability;
         // The access flag makes initialization fire on each offline-to-online change, not on every
         // check.
         if (!access)
         {
-            if (Rech != NetworkReachability.NotReachable)
+            if (reachability != NetworkReachability.NotReachable)
             {
                 access = true;
                 timerForMessage = 0;
@@ -55,13 +55,13 @@ public class InitAdCernel : MonoBehaviour
         }
         else
         {
-            if (Rech == NetworkReachability.NotReachable)
+            if (reachability == NetworkReachability.NotReachable)
             {
                 access = false;
             }
         }
 
-        if (Rech == NetworkReachability.NotReachable)
+        if (reachability == NetworkReachability.NotReachable)
         {
             // Each offline check adds one period. With the defaults of 30 and 120, and counting
             // the Awake check, the fourth consecutive offline check (about 90 seconds in) reaches
