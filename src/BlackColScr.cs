@@ -38,7 +38,7 @@ public class BlackColScr : MonoBehaviour
             // state is 1.
             alpha.a += step * TmngrScr.TimeDeltaTime;
             Image.color = alpha;
-            yield return yi2;
+            yield return endOfFrame;
         }
         Default();
     }
@@ -53,7 +53,7 @@ public class BlackColScr : MonoBehaviour
         {
             alpha.a -= step * TmngrScr.TimeDeltaTime;
             Image.color = alpha;
-            yield return yi2;
+            yield return endOfFrame;
         }
         Default();
     }
@@ -71,7 +71,7 @@ public class BlackColScr : MonoBehaviour
         {
             alpha.a += step * TmngrScr.TimeDeltaTime;
             Image.color = alpha;
-            yield return yi2;
+            yield return endOfFrame;
         }
         alpha.a = 1;
         Image.color = alpha;
@@ -81,13 +81,13 @@ public class BlackColScr : MonoBehaviour
         {
             alpha.a -= step * TmngrScr.TimeDeltaTime;
             Image.color = alpha;
-            yield return yi2;
+            yield return endOfFrame;
         }
         Default();
     }
     #endregion Corountine
 
-    private YieldInstruction yi2 = new WaitForEndOfFrame();
+    private YieldInstruction endOfFrame = new WaitForEndOfFrame();
 
     #region MonoBehaviour
     private void Awake()

@@ -159,10 +159,10 @@ public class CellarPhCtrlN: MonoBehaviour
                 currentCaller.EndTalkingEvent();
             // Removing by index keeps the order of the rest of the queue; the next caller, if
             // any, becomes current and rings after a fresh wait.
-            int a = CallersList.IndexOf(currentCaller);
-            if (a != -1)
+            int index = CallersList.IndexOf(currentCaller);
+            if (index != -1)
             {
-                CallersList.RemoveAt(a);
+                CallersList.RemoveAt(index);
             }
             currentCaller = null;
             RestartQueue();
@@ -180,8 +180,8 @@ public class CellarPhCtrlN: MonoBehaviour
             // becomes current; a lone caller stays current and rings again after 30 seconds.
             if (CallersList.Count > 1)
             {
-                int a = CallersList.IndexOf(currentCaller);
-                CallersList.RemoveAt(a);
+                int index = CallersList.IndexOf(currentCaller);
+                CallersList.RemoveAt(index);
                 CallersList.Add(currentCaller);
                 currentCaller = CallersList[0];
             }

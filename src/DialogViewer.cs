@@ -61,11 +61,11 @@ public class DialogViewer : MonoBehaviour
     /// <summary>
     /// Replaces any dialog being shown; texts[i] is shown for times[i] seconds.
     /// </summary>
-    public void ManualShow(string[] txts, float[] fls, bool isMacro)
+    public void ManualShow(string[] txts, float[] durations, bool isMacro)
     {
         HidePanels();
         texts = txts;
-        times = fls;
+        times = durations;
         macro = isMacro;
         current = -1;
         timeLeft = 0f;
