@@ -25,22 +25,22 @@ public class HBonScN : MonoBehaviour
     private void FindObjects() {
         if (EnemyHealCtrlN.Instance == null) {
             prefabsOnScene.Clear();
-            GameObject healtCanvas = Instantiate(HealthBarPrefab);
-            prefabsOnScene.Add(healtCanvas);
+            GameObject healthCanvas = Instantiate(HealthBarPrefab);
+            prefabsOnScene.Add(healthCanvas);
         } else {
-            bool recreate = false;
-            // recreate is true when a spawned canvas still exists; only when none survives is a
+            bool canvasLeft = false;
+            // canvasLeft is true when a spawned canvas still exists; only when none survives is a
             // new one spawned.
-            foreach (GameObject gmeObj in prefabsOnScene) {
-                if (gmeObj != null) {
-                    recreate = true;
+            foreach (GameObject canvas in prefabsOnScene) {
+                if (canvas != null) {
+                    canvasLeft = true;
                     break;
                 }
             }
-            if (!recreate) {
+            if (!canvasLeft) {
                 prefabsOnScene.Clear();
-                GameObject healtCanvas = Instantiate(HealthBarPrefab);
-                prefabsOnScene.Add(healtCanvas);
+                GameObject healthCanvas = Instantiate(HealthBarPrefab);
+                prefabsOnScene.Add(healthCanvas);
             }
         }
     }

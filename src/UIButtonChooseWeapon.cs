@@ -36,13 +36,13 @@ public class UIButtonChooseWeapon : MonoBehaviour
     /// </summary>
     public void Active(bool status)
     {
-        float a = status ? 1f : 0.5f;
-        Color l;
+        float alpha = status ? 1f : 0.5f;
+        Color color;
         for (int i = 0; i < this.Images.Length; i++)
         {
-            l = this.Images[i].color;
-            l.a = a;
-            this.Images[i].color = l;
+            color = this.Images[i].color;
+            color.a = alpha;
+            this.Images[i].color = color;
         }
     }
 }

@@ -16,19 +16,19 @@ public class UIPanelChooseWeaponInPause: IPanelElementUI
     {
         for (int i = 0; i < this.ButtonsChooseWeaponPanels.Length; i++)
         {
-            UIButtonChooseWeapon cwpau = this.ButtonsChooseWeaponPanels[i];
+            UIButtonChooseWeapon button = this.ButtonsChooseWeaponPanels[i];
 
-            if (cwpau.TypeButton == WeaponsSubTypes.FISTS)
+            if (button.TypeButton == WeaponsSubTypes.FISTS)
             {
-                cwpau.Set(false, this.weaponControl.CurrentTypeWeapon == WeaponsSubTypes.FISTS, null);
-                cwpau.Active(true);
+                button.Set(false, this.weaponControl.CurrentTypeWeapon == WeaponsSubTypes.FISTS, null);
+                button.Active(true);
                 this.ButtonsChooseWeaponPanel.ActiveClickable((int)WeaponsSubTypes.FISTS, true);
             }
             else
             {
-                cwpau.Set(false, false, null);
-                cwpau.Active(false);
-                this.ButtonsChooseWeaponPanel.ActiveClickable((int)cwpau.TypeButton, false);
+                button.Set(false, false, null);
+                button.Active(false);
+                this.ButtonsChooseWeaponPanel.ActiveClickable((int)button.TypeButton, false);
             }
 
             //наличие оружия в слоте
@@ -36,15 +36,15 @@ public class UIPanelChooseWeaponInPause: IPanelElementUI
             {
                 PropertiesWeapon pw = this.weaponControl.data.AvailableWeapons[ii];
 
-                if (cwpau.TypeButton == pw.SubType)
+                if (button.TypeButton == pw.SubType)
                 {
                     this.ButtonsChooseWeaponPanel.ActiveClickable((int)pw.SubType, true);
 
                     // Ammo is shown as "in magazine/total", and the label is hidden for unlimited
                     // ammo.
-                    cwpau.Set(!pw.UnlimitAmmo, this.weaponControl.CurrentTypeWeapon == pw.SubType, pw.CurCountAmmoInCage + "/" + pw.CountAmmo);
+                    button.Set(!pw.UnlimitAmmo, this.weaponControl.CurrentTypeWeapon == pw.SubType, pw.CurCountAmmoInCage + "/" + pw.CountAmmo);
 
-                    cwpau.Active(true);
+                    button.Active(true);
 
                     break;
                 }
