@@ -43,38 +43,38 @@ public class MapZoneOwner : MonoBehaviour
     /// Fades the current sprite out over fadeTime in unscaled time, swaps it, then fades the new
     /// one in. None is never shown.
     /// </summary>
-    IEnumerator ChangeOwner(Owner nO)
+    IEnumerator ChangeOwner(Owner newOwner)
     {
         // Setting the same owner starts a coroutine that exits at once; sets made during a fade
         // can run alongside it.
-        if (nO == _owner)
+        if (newOwner == _owner)
         {
             yield break;
         }
-        float c, n;
+        float now, end;
         if (_owner != Owner.None)
         {
-            c = Time.realtimeSinceStartup;
-            n = c + fadeTime;
-            while (c < n)
+            now = Time.realtimeSinceStartup;
+            end = now + fadeTime;
+            while (now < end)
             {
-                c = Time.realtimeSinceStartup;
-                zoneRenderer.color = Color.Lerp(cHidden, Color.white, (n - c) / fadeTime);
+                now = Time.realtimeSinceStartup;
+                zoneRenderer.color = Color.Lerp(cHidden, Color.white, (end - now) / fadeTime);
                 yield return null;
             }
         }
-        _owner = nO;
+        _owner = newOwner;
         if (_owner != Owner.None)
         {
             // Sprite index is the enum value minus one, so zoneSprites[0] is Player and [1] is
             // Martinez.
             zoneRenderer.sprite = zoneSprites[(int)_owner - 1];
-            c = Time.realtimeSinceStartup;
-            n = c + fadeTime;
-            while (c < n)
+            now = Time.realtimeSinceStartup;
+            end = now + fadeTime;
+            while (now < end)
             {
-                c = Time.realtimeSinceStartup;
-                zoneRenderer.color = Color.Lerp(Color.white, cHidden, (n - c) / fadeTime);
+                now = Time.realtimeSinceStartup;
+                zoneRenderer.color = Color.Lerp(Color.white, cHidden, (end - now) / fadeTime);
                 yield return null;
             }
         }

@@ -78,24 +78,24 @@ namespace GameMaps
     /// </summary>
     void MaxSize()
     {
-      Vector2 a = new Vector2(float.MaxValue, float.MaxValue);
-      Vector2 b = new Vector2(float.MinValue, float.MinValue);
+      Vector2 min = new Vector2(float.MaxValue, float.MaxValue);
+      Vector2 max = new Vector2(float.MinValue, float.MinValue);
       Vector3 v3;
-      var bounds = SpritesMap.GetComponentsInChildren<SpriteRenderer>();
-      for (int i = 0; i < bounds.Length; i++)
+      var renderers = SpritesMap.GetComponentsInChildren<SpriteRenderer>();
+      for (int i = 0; i < renderers.Length; i++)
       {
-        v3 = bounds[i].bounds.max;
-        if (v3.x > b.x) b.x = v3.x;
-        if (v3.z > b.y) b.y = v3.z;
-        v3 = bounds[i].bounds.min;
-        if (v3.x < a.x) a.x = v3.x;
-        if (v3.z < a.y) a.y = v3.z;
+        v3 = renderers[i].bounds.max;
+        if (v3.x > max.x) max.x = v3.x;
+        if (v3.z > max.y) max.y = v3.z;
+        v3 = renderers[i].bounds.min;
+        if (v3.x < min.x) min.x = v3.x;
+        if (v3.z < min.y) min.y = v3.z;
       }
-      sizeCap = Mathf.Max((b.y - a.y) / 2, (b.x - a.x) / (2 * mapCam.aspect));
-      x0Limit = a.x;
-      x1Limit = b.x;
-      z0Limit = a.y;
-      z1Limit = b.y;
+      sizeCap = Mathf.Max((max.y - min.y) / 2, (max.x - min.x) / (2 * mapCam.aspect));
+      x0Limit = min.x;
+      x1Limit = max.x;
+      z0Limit = min.y;
+      z1Limit = max.y;
     }
 
     void UpdateTouches()
