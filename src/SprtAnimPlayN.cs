@@ -272,9 +272,9 @@ public class SprtAnimPlayN : MonoBehaviour
       // Steps of 5 degrees from 135 down to -220 move Target around a circle of radius 44.
       for (int i = 135; i > -225; i -= 5)
       {
-        float j = i * 0.01745329f;
-        tmpV3.x = radius * Mathf.Cos(j);
-        tmpV3.y = radius * Mathf.Sin(j);
+        float angle = i * 0.01745329f;
+        tmpV3.x = radius * Mathf.Cos(angle);
+        tmpV3.y = radius * Mathf.Sin(angle);
         // Fires at 45, -45 and -135, so the highlight advances three times per sweep and n wraps
         // around ListImage.
         if (i % 90 != 0 && i % 45 == 0 && i != 0)

@@ -123,15 +123,15 @@ public class TargeterController : MonoBehaviour {
 		var up = Vector3.up;
 		// This is a horizontal axis at right angles to the view direction, so markers spread
 		// sideways as seen from the camera.
-		var p = Vector3.Cross(t.position - combatCam.transform.position, up).normalized;
+		var right = Vector3.Cross(t.position - combatCam.transform.position, up).normalized;
 		var positions = new Vector3[4];
 
 		// The top corners sit 0.33 of the height above the target point and the bottom corners
 		// 0.66 below it, so they frame a pivot about one third from the top.
-		positions[0] = combatCam.WorldToScreenPoint(t.position - p * offset_w + up * offset_h * 0.33f);
-		positions[1] = combatCam.WorldToScreenPoint(t.position + p * offset_w + up * offset_h * 0.33f);
-		positions[2] = combatCam.WorldToScreenPoint(t.position - p * offset_w - up * offset_h * 0.66f);
-		positions[3] = combatCam.WorldToScreenPoint(t.position + p * offset_w - up * offset_h * 0.66f);
+		positions[0] = combatCam.WorldToScreenPoint(t.position - right * offset_w + up * offset_h * 0.33f);
+		positions[1] = combatCam.WorldToScreenPoint(t.position + right * offset_w + up * offset_h * 0.33f);
+		positions[2] = combatCam.WorldToScreenPoint(t.position - right * offset_w - up * offset_h * 0.66f);
+		positions[3] = combatCam.WorldToScreenPoint(t.position + right * offset_w - up * offset_h * 0.66f);
 
 		// These steps line up the left corners on the same x, the right corners on the same x, the
 		// top pair on the higher y and the bottom pair on the lower y, giving an upright rectangle
