@@ -18,51 +18,51 @@ public class BulhitN : MonoBehaviour
 		{
 		case BulhitN.Material.Wood:
 		{
-			GameObject hitObjectFromPool = BullHitCtrlPool.I.GetHitObjectFromPool(0);
-			hitObjectFromPool.transform.position = point;
-			hitObjectFromPool.transform.rotation = Quaternion.LookRotation(normal);
-			hitObjectFromPool.SetActive(true);
+			GameObject effect = BullHitCtrlPool.I.GetHitObjectFromPool((int)BulhitN.Material.Wood);
+			effect.transform.position = point;
+			effect.transform.rotation = Quaternion.LookRotation(normal);
+			effect.SetActive(true);
 			break;
 		}
 		case BulhitN.Material.Metal:
 		{
-			GameObject gameObject = BullHitCtrlPool.I.GetHitObjectFromPool(1);
-			gameObject.transform.position = point;
-			gameObject.transform.rotation = Quaternion.LookRotation(normal);
-			gameObject.SetActive(true);
+			GameObject effect = BullHitCtrlPool.I.GetHitObjectFromPool((int)BulhitN.Material.Metal);
+			effect.transform.position = point;
+			effect.transform.rotation = Quaternion.LookRotation(normal);
+			effect.SetActive(true);
 			break;
 		}
 		case BulhitN.Material.Concrete:
 		{
-			GameObject hitObjectFromPool2 = BullHitCtrlPool.I.GetHitObjectFromPool(2);
-			hitObjectFromPool2.transform.position = point;
-			hitObjectFromPool2.transform.rotation = Quaternion.LookRotation(normal);
-			hitObjectFromPool2.SetActive(true);
+			GameObject effect = BullHitCtrlPool.I.GetHitObjectFromPool((int)BulhitN.Material.Concrete);
+			effect.transform.position = point;
+			effect.transform.rotation = Quaternion.LookRotation(normal);
+			effect.SetActive(true);
 			break;
 		}
 		case BulhitN.Material.Dirt:
 		{
-			GameObject hitObjectFromPool3 = BullHitCtrlPool.I.GetHitObjectFromPool(3);
-			hitObjectFromPool3.transform.position = point;
-			hitObjectFromPool3.transform.rotation = Quaternion.LookRotation(normal);
-			hitObjectFromPool3.SetActive(true);
+			GameObject effect = BullHitCtrlPool.I.GetHitObjectFromPool((int)BulhitN.Material.Dirt);
+			effect.transform.position = point;
+			effect.transform.rotation = Quaternion.LookRotation(normal);
+			effect.SetActive(true);
 			break;
 		}
 		case BulhitN.Material.Sand:
 		{
-			GameObject hitObjectFromPool5 = BullHitCtrlPool.I.GetHitObjectFromPool(4);
-			hitObjectFromPool5.transform.position = point;
-			hitObjectFromPool5.transform.rotation = Quaternion.LookRotation(normal);
-			hitObjectFromPool5.SetActive(true);
+			GameObject effect = BullHitCtrlPool.I.GetHitObjectFromPool((int)BulhitN.Material.Sand);
+			effect.transform.position = point;
+			effect.transform.rotation = Quaternion.LookRotation(normal);
+			effect.SetActive(true);
 			break;
 		}
 		// Any value outside the enum falls back to the wood effect, pool index 0.
 		default:
 		{
-			GameObject hitObjectFromPool4 = BullHitCtrlPool.I.GetHitObjectFromPool(0);
-			hitObjectFromPool4.transform.position = point;
-			hitObjectFromPool4.transform.rotation = Quaternion.LookRotation(normal);
-			hitObjectFromPool4.SetActive(true);
+			GameObject effect = BullHitCtrlPool.I.GetHitObjectFromPool((int)BulhitN.Material.Wood);
+			effect.transform.position = point;
+			effect.transform.rotation = Quaternion.LookRotation(normal);
+			effect.SetActive(true);
 			break;
 		}
 		}
