@@ -89,7 +89,7 @@ public class TScarsAITraff : MonoBehaviour
     Transform myTransform;
     [HideInInspector] public float carSpeed;
     float currentSpeedSqr;
-    float c;
+    float brakeDeceleration;
     float brake;
     float throttle;
     float steering;
@@ -164,10 +164,10 @@ public class TScarsAITraff : MonoBehaviour
 
     private void Start()
     {
-        // c is the assumed braking deceleration, 0.4 g. With gravity -9.81 it is about 3.92, so a
+        // brakeDeceleration is 0.4 g. With gravity -9.81 it is about 3.92, so a
         // speedLimit of 60 gives absMaxLookahead of about 15.3.
-        c = 0.4f * -Physics.gravity.y;
-        absMaxLookahead = speedLimit / c;
+        brakeDeceleration = 0.4f * -Physics.gravity.y;
+        absMaxLookahead = speedLimit / brakeDeceleration;
 
         if (playerSensor)
         {
@@ -365,7 +365,7 @@ public class TScarsAITraff : MonoBehaviour
             normalizedSpeed = 1;
         }
 
-        LookAheadDistance = 2 + carSpeed * LOOKAHEAD_FACTOR * normalizedSpeed;
+        LookAheadDistance = LOOKAHEAD_CONST + carSpeed * LOOKAHEAD_FACTOR * normalizedSpeed;
 
         Vector3 end = NavigateToWaypoints.waypoints[NavigateToWaypoints.currentWaypoint].point;
         Vector3 start = NavigateToWaypoints.waypoints[NavigateToWaypoints.previousWaypointSteer].point;
@@ -411,7 +411,7 @@ public class TScarsAITraff : MonoBehaviour
             normalizedSpeed = 1;
         }
 
-        LookAheadDistance = 2 + carSpeed * LOOKAHEAD_FACTOR * normalizedSpeed;
+        LookAheadDistance = LOOKAHEAD_CONST + carSpeed * LOOKAHEAD_FACTOR * normalizedSpeed;
 
         var vec = NavigateToWaypoints.waypoints[NavigateToWaypoints.currentWaypoint].point;
         var vecPos = myTransform.position;
@@ -454,7 +454,7 @@ public class TScarsAITraff : MonoBehaviour
             normalizedSpeed = 1;
         }
 
-        LookAheadDistance = 2 + carSpeed * LOOKAHEAD_FACTOR * normalizedSpeed;
+        LookAheadDistance = LOOKAHEAD_CONST + carSpeed * LOOKAHEAD_FACTOR * normalizedSpeed;
 
         var vec = NavigateToWaypoints.waypoints[NavigateToWaypoints.currentWaypoint].point;
         var vecPos = myTransform.position;
@@ -493,7 +493,7 @@ public class TScarsAITraff : MonoBehaviour
             normalizedSpeed = 1;
         }
 
-        LookAheadDistance = 2 + carSpeed * LOOKAHEAD_FACTOR * normalizedSpeed;
+        LookAheadDistance = LOOKAHEAD_CONST + carSpeed * LOOKAHEAD_FACTOR * normalizedSpeed;
 
         var forward = myTransform.forward;
         var dir = (NavigateToWaypoints.waypoints[NavigateToWaypoints.currentWaypoint].point) - (myTransform.position);
@@ -532,7 +532,7 @@ public class TScarsAITraff : MonoBehaviour
             normalizedSpeed = 1;
         }
 
-        LookAheadDistance = 2 + carSpeed * LOOKAHEAD_FACTOR * normalizedSpeed;
+        LookAheadDistance = LOOKAHEAD_CONST + carSpeed * LOOKAHEAD_FACTOR * normalizedSpeed;
         TSPoints point = NavigateToWaypoints.waypoints[NavigateToWaypoints.currentWaypoint];
         TSPoints prev = NavigateToWaypoints.waypoints[NavigateToWaypoints.previousWaypointSteer];
         Vector3 targetPoint;
@@ -915,12 +915,12 @@ public class TScarsAITraff : MonoBehaviour
 
     void GetMaxLockAheadDistance()
     {
-        // Stopping distance v²/(2a) to match the reserving car's speed. At carSpeed 20, c 3.92 and
+        // Stopping distance v²/(2a) to match the reserving car's speed. At carSpeed 20, a 3.92 and
         // a stopped car ahead, this gives about 51 before lengthMargin is added.
-        maxLockaheadDistance = (currentSpeedSqr - nextCarSpeedSqr) / (2f * c);
+        maxLockaheadDistance = (currentSpeedSqr - nextCarSpeedSqr) / (2f * brakeDeceleration);
         // Stopping distance to zero speed, padded by half the car length and lengthMargin so it is
         // measured from the nose, not the centre.
-        maxLockaheadDistanceFullStop = currentSpeedSqr / (2f * c);
+        maxLockaheadDistanceFullStop = currentSpeedSqr / (2f * brakeDeceleration);
         if (maxLockaheadDistance < 0)
         {
             maxLockaheadDistance = 0;
@@ -1103,11 +1103,9 @@ public class TScarsAITraff : MonoBehaviour
         // reserved. Otherwise the claim is rolled back so the point stays free.
         if (currentConnector != null)
         {
-            bool first = true;
-
             if (!reservedConnector)
             {
-                if (first) reservedConnector = NavigateToWaypoints.ReserveNearConnectorPoints(ref currentConnector, lane);
+                reservedConnector = NavigateToWaypoints.ReserveNearConnectorPoints(ref currentConnector, lane);
             }
 
             if (!reservedConnector)
