@@ -32,11 +32,11 @@ public class StaticCarData
         public GameObject GetPrefabCar () {
             // IDs are one-based, so the lookup index is ID - 1; the wrecked variant passes 1
             // instead of 2.
-            return StaticDataObjects.Cars.GetPrefab(ID - 1, 2);
+            return StaticDataObjects.Cars.GetPrefab(ID - 1, CarStaticData.CarPrefab);
         }
 
         public GameObject GetPrefabWrecedCar () {
-            return StaticDataObjects.Cars.GetPrefab(ID - 1, 1);
+            return StaticDataObjects.Cars.GetPrefab(ID - 1, CarStaticData.WreckedPrefab);
         }
     }
 
@@ -174,12 +174,12 @@ public class StaticCarData
 
     public static GameObject GetPrefabCarID(int id)
     {
-        return StaticDataObjects.Cars.GetPrefab(id - 1, 2);
+        return StaticDataObjects.Cars.GetPrefab(id - 1, CarStaticData.CarPrefab);
     }
 
     public static GameObject GetPrefabWreckedCar(int id)
     {
-        return StaticDataObjects.Cars.GetPrefab(id - 1, 1);
+        return StaticDataObjects.Cars.GetPrefab(id - 1, CarStaticData.WreckedPrefab);
     }
 
     public static GameObject Get(string indexer) {

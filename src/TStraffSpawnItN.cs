@@ -117,10 +117,10 @@ public class TStraffSpawnItN : MonoBehaviour
         {
             stPos = l.points[point + i];
             stPos.reservationID = nav.myID;
-            TsNavN.TSReservedPoints tmp = new TsNavN.TSReservedPoints();
-            tmp.point = stPos;
-            tmp.connector = null;
-            nav.reservedPoints.Enqueue(tmp);
+            TsNavN.TSReservedPoints reserved = new TsNavN.TSReservedPoints();
+            reserved.point = stPos;
+            reserved.connector = null;
+            nav.reservedPoints.Enqueue(reserved);
         }
 
         car.Navigation.currentWaypoint = point + count;
@@ -199,8 +199,8 @@ public class TStraffSpawnItN : MonoBehaviour
 
         for (int i = StaticCarData.CountCars - 1; i >= 0; --i)
         {
-            StaticCarData.InformationCar asd = StaticCarData.Cars[StaticCarData.ArrayIndexAccessCars[i]];
-            if (asd.UsedInDefaultTraffic) newCarsList.Add(asd);
+            StaticCarData.InformationCar carInfo = StaticCarData.Cars[StaticCarData.ArrayIndexAccessCars[i]];
+            if (carInfo.UsedInDefaultTraffic) newCarsList.Add(carInfo);
         }
 
         countTypeCars = newCarsList.Count;
@@ -236,8 +236,8 @@ public class TStraffSpawnItN : MonoBehaviour
 
         for (int i = 0; i < remainCount; ++i)
         {
-            int b = UnityEngine.Random.Range(0, countTypeCars);
-            DeactiveObjs.Add(CreateCar(Objs[b]));
+            int typeIndex = UnityEngine.Random.Range(0, countTypeCars);
+            DeactiveObjs.Add(CreateCar(Objs[typeIndex]));
         }
 
         AllCars.AddRange(DeactiveObjs);
@@ -348,9 +348,9 @@ public class TStraffSpawnItN : MonoBehaviour
         prevTargPos.z = targetPos.z;
         // Fast movement of this transform shortens both timers; a move of RadiusDespawn or more in
         // one frame makes the factor zero or negative and fires them at once.
-        float a = 1.0F - sqrDist * invSqrDespawnDist;
+        float timerFactor = 1.0F - sqrDist * invSqrDespawnDist;
 
-        despawnTimer *= a;
+        despawnTimer *= timerFactor;
         if (despawnTimer <= 0)
         {
             despawnTimer = DespawnTime;
@@ -380,7 +380,7 @@ public class TStraffSpawnItN : MonoBehaviour
         }
         else despawnTimer -= TmngrScr.TimeDeltaTime;
 
-        spawnTimer *= a;
+        spawnTimer *= timerFactor;
         if (spawnTimer <= 0)
         {
             spawnTimer = SpawnTime;
