@@ -122,11 +122,11 @@ public class CrDoorLrp : MonoBehaviour
          value.x -= a.x;
          value.y -= a.y;
          value.z -= a.z;
-         float num = b.x * b.x + b.y * b.y + b.z * b.z;
+         float sqrLength = b.x * b.x + b.y * b.y + b.z * b.z;
          // Projects value onto the a-to-b segment; equal endpoints return 0 to avoid dividing by
          // zero.
-         return num == 0f ? 0 :
-                     ((value.x * b.x + value.y * b.y + value.z * b.z) / num);
+         return sqrLength == 0f ? 0 :
+                     ((value.x * b.x + value.y * b.y + value.z * b.z) / sqrLength);
      }
 
     enum State

@@ -43,11 +43,11 @@ public class KeepDistScr : MonoBehaviour
 
             // Squared distances avoid a square root, which is why both thresholds are squared
             // before comparing.
-            float _distance = (thisInfo.TF.position - playerInfo.TF.position).sqrMagnitude;
+            float sqrDistance = (thisInfo.TF.position - playerInfo.TF.position).sqrMagnitude;
 
-	        if (_distance > desiredDistance*desiredDistance)
+	        if (sqrDistance > desiredDistance*desiredDistance)
 	        {
-                if (_distance > terminationDist*terminationDist)
+                if (sqrDistance > terminationDist*terminationDist)
                 {
                     terminated = true;
 

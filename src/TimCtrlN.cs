@@ -132,14 +132,14 @@ public class TimCtrlN : MonoBehaviour
     void Update()
     {
         if (deepPaused) return;
-        var cTime = Time.time;
-        var curTime = Time.unscaledTime;
+        var scaledTime = Time.time;
+        var unscaledTime = Time.unscaledTime;
         // Walking backward lets entries be removed inside the loop without skipping any.
         for (int i = countTimers - 1; i >= 0; i--)
         {
             //Search timers for execute
             tempNode = ListOfTimers[i];
-            if ((tempNode.UnscaleTime ? curTime : cTime) >= tempNode.CounterTimer)
+            if ((tempNode.UnscaleTime ? unscaledTime : scaledTime) >= tempNode.CounterTimer)
             {
                 // The node is removed before its callback runs, so the callback may add or stop
                 // timers; added ones sit at the end and are not reached this frame.

@@ -17,7 +17,7 @@ public class VechCtrlMediator : MonoBehaviour
     /// A held steer button adds 1.5 × TmngrScr.TimeDeltaTime per frame, and a released one
     /// subtracts the same amount.
     /// </summary>
-    private float maxSpeedN = 1.5f;
+    private float steerSpeed = 1.5f;
     private bool itLeftN, itRightN, itForwN, itBackN;
 
     void Start()
@@ -44,11 +44,11 @@ public class VechCtrlMediator : MonoBehaviour
         float h,v;
         if (TouchControl)
         {
-            float TDT = TmngrScr.TimeDeltaTime*maxSpeedN;
-            // For example, with TDT at 0.03, holding right raises cRightN by 0.03 each frame until
+            float steerStep = TmngrScr.TimeDeltaTime*steerSpeed;
+            // For example, with steerStep at 0.03, holding right raises cRightN by 0.03 each frame until
             // it reaches 1, and releasing lowers it back to 0.
-            cRightN = Mathf.Clamp01(cRightN + (itRightN ? TDT : -TDT));
-            cLeftN = Mathf.Clamp01(cLeftN + (itLeftN ? TDT : -TDT));
+            cRightN = Mathf.Clamp01(cRightN + (itRightN ? steerStep : -steerStep));
+            cLeftN = Mathf.Clamp01(cLeftN + (itLeftN ? steerStep : -steerStep));
             // v is always -1, 0 or 1, and holding both buttons gives 0.
             v = (itForwN ? 1 : 0) - (itBackN ? 1 : 0);
             // With both steer buttons held, the two ramps cancel toward 0.

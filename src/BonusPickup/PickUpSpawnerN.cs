@@ -69,18 +69,18 @@ namespace BonusPickup
 		{
 			if (currentPickups < capPickups)
 			{
-				int _temp = Random.Range(0, freePoints.Count);
-				int _id = freePoints[_temp];
-				int _part = Random.Range(0, prefabPickups.Length);
+				int freeIndex = Random.Range(0, freePoints.Count);
+				int pointIndex = freePoints[freeIndex];
+				int prefabIndex = Random.Range(0, prefabPickups.Length);
 
-				Vector3 _pos = spawnpoints[_id];
-				_pos.y = ControllerTerrain.GetHeightByRaycast(ref _pos) + 1f;
+				Vector3 pos = spawnpoints[pointIndex];
+				pos.y = ControllerTerrain.GetHeightByRaycast(ref pos) + 1f;
 
-				NewPickedN _bon = prefabPickups[_part].Spawn(_pos, TransEx.RotZero, null).GetComponent<NewPickedN>();
+				NewPickedN pickup = prefabPickups[prefabIndex].Spawn(pos, TransEx.RotZero, null).GetComponent<NewPickedN>();
 
 				// The pickup stores its spawn point index so ClearBonus can return that point.
-				_bon.ID = _id;
-				freePoints.RemoveAt(_temp);
+				pickup.ID = pointIndex;
+				freePoints.RemoveAt(freeIndex);
 
 				currentPickups++;
 			}
