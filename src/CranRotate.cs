@@ -23,7 +23,7 @@ public class CranRotate : MonoBehaviour
         Vector3[] vert = { B, C, D, A, A1, B1, C1, D1 };
         // Face indices are 1-based, as the OBJ format requires; each triangle pair forms one side
         // of the cube.
-        Vector3[] fl_ = { new Vector3(1, 2, 3), new Vector3(1, 4, 3),
+        Vector3[] faces = { new Vector3(1, 2, 3), new Vector3(1, 4, 3),
                           new Vector3(2, 6, 7), new Vector3(2, 3, 7),
                           new Vector3(1, 5, 8), new Vector3(1, 4, 8),
                           new Vector3(5, 6, 7), new Vector3(5, 8, 7),
@@ -33,8 +33,8 @@ public class CranRotate : MonoBehaviour
         for (int i = 0; i < 8; i++)
             s += string.Format("v {0} {1} {2}\n", vert[i].x, vert[i].y, vert[i].z);
 
-        for (int i = 0; i < fl_.Length; i++)
-            s += string.Format("f {0} {1} {2}\n", fl_[i].x, fl_[i].y, fl_[i].z);
+        for (int i = 0; i < faces.Length; i++)
+            s += string.Format("f {0} {1} {2}\n", faces[i].x, faces[i].y, faces[i].z);
 
         // Relative path, so the file lands in the process working directory and is overwritten
         // each run.
@@ -42,7 +42,7 @@ public class CranRotate : MonoBehaviour
             sr.WriteLine(s);
     }
 
-    enum tett
+    enum CubeVertex
     {
         A = 1,
         B = 2,

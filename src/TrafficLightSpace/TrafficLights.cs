@@ -52,28 +52,28 @@ namespace TrafficLightSpace
         {
             Lights = TSTrafficLight.list.ToArray();
             TSTrafficLight.list = null;
-            lenghI = Lights.Length;
+            countLights = Lights.Length;
         }
 
         private TrafficLightInfo[] Lights;
         private TrafficLightInfo tli;
-        private TSLight lighN;
-        private int lenghI;
+        private TSLight currentLight;
+        private int countLights;
         private void Update()
         {
-            for (int i = 0; i < lenghI; i++)
+            for (int i = 0; i < countLights; i++)
             {
                 tli = Lights[i];
                 // When a phase timer runs out, the next phase is applied, the index advances and
                 // wraps, and the timer reloads from that phase's lightTime.
                 if (tli.curTimer <= 0)
                 {
-                    lighN = tli.lights[tli.lightToPlay];
+                    currentLight = tli.lights[tli.lightToPlay];
                     // Point reservations and the shader change only when the type actually
                     // changes, so two phases of the same type in a row do nothing extra.
-                    if (tli.CurLightType != lighN.lightType)
+                    if (tli.CurLightType != currentLight.lightType)
                     {
-                        tli.CurLightType = lighN.lightType;
+                        tli.CurLightType = currentLight.lightType;
 
                         if (tli.CurLightType == TrafficLightType.Green)
                         {
@@ -138,7 +138,7 @@ namespace TrafficLightSpace
                     }
 
                     tli.lightToPlay = tli.lightToPlay + 1 == tli.CountLights ? 0 : tli.lightToPlay + 1;
-                    tli.curTimer = lighN.lightTime;
+                    tli.curTimer = currentLight.lightTime;
                 }
                 else
                     tli.curTimer -= TmngrScr.TimeDeltaTime;
