@@ -9,18 +9,18 @@ using UnityEngine.UI;
 public class CamViewScrN : MonoBehaviour {
     #region FIELDS
     public static CamViewScrN I;
-    Transform camTFn;
-    Transform camRootN;
-    Transform CamPivotN;
+    Transform camTransform;
+    Transform camRoot;
+    Transform camPivot;
 
     public Camera Cam;
 
     public Transform PlaceModel;
     public RotateObjectOnPlace RotateScript;
-    private Transform targTFn;
-    private GameObject targSelectGOn;
-    private RenderTexture rendtN;
-    private Int32 layerN;
+    private Transform targetTransform;
+    private GameObject targetObject;
+    private RenderTexture renderTexture;
+    private Int32 previewLayer;
 
     public float TESTFLOAT = 2f;
     public float TESTFLOAT2 = 2f;
@@ -30,12 +30,12 @@ public class CamViewScrN : MonoBehaviour {
         I = this;
         // Renderers of the framed model are moved to this layer, so the camera's culling mask is
         // expected to include it.
-        layerN = LayerMask.NameToLayer("GunsCamera");
-        camTFn = Cam.transform;
+        previewLayer = LayerMask.NameToLayer("GunsCamera");
+        camTransform = Cam.transform;
         // Needs the hierarchy root -> pivot -> camera: the root is moved to the model centre and
         // the camera is offset along local Z.
-        CamPivotN = Cam.transform.parent;
-        camRootN = CamPivotN.parent;
+        camPivot = Cam.transform.parent;
+        camRoot = camPivot.parent;
     }
     #endregion
     #region BASE METHODS
@@ -46,10 +46,10 @@ public class CamViewScrN : MonoBehaviour {
         if (model == null) {
             return;
         }
-        targSelectGOn = model;
-        targTFn = model.transform;
-        if (!targSelectGOn.activeSelf) {
-            targSelectGOn.SetActive(true);
+        targetObject = model;
+        targetTransform = model.transform;
+        if (!targetObject.activeSelf) {
+            targetObject.SetActive(true);
         }
         SetCamera();
         Active(true);
@@ -60,25 +60,25 @@ public class CamViewScrN : MonoBehaviour {
     /// buffer.
     /// </summary>
     public void SetRenderTexture(Int32 w, Int32 h) {
-        rendtN = new RenderTexture(256, 256, 24, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default);
-        Cam.targetTexture = rendtN;
+        renderTexture = new RenderTexture(256, 256, 24, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default);
+        Cam.targetTexture = renderTexture;
     }
 
     public void SetRenderTexture(RenderTexture newRT) {
         // Passing the current texture or null changes nothing; use RemoveRenderTexture to clear
         // the target.
-        if (newRT == rendtN || newRT == null) {
+        if (newRT == renderTexture || newRT == null) {
             return;
         }
-        rendtN = Cam.targetTexture = newRT;
+        renderTexture = Cam.targetTexture = newRT;
     }
 
     public void RemoveRenderTexture() {
-        rendtN = Cam.targetTexture = null;
+        renderTexture = Cam.targetTexture = null;
     }
 
     public RenderTexture GetRenderTexture() {
-        return rendtN;
+        return renderTexture;
     }
 
     public void Active(Boolean state) {
@@ -86,50 +86,50 @@ public class CamViewScrN : MonoBehaviour {
         Cam.enabled = state;
         // Deactivating also drops the target references, so SetCamera must only run after Set.
         if (!state) {
-            targTFn = null;
-            targSelectGOn = null;
+            targetTransform = null;
+            targetObject = null;
         }
     }
 
     private void SetCamera() {
-        targTFn.SetParent(PlaceModel, true);
-        targTFn.localPosition = TransEx.V3Zero;
-        targTFn.localRotation = TransEx.RotZero;
-        // Only active renderers count; a model with none throws here on rendsN[0].
-        MeshRenderer[] rendsN = targSelectGOn.GetComponentsInChildren<MeshRenderer>(false);
+        targetTransform.SetParent(PlaceModel, true);
+        targetTransform.localPosition = TransEx.V3Zero;
+        targetTransform.localRotation = TransEx.RotZero;
+        // Only active renderers count; a model with none throws here on renderers[0].
+        MeshRenderer[] renderers = targetObject.GetComponentsInChildren<MeshRenderer>(false);
 
-        Bounds modelBoundsN = rendsN[0].bounds;
-        rendsN[0].gameObject.layer = layerN;
+        Bounds modelBounds = renderers[0].bounds;
+        renderers[0].gameObject.layer = previewLayer;
         Bounds otherBound;
-        Vector3 center = modelBoundsN.center;
+        Vector3 center = modelBounds.center;
 
-        for (Int32 i = 1; i < rendsN.Length; i++) {
-            rendsN[i].gameObject.layer = layerN;
-            otherBound = rendsN[i].bounds;
-            modelBoundsN.Encapsulate(otherBound);
+        for (Int32 i = 1; i < renderers.Length; i++) {
+            renderers[i].gameObject.layer = previewLayer;
+            otherBound = renderers[i].bounds;
+            modelBounds.Encapsulate(otherBound);
             // The centre is the plain average of renderer centres, not the bounds centre; e.g.
             // centres at x=0 and x=4 give x=2 whatever their sizes.
             center += otherBound.center;
         }
-        center /= rendsN.Length;
+        center /= renderers.Length;
 
-        Vector3 modelSizeN = modelBoundsN.size;
+        Vector3 modelSize = modelBounds.size;
         // Largest of the three bounds extents, used as the span that must fit the vertical field
         // of view.
-        float offset = modelSizeN.x > modelSizeN.y ? (modelSizeN.x > modelSizeN.z ? modelSizeN.x : modelSizeN.z) : (modelSizeN.y > modelSizeN.z ? modelSizeN.y : modelSizeN.z);
-        float offsetZ = (modelSizeN.z + modelSizeN.y + modelSizeN.x) / 3f;
+        float offset = modelSize.x > modelSize.y ? (modelSize.x > modelSize.z ? modelSize.x : modelSize.z) : (modelSize.y > modelSize.z ? modelSize.y : modelSize.z);
+        float offsetZ = (modelSize.z + modelSize.y + modelSize.x) / 3f;
 
         // Distance at which the span fills the view: size 2 with a 60° FOV gives 1 / tan(30°) ≈
         // 1.73.
-        float camDstN = offset * 0.5F / Mathf.Tan(Cam.fieldOfView * 0.5F * Mathf.Deg2Rad);
+        float camDistance = offset * 0.5F / Mathf.Tan(Cam.fieldOfView * 0.5F * Mathf.Deg2Rad);
 
         Vector3 localPosCam;
         localPosCam.x = localPosCam.y = 0F;
         // Pulled back by half the mean extent as well so the front face does not clip; size
         // (2,2,2) adds 1, giving z ≈ -2.73.
-        localPosCam.z = -(camDstN + offsetZ * 0.5f);
-        camTFn.localPosition = localPosCam;
-        camRootN.position = center;
+        localPosCam.z = -(camDistance + offsetZ * 0.5f);
+        camTransform.localPosition = localPosCam;
+        camRoot.position = center;
     }
     #endregion
 }
