@@ -23,12 +23,12 @@ public abstract class ControllerHouseElement<T, T2> : ControllerSelection<T, T2>
         T cat;
         DataCategory tempEl;
 
-        Int32 ci = categories.Count;
+        Int32 categoryCount = categories.Count;
         // One entry per category, in list order, always marked available.
-        DataCategory[] views = new DataCategory[ci];
+        DataCategory[] views = new DataCategory[categoryCount];
 
-        for (Int32 tcNN = categories.Count - 1; tcNN >= 0; tcNN--) {
-            cat = categories[tcNN];
+        for (Int32 categoryIndex = categories.Count - 1; categoryIndex >= 0; categoryIndex--) {
+            cat = categories[categoryIndex];
 
             tempEl = new DataCategory() {
                 Name = cat.Name,
@@ -36,14 +36,14 @@ public abstract class ControllerHouseElement<T, T2> : ControllerSelection<T, T2>
                 Available = true
             };
 
-            Int32 cati = cat.Models.Count;
-            tempEl.Types = new Int32[cati];
+            Int32 itemCount = cat.Models.Count;
+            tempEl.Types = new Int32[itemCount];
 
-            for (Int32 i = cati - 1; i >= 0; i--) {
+            for (Int32 i = itemCount - 1; i >= 0; i--) {
                 tempEl.Types[i] = cat.Models[i].ID;
             }
 
-            views[tcNN] = tempEl;
+            views[categoryIndex] = tempEl;
         }
         return views;
     }

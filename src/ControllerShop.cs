@@ -44,7 +44,7 @@ public abstract class ControllerShop<T, T2> : ControllerSelection<T, T2>, IStore
         T2 item;
         DataCategory tempEl;
 
-        Int32 cati;
+        Int32 itemIndex;
         Int32 counter = 0;
 
         // First pass counts visible categories so the result array has exactly that length.
@@ -58,7 +58,7 @@ public abstract class ControllerShop<T, T2> : ControllerSelection<T, T2>, IStore
 
         // Walks backwards and fills from the end, so visible categories keep their original
         // relative order with no gaps.
-        for (Int32 tcNN = counter - 1, i = categories.Count - 1; i >= 0; i--) {
+        for (Int32 viewIndex = counter - 1, i = categories.Count - 1; i >= 0; i--) {
             category = categories[i];
             if (category.Visible != 1) {
                 continue;
@@ -70,21 +70,21 @@ public abstract class ControllerShop<T, T2> : ControllerSelection<T, T2>, IStore
                 Available = (category.Available == 1)
             };
 
-            Int32 itC;
+            Int32 itemCount;
 
-            for (itC = 0, items = category.Models, cati = items.Count - 1; cati >= 0; cati--) {
-                if (items[cati].Visible == 1) {
-                    itC++;
+            for (itemCount = 0, items = category.Models, itemIndex = items.Count - 1; itemIndex >= 0; itemIndex--) {
+                if (items[itemIndex].Visible == 1) {
+                    itemCount++;
                 }
             }
-            tempEl.Types = new Int32[itC];
+            tempEl.Types = new Int32[itemCount];
 
-            // Fills from the end, so visible items keep their order in the itC-sized array.
-            cati = items.Count - 1;
+            // Fills from the end, so visible items keep their order in the itemCount-sized array.
+            itemIndex = items.Count - 1;
 
-            Int32 j = itC - 1;
-            for (; cati >= 0; cati--) {
-                item = items[cati];
+            Int32 j = itemCount - 1;
+            for (; itemIndex >= 0; itemIndex--) {
+                item = items[itemIndex];
                 if (item.Visible != 1) {
                     continue;
                 }
@@ -92,7 +92,7 @@ public abstract class ControllerShop<T, T2> : ControllerSelection<T, T2>, IStore
                 tempEl.Types[j--] = item.ID;
             }
 
-            views[tcNN--] = tempEl;
+            views[viewIndex--] = tempEl;
         }
         return views;
     }
