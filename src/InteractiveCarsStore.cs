@@ -10,14 +10,14 @@ public class InteractiveCarsStore : MonoBehaviour
 	public InteractiveCreateZone[] InteractiveZones = null;
 	public GameObject TriggerPrefab = null;
 
-	Collider[] arrayCLD = null;
+	Collider[] hitColliders = null;
 
 
 	private void Awake()
 	{
 		// Overlap results are capped at five colliders per check; anything beyond that in the zone
 		// is not handled.
-		arrayCLD = new Collider[5];
+		hitColliders = new Collider[5];
 
 		// The zones' rotations are filled in only after their constructors built Qua.
 		for(int i = 0; i < InteractiveZones.Length; i++)
@@ -67,21 +67,21 @@ public class InteractiveCarsStore : MonoBehaviour
 
 	void CheckZone(InteractiveCreateZone icz)
 	{
-		var colLength = Physics.OverlapBoxNonAlloc( icz.Center, icz.HalfSize, arrayCLD, icz.Qua,
+		var colLength = Physics.OverlapBoxNonAlloc( icz.Center, icz.HalfSize, hitColliders, icz.Qua,
 									    -1, QueryTriggerInteraction.Ignore );
 		if(colLength == 0)
 			return;
 		AboutCar ac;
-		GameObject car;
+		GameObject hitObject;
 		CharAbout cha;
 		List<GameObject> listCheck = new List<GameObject>();
 		for(int i = 0; i < colLength; i++)
 		{
-			car = arrayCLD[ i ].gameObject;
+			hitObject = hitColliders[ i ].gameObject;
 			// Several colliders can belong to one car or character; each is handled once.
-			if(listCheck.Contains( car ))
+			if(listCheck.Contains( hitObject ))
 				continue;
-			ac = car.GetComponent<AboutCar>();
+			ac = hitObject.GetComponent<AboutCar>();
 			if(ac != null)
 			{
 				// Only cars whose AI is disabled are destroyed, so driven cars stay in the zone.
@@ -91,7 +91,7 @@ public class InteractiveCarsStore : MonoBehaviour
 			}
 			else
 			{
-				cha = car.GetComponent<CharAbout>();
+				cha = hitObject.GetComponent<CharAbout>();
 				if(cha != null)
 				{
 					// Characters are lifted three units instead of removed.
