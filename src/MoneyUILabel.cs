@@ -21,7 +21,7 @@ public sealed class MoneyUILabel : FreeMonoBehaviourTemplate {
     int stepMoney;
 
     bool isEnd = true;
-    YieldInstruction yi_endFrame;
+    YieldInstruction yi_stepDelay;
 
     private enum CashStep
     {
@@ -35,7 +35,7 @@ public sealed class MoneyUILabel : FreeMonoBehaviourTemplate {
     public override void InitStart()
     {        
         // The wait is built once here, so a later change to Speed has no effect.
-        yi_endFrame = new WaitForSeconds(Speed);
+        yi_stepDelay = new WaitForSeconds(Speed);
         Active();
     }
 
@@ -96,13 +96,13 @@ public sealed class MoneyUILabel : FreeMonoBehaviourTemplate {
         }
 
         if (value >= 1000)
-            return 1000;
+            return (int)CashStep.THOUSANDS;
         if (value >= 100)
-            return 100;
+            return (int)CashStep.HUNDREDS;
         if (value >= 10)
-            return 10;
+            return (int)CashStep.DECIMAL;
         if (value >= 1)
-            return 1;
+            return (int)CashStep.ONES;
 
         return 0;
     }
@@ -118,7 +118,7 @@ public sealed class MoneyUILabel : FreeMonoBehaviourTemplate {
             currMoney += stepMoney;
 
             moneyLabelText.text = currMoney.ToString();
-            yield return yi_endFrame;
+            yield return yi_stepDelay;
 
         }
 
