@@ -24,20 +24,20 @@ public class ClCtrlN : MonoBehaviour
     }
     public bool GetClothDressStatus(ClothKinds kind)
     {
-        int x;
+        int wornKind;
         int slotType = (int)GetSlotType(kind);
         // When a slot has no entry it counts as -1, meaning empty, so the kind never matches.
-        if (!StaticData.PD.ClothesOnHero.TryGetValue(slotType, out x))
-            x = -1;
-        return x == (int)kind;
+        if (!StaticData.PD.ClothesOnHero.TryGetValue(slotType, out wornKind))
+            wornKind = -1;
+        return wornKind == (int)kind;
     }
     public bool GetClothStatus(ClothKinds kind)
     {
-        int x;
-        if (!StaticData.PD.Clothes.TryGetValue((int)kind, out x))
-            x = -1;
+        int ownedFlag;
+        if (!StaticData.PD.Clothes.TryGetValue((int)kind, out ownedFlag))
+            ownedFlag = -1;
         // Owned means the wardrobe holds the value 1. Missing entries count as not owned.
-        return x == 1;
+        return ownedFlag == 1;
     }
     public void AddClothesInWardrobe(ClothKinds kind)
     {
@@ -67,7 +67,7 @@ public class ClCtrlN : MonoBehaviour
         if (putOn)
         {
             //Создаём эту вещь в точке Head Point
-            obj = Instantiate(GetPrefab(kind), HeadPoint.position, HeadPoint.rotation) as GameObject;
+            obj = Instantiate(GetPrefab(kind), HeadPoint.position, HeadPoint.rotation);
             obj.transform.SetParent(HeadPoint);
             currentObjs[slotType] = obj;
         }
