@@ -9,7 +9,7 @@ public class HouseWeapon : WeaponModel, IHouseModel {
     public HouseWeapon(WeaponsKinds type) {
         Type = type;
         Init();
-        Available = Visible = (Byte)1;
+        Available = Visible = 1;
     }
     #endregion
 
@@ -56,7 +56,7 @@ public class HouseCloth : ClothModel, IHouseModel {
     public HouseCloth(ClothKinds type) {
         Type = type;
         Init();
-        Available = Visible = (Byte)1;
+        Available = Visible = 1;
     }
     #endregion
 
@@ -103,7 +103,7 @@ public class HouseCar : CarModel, IHouseModel {
         // The slot ID replaces the catalogue ID, so two cars of the same kind stay distinct, but
         // the ID can clash with other items.
         ID = slotID; // INST+ID=НЕУНИКАЛЬНЫЙ!!!
-        Available = Visible = (Byte)1;
+        Available = Visible = 1;
     }
     #endregion
 
