@@ -30,8 +30,8 @@ public class StaticCarData
         public bool UsedInDefaultTraffic;
 
         public GameObject GetPrefabCar () {
-            // IDs are one-based, so the lookup index is ID - 1; the wrecked variant passes 1
-            // instead of 2.
+            // IDs are one-based, so the lookup index is ID - 1; the wrecked variant passes
+            // WreckedPrefab instead of CarPrefab.
             return StaticDataObjects.Cars.GetPrefab(ID - 1, CarStaticData.CarPrefab);
         }
 
