@@ -8,28 +8,28 @@ public class TuturAnalizeN : MonoBehaviour
 
     void Start()
     {
-        TutHandlerScr.I.OnLooktutorialStart += new UnityEngine.Events.UnityAction(Event_LookTutorial_Begin);
-        TutHandlerScr.I.OnLooktutorialComplete += new UnityEngine.Events.UnityAction(Event_LookTutorial_End);
-        TutHandlerScr.I.OnMovetutorialComplete += new UnityEngine.Events.UnityAction(Event_OnMovetutorial_End);
-        TutHandlerScr.I.OnCombatTutorial += new UnityEngine.Events.UnityAction(Event_CombatTutorial_End);
+        TutHandlerScr.I.OnLooktutorialStart += Event_LookTutorial_Begin;
+        TutHandlerScr.I.OnLooktutorialComplete += Event_LookTutorial_End;
+        TutHandlerScr.I.OnMovetutorialComplete += Event_OnMovetutorial_End;
+        TutHandlerScr.I.OnCombatTutorial += Event_CombatTutorial_End;
 
-        TutHandlerScr.I.OnTargetTutComplete += new UnityEngine.Events.UnityAction(Event_TargetTutComplete_End);
+        TutHandlerScr.I.OnTargetTutComplete += Event_TargetTutComplete_End;
 
-        TutHandlerScr.I.OnMoveTutComplete += new UnityEngine.Events.UnityAction(Event_OnMoveTutComplete_End);
+        TutHandlerScr.I.OnMoveTutComplete += Event_OnMoveTutComplete_End;
 
-        TutHandlerScr.I.OnEventFirstMoveInCoverSystem += new UnityEngine.Events.UnityAction(Event_EventFirstMoveInCoverSystem_End);
+        TutHandlerScr.I.OnEventFirstMoveInCoverSystem += Event_EventFirstMoveInCoverSystem_End;
 
-        TutHandlerScr.I.OnEndPart2Tutorial += new UnityEngine.Events.UnityAction(Event_EndPart2Tutorial_End);
+        TutHandlerScr.I.OnEndPart2Tutorial += Event_EndPart2Tutorial_End;
 
-        TutorialCoverSystem.I.KillOneCop += new UnityEngine.Events.UnityAction(Event_OnKillOneCop_End);//EVENT
-        TutorialCoverSystem.I.KillTwoCop += new UnityEngine.Events.UnityAction(Event_OnKillTwoCop_End);//EVENT
+        TutorialCoverSystem.I.KillOneCop += Event_OnKillOneCop_End;//EVENT
+        TutorialCoverSystem.I.KillTwoCop += Event_OnKillTwoCop_End;//EVENT
 
-        TutorialMissionController.Instance.eDoor += new UnityEngine.Events.UnityAction(Event_Door_End);
-        TutorialMissionController.Instance.ePart2 += new UnityEngine.Events.UnityAction(Event_Part2_Begin);
+        TutorialMissionController.Instance.eDoor += Event_Door_End;
+        TutorialMissionController.Instance.ePart2 += Event_Part2_Begin;
 
-        TutorialMissionController.Instance.ENDENDEND += new UnityEngine.Events.UnityAction(Event_Level_End);
+        TutorialMissionController.Instance.ENDENDEND += Event_Level_End;
 
-        TutorialMissionController.Instance.eSkipLevel += new UnityEngine.Events.UnityAction(Event_SkipLevel_End);//Event
+        TutorialMissionController.Instance.eSkipLevel += Event_SkipLevel_End;//Event
 
         // Marks the start of the tutorial timer read by Event_TimeToCompleteLevel when the level
         // ends.
@@ -92,11 +92,11 @@ public class TuturAnalizeN : MonoBehaviour
         // second kill; Event_OnKillTwoCop_End removes them again.
         TutorialCoverSystem.I.ClickChooseCop += new UnityEngine.Events.UnityAction<bool>(Event_ClickChooseCop);
         TutorialCoverSystem.I.ClickButtonFire += new UnityEngine.Events.UnityAction<bool, bool>(Event_ClickButtonFire);
-        TutorialCoverSystem.I.PlayerBeginShoot += new UnityEngine.Events.UnityAction(Event_PlayerBeginShoot);
+        TutorialCoverSystem.I.PlayerBeginShoot += Event_PlayerBeginShoot;
         TutorialCoverSystem.I.HoldButtonFire += new UnityEngine.Events.UnityAction<bool>(Event_HoldButtonFire);
         // Second KillTwoCop subscriber; it unsubscribes itself so the fire-button state is
         // reported once at the second kill.
-        TutorialCoverSystem.I.KillTwoCop += new UnityEngine.Events.UnityAction(Event_TESTOnKillTwoCop_End);
+        TutorialCoverSystem.I.KillTwoCop += Event_TESTOnKillTwoCop_End;
         // Set back to false in Event_OnKillTwoCop_End.
         TutorialCoverSystem.I.OnTestKostili = true;
 
