@@ -28,10 +28,10 @@ public class TsGroupLightMngr : MonoBehaviour
 
     void QuadroLightState()
     {
-        TSTrafficLight tmp1 = transform.GetChild(0).GetComponent<TSTrafficLight>();
-        TSTrafficLight tmp2 = transform.GetChild(1).GetComponent<TSTrafficLight>();
-        TSTrafficLight tmp3 = transform.GetChild(2).GetComponent<TSTrafficLight>();
-        TSTrafficLight tmp4 = transform.GetChild(3).GetComponent<TSTrafficLight>();
+        TSTrafficLight light1 = transform.GetChild(0).GetComponent<TSTrafficLight>();
+        TSTrafficLight light2 = transform.GetChild(1).GetComponent<TSTrafficLight>();
+        TSTrafficLight light3 = transform.GetChild(2).GetComponent<TSTrafficLight>();
+        TSTrafficLight light4 = transform.GetChild(3).GetComponent<TSTrafficLight>();
 
         TSLight[] sw = new TSLight[] { new TSLight(), new TSLight(), new TSLight(), new TSLight() };
 
@@ -49,7 +49,7 @@ public class TsGroupLightMngr : MonoBehaviour
         sw[3].lightType = TrafficLightType.Yellow;
         sw[3].lightTime = yellowLightTime;
 
-        tmp1.lights = new List<TSLight>(sw);
+        light1.lights = new List<TSLight>(sw);
 
         // Each later light starts red for one more green-plus-yellow slot than the one before, so
         // only one light is green at a time; the leading and trailing reds add up to 3 slots.
@@ -70,7 +70,7 @@ public class TsGroupLightMngr : MonoBehaviour
         sw[4].lightType = TrafficLightType.Red;
         sw[4].lightTime = (greenLightTime + yellowLightTime) * 2;
 
-        tmp2.lights = new List<TSLight>(sw);
+        light2.lights = new List<TSLight>(sw);
 
         sw = new TSLight[] { new TSLight(), new TSLight(), new TSLight(), new TSLight(), new TSLight() };
 
@@ -89,7 +89,7 @@ public class TsGroupLightMngr : MonoBehaviour
         sw[4].lightType = TrafficLightType.Red;
         sw[4].lightTime = greenLightTime + yellowLightTime;
 
-        tmp3.lights = new List<TSLight>(sw);
+        light3.lights = new List<TSLight>(sw);
 
         sw = new TSLight[] { new TSLight(), new TSLight(), new TSLight(), new TSLight() };
 
@@ -105,14 +105,14 @@ public class TsGroupLightMngr : MonoBehaviour
         sw[3].lightType = TrafficLightType.Yellow;
         sw[3].lightTime = yellowLightTime;
 
-        tmp4.lights = new List<TSLight>(sw);
+        light4.lights = new List<TSLight>(sw);
     }
 
     void ThreeLightState()
     {
-        TSTrafficLight tmp1 = transform.GetChild(0).GetComponent<TSTrafficLight>();
-        TSTrafficLight tmp2 = transform.GetChild(1).GetComponent<TSTrafficLight>();
-        TSTrafficLight tmp3 = transform.GetChild(2).GetComponent<TSTrafficLight>();
+        TSTrafficLight light1 = transform.GetChild(0).GetComponent<TSTrafficLight>();
+        TSTrafficLight light2 = transform.GetChild(1).GetComponent<TSTrafficLight>();
+        TSTrafficLight light3 = transform.GetChild(2).GetComponent<TSTrafficLight>();
 
         TSLight[] sw = new TSLight[] { new TSLight(), new TSLight(), new TSLight(), new TSLight() };
 
@@ -129,7 +129,7 @@ public class TsGroupLightMngr : MonoBehaviour
         sw[3].lightType = TrafficLightType.Yellow;
         sw[3].lightTime = yellowLightTime;
 
-        tmp1.lights = new List<TSLight>(sw);
+        light1.lights = new List<TSLight>(sw);
 
         sw = new TSLight[] { new TSLight(), new TSLight(), new TSLight(), new TSLight(), new TSLight() };
 
@@ -149,7 +149,7 @@ public class TsGroupLightMngr : MonoBehaviour
         sw[4].lightType = TrafficLightType.Red;
         sw[4].lightTime = greenLightTime + yellowLightTime;
 
-        tmp2.lights = new List<TSLight>(sw);
+        light2.lights = new List<TSLight>(sw);
 
         sw = new TSLight[] { new TSLight(), new TSLight(), new TSLight(), new TSLight() };
 
@@ -165,6 +165,6 @@ public class TsGroupLightMngr : MonoBehaviour
         sw[3].lightType = TrafficLightType.Yellow;
         sw[3].lightTime = yellowLightTime;
 
-        tmp3.lights = new List<TSLight>(sw);
+        light3.lights = new List<TSLight>(sw);
     }
 }
